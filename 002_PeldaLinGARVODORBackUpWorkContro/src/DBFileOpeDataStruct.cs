@@ -1,0 +1,3 @@
+namespace PeldaLin.GARVODOR.BackUpWorkControl
+{
+}

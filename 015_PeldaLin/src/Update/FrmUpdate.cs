@@ -1,0 +1,6 @@
+namespace Update
+{
+    partial class FrmUpdate
+    {
+    }
+}

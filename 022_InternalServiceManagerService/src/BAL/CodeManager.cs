@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using Entity;
+using DataAccess;
+using RALNEZO.AppLib.Utility;
+
+namespace InternalServiceManager.Service.BAL
+{
+    public static class CodeManager
+    {
+        public static List<Code> GetListByType(string type)
+        {
+            return Singleton<SqliteDataProvider>.Instance.GetCodeListByType(type);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace OrgPackService
+{
+    public interface IGetStateEntend
+    {
+        object GetAddtionState();
+    }
+}
