@@ -166,16 +166,16 @@ namespace PeldaLin.IEDP.DataProveder.Service
             // connection object is not closed here.
             switch (customsec.DataBaseProvider)
             {
-                case DBDriver.MSSQL:
+                case DBDriver.MsSql:
                     SetMsSqlAccess();
                     break;
-                case DBDriver.ODBC:
+                case DBDriver.Odbc:
                     SetOdbcAccess();
                     break;
-                case DBDriver.OLEDB:
+                case DBDriver.OleDb:
                     SetOleDbAccess();
                     break;
-                case DBDriver.SQLITE:
+                case DBDriver.SQLite:
                     SetSqliteDbAccess();
                     break;
                 default:
@@ -192,19 +192,19 @@ namespace PeldaLin.IEDP.DataProveder.Service
             DbParameter paramter;
             switch (customsec.DataBaseProvider)
             {
-                case DBDriver.MSSQL:
+                case DBDriver.MsSql:
                     paramter = new SqlParameter(name, dbtype);
                     paramter.Value = value;
                     break;
-                case DBDriver.ODBC:
+                case DBDriver.Odbc:
                     paramter = new OdbcParameter(name, dbtype);
                     paramter.Value = value;
                     break;
-                case DBDriver.OLEDB:
+                case DBDriver.OleDb:
                     paramter = new OleDbParameter(name, dbtype);
                     paramter.Value = value;
                     break;
-                case DBDriver.SQLITE:
+                case DBDriver.SQLite:
                     paramter = new SQLiteParameter(name, dbtype);
                     paramter.Value = value;
                     break;
@@ -253,7 +253,7 @@ namespace PeldaLin.IEDP.DataProveder.Service
         //新增方法,获取数据库配置项库
         private DataBaseSection ReadDataBaseConfig()
         {
-            DataBaseSection section = ApplicationCfg.Instance.GetCustomSection<DataBaseSection>("DataBaseSection");
+            DataBaseSection section = Singleton<ApplicationCfg>.Instance.GetCustomSection<DataBaseSection>("DataBaseSection");
             return section;
         }
 
@@ -269,13 +269,13 @@ namespace PeldaLin.IEDP.DataProveder.Service
             }
             switch (customsec.DataBaseProvider)
             {
-                case DBDriver.MSSQL:
+                case DBDriver.MsSql:
                     return SqlClientFactory.Instance;
-                case DBDriver.ODBC:
+                case DBDriver.Odbc:
                     return OdbcFactory.Instance;
-                case DBDriver.OLEDB:
+                case DBDriver.OleDb:
                     return OleDbFactory.Instance;
-                case DBDriver.SQLITE:
+                case DBDriver.SQLite:
                     return SQLiteFactory.Instance;
             }
             // An unknown provider gives null instead of throwing.
@@ -763,16 +763,16 @@ namespace PeldaLin.IEDP.DataProveder.Service
             DbCommandBuilder cb = null;
             switch (drivertype)
             {
-                case DBDriver.MSSQL:
+                case DBDriver.MsSql:
                     cb = new SqlCommandBuilder((SqlDataAdapter)adapter);
                     break;
-                case DBDriver.OLEDB:
+                case DBDriver.OleDb:
                     cb = new OleDbCommandBuilder((OleDbDataAdapter)adapter);
                     break;
-                case DBDriver.ODBC:
+                case DBDriver.Odbc:
                     cb = new OdbcCommandBuilder((OdbcDataAdapter)adapter);
                     break;
-                case DBDriver.SQLITE:
+                case DBDriver.SQLite:
                     cb = new SQLiteCommandBuilder((SQLiteDataAdapter)adapter);
                     break;
                 default:
@@ -786,16 +786,16 @@ namespace PeldaLin.IEDP.DataProveder.Service
             DbCommandBuilder cb = null;
             switch (drivertype)
             {
-                case DBDriver.MSSQL:
+                case DBDriver.MsSql:
                     cb = new SqlCommandBuilder();
                     break;
-                case DBDriver.OLEDB:
+                case DBDriver.OleDb:
                     cb = new OleDbCommandBuilder();
                     break;
-                case DBDriver.ODBC:
+                case DBDriver.Odbc:
                     cb = new OdbcCommandBuilder();
                     break;
-                case DBDriver.SQLITE:
+                case DBDriver.SQLite:
                     cb = new SQLiteCommandBuilder();
                     break;
                 default:
@@ -1134,16 +1134,16 @@ namespace PeldaLin.IEDP.DataProveder.Service
             // An unknown provider returns null. The connection that is returned is not opened.
             switch (section.DataBaseProvider)
             {
-                case DBDriver.MSSQL:
+                case DBDriver.MsSql:
                     conn = new SqlConnection(section.ConnectionString);
                     break;
-                case DBDriver.ODBC:
+                case DBDriver.Odbc:
                     conn = new OdbcConnection(section.ConnectionString);
                     break;
-                case DBDriver.OLEDB:
+                case DBDriver.OleDb:
                     conn = new OleDbConnection(section.ConnectionString);
                     break;
-                case DBDriver.SQLITE:
+                case DBDriver.SQLite:
                     conn = new SQLiteConnection(section.ConnectionString);
                     break;
             }

@@ -809,7 +809,7 @@ namespace PeldaLin.IEDP.GlobalInfo
         private static string dbVersionNo = "100";  //全局数据库版本号
         private static string versionNo = "1.00";   //全局exe程序版本号
         public static string CPXLH;                  //全局产品系列号
-        private static DataBaseType dbType = DataBaseType.MsSql;      //全局数据库类型 
+        private static DataBaseType dbType = DataBaseType.SQLServer;      //全局数据库类型 
         /// <summary>
         /// 产品版本号
         /// </summary>

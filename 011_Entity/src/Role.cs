@@ -1,0 +1,13 @@
+using System;
+
+namespace Entity
+{
+    /// <summary>
+    /// 角色
+    /// </summary>
+    public class Role
+    {
+        public string RoleID { get; set; }
+        public string RoleName { get; set; }
+    }
+}
