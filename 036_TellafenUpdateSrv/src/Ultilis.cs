@@ -638,7 +638,7 @@ namespace TellafenUpdateSrv
             {
                 using (FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
-                    System.Security.Cryptography.MD5 md5 = System.Security.Cryptography.MD5.Create("SHA-1");
+                    System.Security.Cryptography.MD5 md5 = System.Security.Cryptography.MD5.Create();
                     byte[] md5buff = md5.ComputeHash(fs);
                     // The hash is compared as Base64 text, case-sensitively, so the expected code
                     // must use the same encoding.
