@@ -1154,6 +1154,20 @@ namespace PeldaLin.IEDP.DataProveder.Service
         {
             get { return connection; }
         }
+
+        /// <summary>
+        /// 由随客户端发布的建库脚本(IEDP.sql)创建本地SQLite数据库：数据库文件已存在时不做任何操作
+        /// </summary>
+        /// <param name="sqlFile">建库脚本文件</param>
+        public static bool CreateDatabase(string sqlFile)
+        {
+            DataProviderService service = Singleton<DataProviderService>.Instance;
+            string dbFile = new SQLiteConnectionStringBuilder(service.GetConnectionString()).DataSource;
+            if (File.Exists(dbFile)) return true;
+            string dir = Path.GetDirectoryName(dbFile);
+            if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
+            return service.ExcuteCommandWithNonData(File.ReadAllText(sqlFile));
+        }
     }
 
     //自定义扩展SQLITE数据库的函数

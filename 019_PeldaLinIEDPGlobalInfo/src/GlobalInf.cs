@@ -19,8 +19,11 @@ namespace PeldaLin.IEDP.GlobalInfo
         /// measured from this value, not from the moment the server time was set.
         /// </summary>
         private static uint _initretrvel;
-        [System.Runtime.InteropServices.DllImport("kernel32.dll", EntryPoint = "GetTickCount")]
-        private static extern uint GetTickCount();
+        // Milliseconds since system start, as kernel32 GetTickCount gives them (also under Mono).
+        private static uint GetTickCount()
+        {
+            return (uint)Environment.TickCount;
+        }
         static TimerSrv()
         {            
             // Runs once, on first access to TimerSrv, before any caller can set the server time.

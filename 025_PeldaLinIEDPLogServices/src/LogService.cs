@@ -18,6 +18,19 @@ namespace PeldaLin.IEDP.LogServices
         系统用户,
         系统管理,
         发票管理,
+        FPSB,
+        Error,
+        ERROR,
+        Warn,
+        Info,
+        SBSCSend,
+        LOGTYPE_XT,
+        FP,
+        LOCAL,
+        AccessNetwork,
+        Sql,
+        Media,
+        完成日志,
     }
     public static class LogService
     {
@@ -57,7 +70,7 @@ namespace PeldaLin.IEDP.LogServices
         public static void DeleteLogs(string filter)
         {
             #region  SQL语句
-            string log_sql = @"delete IEDP_log  where NSRDZDAH='" + EnterpriseInfo.CurrentNSRDZDAH.ToString() + "' " + filter; 
+            string log_sql = @"delete from IEDP_log  where NSRDZDAH='" + EnterpriseInfo.CurrentNSRDZDAH.ToString() + "' " + filter; 
             #endregion
             var service = Singleton<DataProviderService>.Instance;
             service.ExcuteCommandWithNonData(log_sql);
