@@ -90,6 +90,18 @@ namespace PeldaLin.Tests
         }
 
         [Fact]
+        public void LastLoginUserIsSavedToTheConfigFile()
+        {
+            LogInService login = Singleton<LogInService>.Instance;
+            login.SaveLoginUser("kpy504");
+            login.SaveLoginUser("kpy505");
+
+            Assert.Equal("kpy505", login.GetLastLoginUser());
+            string file = System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PeldaLin.IEDP.Config"));
+            Assert.Contains("LastLoginUser=\"kpy505\"", file);
+        }
+
+        [Fact]
         public void MenuOfARoleHasItsTopModuleWithItsScreens()
         {
             List<Module> menu = Singleton<LogInService>.Instance.GetTOPModules("10");

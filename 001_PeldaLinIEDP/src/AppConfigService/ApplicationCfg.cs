@@ -121,10 +121,21 @@ namespace PeldaLin.IEDP.AppConfigService
                 object val = p.GetValue(setsec, null);
                 p.SetValue(sect, val, null);
             }
-            // The old section is removed and saved first, because Sections.Add throws for a name
-            // that is already present.
-            RemoveSection(secname);
-            AddSection<T>(secname, sect);
+            // A section already in the file takes the copied values where it stands and is saved.
+            // It is not removed and added again: Mono keeps a removed section's declaration, so
+            // Sections.Add of the same name throws there.
+            T old = GetCustomSection<T>(secname);
+            if (old == null)
+            {
+                AddSection<T>(secname, sect);
+                return;
+            }
+            foreach (PropertyInfo p in typeof(T).GetProperties())
+            {
+                if (!p.CanWrite) continue;
+                p.SetValue(old, p.GetValue(sect, null), null);
+            }
+            config.Save();
         }
 
         /// <summary>
@@ -158,7 +169,7 @@ namespace PeldaLin.IEDP.AppConfigService
         {
             Trace.Assert(!string.IsNullOrEmpty(secname));
 
-            // Each call writes the file at once, so SetSection saves twice.
+            // Each call writes the file at once.
             config.Sections.Remove(secname);
             config.Save();
         }
