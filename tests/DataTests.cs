@@ -43,6 +43,8 @@ namespace PeldaLin.Tests
             Assert.Equal("测试路1号", EnterpriseInfo.CurrentKJYWRDZ);
             Assert.Equal("KPD01", EnterpriseInfo.CurrentKPDID);
             Assert.Equal("一号开票点", EnterpriseInfo.CurrentKPDMC);
+            Assert.Equal("国税一分局", EnterpriseInfo.CurrentNSR_SWJG_MC_GS);
+            Assert.Equal("地税一分局", EnterpriseInfo.CurrentNSR_SWJG_MC_DS);
             Assert.Equal("N", EnterpriseInfo.CurrentLXKJBZ);
             // Flags from PeldaLin.IEDP.Config (YjmsSection, operateSection).
             Assert.Equal("N", EnterpriseInfo.CurrentYJMS);

@@ -217,7 +217,7 @@ namespace PeldaLin.IEDP.GlobalInfo
                 currentLXDH = ds.Tables[0].Rows[0]["SCJYD_DH"].ToString().Trim();
                 currentNSR_SWJG_DM_DS = ds.Tables[0].Rows[0]["NSR_SWJG_DM_DS"].ToString().Trim();
                 currentNSR_SWJG_DM_GS = ds.Tables[0].Rows[0]["NSR_SWJG_DM_GS"].ToString().Trim();
-                currentNSR_SWJG_MC_GS = ds.Tables[0].Rows[0]["NSR_SWJG_MC_DS"].ToString().Trim();
+                currentNSR_SWJG_MC_GS = ds.Tables[0].Rows[0]["NSR_SWJG_MC_GS"].ToString().Trim();
                 currentNSR_SWJG_MC_DS = ds.Tables[0].Rows[0]["NSR_SWJG_MC_DS"].ToString().Trim();
                 // These settings come from other tables and from configuration, so they are loaded
                 // in both branches.
