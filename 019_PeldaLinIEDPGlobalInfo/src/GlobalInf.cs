@@ -19,8 +19,11 @@ namespace PeldaLin.IEDP.GlobalInfo
         /// measured from this value, not from the moment the server time was set.
         /// </summary>
         private static uint _initretrvel;
-        [System.Runtime.InteropServices.DllImport("kernel32.dll", EntryPoint = "GetTickCount")]
-        private static extern uint GetTickCount();
+        // Milliseconds since system start, as kernel32 GetTickCount gives them (also under Mono).
+        private static uint GetTickCount()
+        {
+            return (uint)Environment.TickCount;
+        }
         static TimerSrv()
         {            
             // Runs once, on first access to TimerSrv, before any caller can set the server time.
@@ -214,7 +217,7 @@ namespace PeldaLin.IEDP.GlobalInfo
                 currentLXDH = ds.Tables[0].Rows[0]["SCJYD_DH"].ToString().Trim();
                 currentNSR_SWJG_DM_DS = ds.Tables[0].Rows[0]["NSR_SWJG_DM_DS"].ToString().Trim();
                 currentNSR_SWJG_DM_GS = ds.Tables[0].Rows[0]["NSR_SWJG_DM_GS"].ToString().Trim();
-                currentNSR_SWJG_MC_GS = ds.Tables[0].Rows[0]["NSR_SWJG_MC_DS"].ToString().Trim();
+                currentNSR_SWJG_MC_GS = ds.Tables[0].Rows[0]["NSR_SWJG_MC_GS"].ToString().Trim();
                 currentNSR_SWJG_MC_DS = ds.Tables[0].Rows[0]["NSR_SWJG_MC_DS"].ToString().Trim();
                 // These settings come from other tables and from configuration, so they are loaded
                 // in both branches.
