@@ -50,13 +50,37 @@ namespace OrgPackService
             if ((objret != null) && (objret != DBNull.Value))
             {
                 string pswd = objret.ToString();
-                PasswordDeriveBytes pdb =
-                    new PasswordDeriveBytes(pswd, new byte[1]);
-                keydata = pdb.CryptDeriveKey(
-                    algoconf.SymmetricAlgoName, @"SHA1",
-                    algoconf.SymmetricKeyLength, algorithm.IV);
+                keydata = CryptDeriveKey(pswd, algorithm, algoconf.SymmetricKeyLength);
             }
            
+        }
+
+        // PasswordDeriveBytes(pswd, salt).CryptDeriveKey(alg, "SHA1", keyLength, IV) as CAPI does it
+        // (Mono lacks it): SHA1 of the UTF-8 password (salt and IV take no part), for 3DES expanded
+        // to SHA1(0x36-pad ^ hash) + SHA1(0x5C-pad ^ hash), cut to the key length; DES keys get odd parity.
+        private static byte[] CryptDeriveKey(string pswd, SymmetricAlgorithm alg, int keyLength)
+        {
+            SHA1 sha1 = SHA1.Create();
+            byte[] hash = sha1.ComputeHash(System.Text.Encoding.UTF8.GetBytes(pswd));
+            if (alg is TripleDES)
+            {
+                byte[] ipad = new byte[64], opad = new byte[64];
+                for (int i = 0; i < 64; i++)
+                {
+                    ipad[i] = (byte)(0x36 ^ (i < hash.Length ? hash[i] : 0));
+                    opad[i] = (byte)(0x5C ^ (i < hash.Length ? hash[i] : 0));
+                }
+                hash = sha1.ComputeHash(ipad).Concat(sha1.ComputeHash(opad)).ToArray();
+            }
+            byte[] key = hash.Take(keyLength / 8).ToArray();
+            if (alg is DES || alg is TripleDES)
+                for (int i = 0; i < key.Length; i++)
+                {
+                    int bits = 0;
+                    for (int b = 1; b < 8; b++) bits += (key[i] >> b) & 1;
+                    key[i] = (byte)((key[i] & 0xFE) | (bits % 2 == 0 ? 1 : 0));
+                }
+            return key;
         }
 
         #region IMadOptionParam 成员

@@ -1,4 +1,5 @@
 using RALNEZO.AppLib.PacketService;
+using BasPostMeta;
 namespace RALNEZO.AppLib.PacketService
 {
     public interface ISubPackgeBo
