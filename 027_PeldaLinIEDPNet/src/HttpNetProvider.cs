@@ -15,6 +15,7 @@ using PeldaLin.IEDP.BaseClasses;
 using PeldaLin.IEDP.Generic.Security;
 
 using PeldaLin.IEDP.AppConfigService;
+using PeldaLin.IEDP.AppSections;
 
 namespace PeldaLin.IEDP.Net
 {
@@ -165,7 +166,7 @@ namespace PeldaLin.IEDP.Net
             }
             
             base.Initialize(name, config);
-            DataBaseSection database = (DataBaseSection)Singleton<ApplicationCfg>.Instance.GetCustomSection("DataBaseSection");
+            DataBaseSection database = (DataBaseSection)Singleton<ApplicationCfg>.Instance.GetCustomSection<DataBaseSection>("DataBaseSection");
             connectionString = database.ConnectionString;
             GetNetEnv();
             return ;
@@ -173,13 +174,13 @@ namespace PeldaLin.IEDP.Net
 
         private void GetNetEnv()
         {
-            NetParamSection netconfig = (NetParamSection)Singleton<ApplicationCfg>.Instance.GetCustomSection("NetParamSection");
+            NetParamSection netconfig = (NetParamSection)Singleton<ApplicationCfg>.Instance.GetCustomSection<NetParamSection>("NetParamSection");
             dataserver = netconfig.DataServer;
             securitydataserver = netconfig.SecurityDataServer;
             // int.Parse throws FormatException on a non-numeric TimeOut setting, which aborts
             // Initialize and every NetPost.
             this.TIME_OUT = int.Parse(netconfig.TimeOut);
-            if (netconfig.ProxyEnable.Equals("1"))
+            if (netconfig.ProxyEnable)
             {
                 proxyenable = true;
                 string serverip = netconfig.ProxyServer;
@@ -196,7 +197,7 @@ namespace PeldaLin.IEDP.Net
                     if (prostr[1] != "" && prostr[1] != null)
                         this.PROXY_PORT = int.Parse(prostr[1].ToString());
                 }
-                if (netconfig.AuthEnable.Equals("1"))
+                if (netconfig.AuthEnable)
                 {
                     authenable = true;
                     string auth = netconfig.Auth;

@@ -22,6 +22,19 @@ namespace PeldaLin.IEDP.AppSections
             }
         }
 
+        [ConfigurationProperty("SecurityDataServer")]
+        public string SecurityDataServer
+        {
+            get
+            {
+                return (string)this["SecurityDataServer"];
+            }
+            set
+            {
+                this["SecurityDataServer"] = value;
+            }
+        }
+
         /// <summary>
         /// The keys are spelled ChanelID and ChanelPass, and files must use exactly that spelling.
         /// </summary>
