@@ -172,12 +172,12 @@ namespace TaxServer
         {
             answer.returnState.returnCode = code;
             answer.returnState.returnMessage = message;
-            MemoryStream ms = new MemoryStream();
+            StringWriter text = new StringWriter();
             XmlWriterSettings settings = new XmlWriterSettings();
-            settings.Encoding = gb2312;
-            using (XmlWriter writer = XmlWriter.Create(ms, settings))
+            settings.OmitXmlDeclaration = true;
+            using (XmlWriter writer = XmlWriter.Create(text, settings))
                 serializer.Serialize(writer, answer);
-            return ms.ToArray();
+            return gb2312.GetBytes("<?xml version=\"1.0\" encoding=\"gb2312\"?>" + text);
         }
 
         private static XElement Reply(string code, string message, params object[] content)
