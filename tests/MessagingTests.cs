@@ -156,9 +156,10 @@ namespace PeldaLin.Tests
             Assert.Equal("110101000000001", EnterpriseInfo.CurrentNSRSBH);
             Assert.Equal(1, Table("select QYXXTBSJ from IEDP_SYSTEM_CS where QYXXTBSJ <> ''").Rows.Count);
 
-            // Unchanged since the stored sync time: nothing comes back and the record stays.
+            // The next request sends the stored sync time; unchanged since then, nothing is replaced.
+            db.Exec("update IEDP_KJYWRJCXX set NSRMC='local'");
             Assert.True(Post("WP02", "", out message), message);
-            Assert.Equal(1, Table("select * from IEDP_KJYWRJCXX").Rows.Count);
+            Assert.Equal("local", Table("select NSRMC from IEDP_KJYWRJCXX").Rows[0]["NSRMC"]);
         }
 
         [Fact]
