@@ -150,7 +150,7 @@ namespace DevExpress.XtraBars
             LinksPersistInfo = new LinksInfo(this);
         }
 
-        public BarManager Manager { get; internal set; }
+        internal BarManager Manager { get; set; }
         public string BarName { get; set; }
         public string Text { get; set; }
         public BarCanDockStyle CanDockStyle { get; set; }

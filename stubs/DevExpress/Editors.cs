@@ -100,12 +100,10 @@ namespace DevExpress.XtraEditors.Controls
         {
             Description = description;
             Value = value;
-            ImageIndex = imageIndex;
         }
 
         public string Description { get; set; }
         public object Value { get; set; }
-        public int ImageIndex { get; set; }
 
         public override string ToString() { return Description; }
     }
@@ -119,7 +117,7 @@ namespace DevExpress.XtraEditors.Controls
         }
 
         /// <summary>The item whose Value equals value (compared as text when the types differ).</summary>
-        public ImageComboBoxItem FindByValue(object value)
+        internal ImageComboBoxItem FindByValue(object value)
         {
             if (value == null || value == DBNull.Value) return null;
             foreach (ImageComboBoxItem item in this)
@@ -183,9 +181,9 @@ namespace DevExpress.XtraEditors.Controls
             }
         }
 
-        public int IndexOf(CheckedListBoxItem item) { return items.IndexOf(item); }
+        internal int IndexOf(CheckedListBoxItem item) { return items.IndexOf(item); }
 
-        public void Add(CheckedListBoxItem item)
+        private void Add(CheckedListBoxItem item)
         {
             item.Owner = owner;
             items.Add(item);
@@ -387,6 +385,22 @@ namespace DevExpress.XtraEditors
         {
             base.OnHandleCreated(e);
             ApplyProperties();
+        }
+
+        /// <summary>F4 or Alt+Down opens the drop-down; text that is only chosen cannot be deleted.</summary>
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.F4 || (e.Alt && e.KeyCode == Keys.Down))
+            {
+                ShowPopup();
+                e.Handled = true;
+            }
+            else if (!TextEditable && (e.KeyCode == Keys.Delete || e.KeyCode == Keys.Back))
+            {
+                e.Handled = true;
+                e.SuppressKeyPress = true;
+            }
+            base.OnKeyDown(e);
         }
 
         protected override void OnKeyPress(KeyPressEventArgs e)

@@ -95,8 +95,6 @@ namespace DevExpress.XtraGrid
         {
             get
             {
-                DataSet ds = dataSource as DataSet;
-                if (ds != null) return ds.Tables.Count > 0 ? ds.Tables[0].DefaultView : null;
                 IListSource source = dataSource as IListSource;
                 if (source != null) return source.GetList();
                 return dataSource as IList;
@@ -281,7 +279,7 @@ namespace DevExpress.XtraGrid.Columns
             SummaryItem = new GridColumnSummaryItem(this);
         }
 
-        public ColumnView View { get; internal set; }
+        internal ColumnView View { get; set; }
         public string Name { get; set; }
         public object Tag { get; set; }
         public FormatInfo DisplayFormat { get; } = new FormatInfo();
@@ -485,8 +483,6 @@ namespace DevExpress.XtraGrid.Views.Base
             return view == null ? null : view.Row;
         }
 
-        public DataRow GetFocusedDataRow() { return GetDataRow(FocusedRowHandle); }
-
         public object GetRowCellValue(int rowHandle, string fieldName)
         {
             object row = GetRow(rowHandle);
@@ -494,22 +490,6 @@ namespace DevExpress.XtraGrid.Views.Base
             PropertyDescriptor property = TypeDescriptor.GetProperties(row)[fieldName];
             return property == null ? null : property.GetValue(row);
         }
-
-        public object GetRowCellValue(int rowHandle, GridColumn column) { return GetRowCellValue(rowHandle, column.FieldName); }
-
-        public object GetFocusedRowCellValue(string fieldName) { return GetRowCellValue(FocusedRowHandle, fieldName); }
-
-        public void SetRowCellValue(int rowHandle, string fieldName, object value)
-        {
-            object row = GetRow(rowHandle);
-            if (row == null) return;
-            PropertyDescriptor property = TypeDescriptor.GetProperties(row)[fieldName];
-            if (property == null) return;
-            property.SetValue(row, value);
-            RaiseCellValueChanged(rowHandle, Columns[fieldName], value);
-        }
-
-        public void SetRowCellValue(int rowHandle, GridColumn column, object value) { SetRowCellValue(rowHandle, column.FieldName, value); }
 
         internal void OnColumnsChanged()
         {

@@ -14,7 +14,7 @@ namespace DevExpress.Utils
         public string FormatString { get; set; } = "";
         public FormatType FormatType { get; set; }
 
-        public string Format(object value)
+        internal string Format(object value)
         {
             if (value == null || value == DBNull.Value) return "";
             if (FormatType != FormatType.None && !string.IsNullOrEmpty(FormatString) && value is IFormattable f)
@@ -28,7 +28,6 @@ namespace DevExpress.Utils
         public bool UseBackColor { get; set; }
         public bool UseForeColor { get; set; }
         public bool UseTextOptions { get; set; }
-        public bool UseFont { get; set; }
     }
 
     public class TextOptions
@@ -40,7 +39,6 @@ namespace DevExpress.Utils
     {
         public Color BackColor { get; set; }
         public Color ForeColor { get; set; }
-        public Font Font { get; set; }
         public AppearanceOptions Options { get; } = new AppearanceOptions();
         public TextOptions TextOptions { get; } = new TextOptions();
     }
