@@ -1,5 +1,4 @@
 using System;
-using System.Data.SQLiteUtil;
 using System.Collections.Generic;
 using Entity;
 using System.Data;

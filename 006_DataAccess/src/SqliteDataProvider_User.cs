@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Data.SQLiteUtil;
 using System.Collections.Generic;
 using System.Text;
 using Entity;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ServiceModel;
 using Entity;
+using ReturnValue = RALNEZO.CyriMex.HostContext.ReturnValue;
 
 namespace InternalServiceManager.Interface
 {
@@ -76,7 +77,7 @@ namespace InternalServiceManager.Interface
         /// <param name="userID"></param>
         [OperationContract]
         [FaultContract(typeof(BaseServiceError))]
-        void DeleteUser(long userID);
+        ReturnValue DeleteUser(long userID);
 
         /// <summary>
         /// 验证是否登录成功
@@ -94,7 +95,7 @@ namespace InternalServiceManager.Interface
         /// <returns></returns>
         [OperationContract]
         [FaultContract(typeof(BaseServiceError))]
-        User Login(string qyh, string userName, string pwd);
+        LoginInfo Login(string qyh, string userName, string pwd);
 
         /// <summary>
         /// 获取当前登录用户

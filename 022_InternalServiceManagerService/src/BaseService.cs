@@ -7,7 +7,6 @@ using System.Collections;
 using System.Threading;
 using System.Runtime.Serialization;
 
-using RALNEZO.AppLib.ConfigurationManager;
 using RALNEZO.AppLib.Utility;
 using RALNEZO.AppLib.WCF;
 using RALNEZO.AppLib.WCF.ContextPropagation;
@@ -15,6 +14,7 @@ using RALNEZO.AppLib.WCF.ContextPropagation;
 using InternalServiceManager.Service.BAL;
 using InternalServiceManager.Service;
 using Entity;
+using ReturnValue = RALNEZO.CyriMex.HostContext.ReturnValue;
 using InternalServiceManager.Interface;
 using FeedDotNet;
 #endregion
@@ -1114,13 +1114,13 @@ namespace InternalServiceManager.Service
         private void CheckPermission(string op)
         {
             bool ok = false;
-            if (!AppContext.Current.ContainsKey("UserToken"))
+            if (!RALNEZO.AppLib.WCF.ContextPropagation.AppContext.Current.ContainsKey("UserToken"))
             {
                 ok = true;
             }
             if (!ok)
             {
-                string userToken = AppContext.Current["UserToken"].ToString();
+                string userToken = RALNEZO.AppLib.WCF.ContextPropagation.AppContext.Current["UserToken"].ToString();
                 if (BaseService.userToken != userToken)
                 {
                     ok = true;

@@ -24,6 +24,14 @@ namespace RALNEZO.AppLib.Utility
         /// <summary>
         /// The byte base fixes the size; adding members keeps values below 256.
         /// </summary>
-        None, IE, Http
+        None, IE, Http,
+        /// <summary>
+        /// 使用系统代理设置
+        /// </summary>
+        System,
+        /// <summary>
+        /// 使用浏览器代理设置
+        /// </summary>
+        Browser
     }
 }

@@ -5,6 +5,7 @@ using System.IO;
 using Microsoft.Win32;
 using DataAccess;
 using RALNEZO.AppLib.Utility;
+using PeldaLin.IEDP.BaseClasses;
 using Entity;
 
 

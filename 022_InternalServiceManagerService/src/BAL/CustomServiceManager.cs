@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Entity;
 using DataAccess;
 using RALNEZO.AppLib.Utility;
+using PeldaLin.IEDP.BaseClasses;
 
 namespace InternalServiceManager.Service.BAL
 {

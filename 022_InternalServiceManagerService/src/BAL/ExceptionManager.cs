@@ -5,6 +5,7 @@ using System.Diagnostics;
 
 using Entity;
 using RALNEZO.AppLib.Utility;
+using PeldaLin.IEDP.BaseClasses;
 using DataAccess;
 
 namespace InternalServiceManager.Service.BAL

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 
 using RALNEZO.AppLib.Utility;
+using PeldaLin.IEDP.BaseClasses;
 using FeedDotNet;
 using FeedDotNet.Common;
 using DataAccess;

@@ -9,6 +9,7 @@ using System.Diagnostics;
 using System.Threading;
 using System.Xml;
 using Entity;
+using ReturnValue = RALNEZO.CyriMex.HostContext.ReturnValue;
 
 using RALNEZO.AppLib.Utility;
 using InternalServiceManager.Interface;

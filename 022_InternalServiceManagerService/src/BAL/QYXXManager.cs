@@ -3,6 +3,7 @@ using System.IO;
 
 using Entity;
 using RALNEZO.AppLib.Utility;
+using PeldaLin.IEDP.BaseClasses;
 using DataAccess;
 
 namespace InternalServiceManager.Service.BAL

@@ -1,4 +1,5 @@
 using RALNEZO.AppLib.Utility;
+using PeldaLin.IEDP.BaseClasses;
 using DataAccess;
 
 namespace InternalServiceManager.Service.BAL

@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using InternalServiceManager.Interface;
 using Entity;
+using ReturnValue = RALNEZO.CyriMex.HostContext.ReturnValue;
 using DataAccess;
 using RALNEZO.AppLib.Utility;
+using PeldaLin.IEDP.BaseClasses;
 
 namespace InternalServiceManager.Service.BAL
 {

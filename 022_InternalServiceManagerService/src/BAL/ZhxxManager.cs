@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Entity;
 using DataAccess;
 using RALNEZO.AppLib.Utility;
+using PeldaLin.IEDP.BaseClasses;
 
 namespace InternalServiceManager.Service.BAL
 {
