@@ -29,6 +29,11 @@ namespace PeldaLin.Tests
 
         public IedpDatabase()
         {
+            // System.Data.SQLite finds [SQLiteFunction] classes once, at its first use in the
+            // process; the portal tests may have used SQLite before 007 was loaded.
+            foreach (Type t in typeof(DataProviderService).Assembly.GetTypes())
+                if (t.IsSubclassOf(typeof(SQLiteFunction)))
+                    SQLiteFunction.RegisterFunction(t);
             ConnectionString = Singleton<DataProviderService>.Instance.GetConnectionString();
             string dbFile = new SQLiteConnectionStringBuilder(ConnectionString).DataSource;
             if (File.Exists(dbFile)) File.Delete(dbFile);
