@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Interop;
 using System.Diagnostics.Eventing;
 using InternalServiceManager.Interface;
-using RALNEZO.AppLib.WPF.UX;
 using Entity;
 using System.Net;
 using RALNEZO.AppLib.WCF;

@@ -27,14 +27,14 @@ namespace TELLAFEN.Controls
             // The Shell close command must carry the window itself as its parameter, or the cast
             // in the handler throws.
             CommandManager.RegisterClassCommandBinding(typeof(PopupWindow),
-              new CommandBinding(Microsoft.Windows.Shell.SystemCommands.CloseWindowCommand,
+              new CommandBinding(System.Windows.SystemCommands.CloseWindowCommand,
               OnSystemCommandCloseWindow));
           
         }
 
         private static void OnSystemCommandCloseWindow(object sender, ExecutedRoutedEventArgs e)
         {
-            Microsoft.Windows.Shell.SystemCommands.CloseWindow((Window)e.Parameter);
+            System.Windows.SystemCommands.CloseWindow((Window)e.Parameter);
         }
 
         /// <summary>

@@ -16,7 +16,7 @@ namespace TELLAFEN.UserControls
             InitializeComponent();
 
             // Info is loaded before DataContext is set, so the first binding already sees it.
-            RssViewModel viewModel = new ViewModel.RssViewModel();
+            InformationViewModel viewModel = new ViewModel.InformationViewModel();
             viewModel.LoadInfos();
             this.DataContext = viewModel;
         }

@@ -11,6 +11,7 @@ using RALNEZO.CyriMex.HostContext;
 using System.Windows;
 using InternalServiceManager.Interface;
 using User = Entity.User;
+using Role = RALNEZO.CyriMex.HostContext.Role;
 
 namespace TELLAFEN.ViewModel
 {

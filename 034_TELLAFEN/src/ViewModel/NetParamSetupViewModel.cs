@@ -6,7 +6,6 @@ using InternalServiceManager.Interface;
 using System.Windows;
 using Entity;
 using System.AddIn.Hosting;
-using RALNEZO.CyriMex.HostContext;
 
 namespace TELLAFEN.ViewModel
 {
