@@ -112,14 +112,14 @@ namespace TELLAFEN.AppCode
             proxy.EnableProxy = netParams.ProxyEnable;
             string type = netParams.ProxyType;
             if (string.IsNullOrEmpty(type))
-                proxy.ProxyType = ProxyType.NONE;
+                proxy.ProxyType = ProxyType.None;
             else
             {
                 // ToLower lets "HTTP代理" match as well; the Chinese part must match exactly.
                 switch (type.ToLower())
                 {
                     case "http代理":
-                        proxy.ProxyType = ProxyType.CUSTOM;
+                        proxy.ProxyType = ProxyType.Http;
                         try
                         {
                             // An empty server leaves Address unset while the type stays CUSTOM.
@@ -138,7 +138,7 @@ namespace TELLAFEN.AppCode
                         break;
                     // Unrecognised labels fall back to no proxy.
                     default:
-                        proxy.ProxyType = ProxyType.NONE;
+                        proxy.ProxyType = ProxyType.None;
                         break;
                 }
             }

@@ -57,7 +57,7 @@ namespace TELLAFEN.UserControls
                     AppCode.ServiceRetriever retriever = new AppCode.ServiceRetriever();
                     try
                     {
-                        InternalServiceManager.Interface.ReturnValue rv = null;
+                        RALNEZO.CyriMex.HostContext.ReturnValue rv = null;
                         InternalServiceManager.Interface.IBaseService svc = retriever.GetBaseService();
                         Entity.User current = AppCode.TELLAFENContext.CurrentUser;
 

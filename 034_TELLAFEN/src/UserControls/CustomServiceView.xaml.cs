@@ -73,7 +73,7 @@ namespace TELLAFEN.UserControls
                 }
                 else
                 {
-                    InternalServiceManager.Interface.ReturnValue msg = (InternalServiceManager.Interface.ReturnValue)args.Result;
+                    RALNEZO.CyriMex.HostContext.ReturnValue msg = (RALNEZO.CyriMex.HostContext.ReturnValue)args.Result;
                     if (!msg.Success)
                     {
                         if (!string.IsNullOrEmpty(msg.Message))

@@ -8,6 +8,7 @@ using TELLAFEN.Controls;
 using TELLAFEN.AppCode;
 using Entity;
 using InternalServiceManager.Interface;
+using ReturnValue = RALNEZO.CyriMex.HostContext.ReturnValue;
 
 namespace TELLAFEN.UserControls
 {
