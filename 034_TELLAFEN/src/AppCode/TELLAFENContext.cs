@@ -15,6 +15,11 @@ namespace TELLAFEN.AppCode
     {
         private static List<RALNEZO.CyriMex.HostContext.ServerAddress> hostServerAddressList;
 
+        // Held as object, so this class (and ServiceRetriever, which reads CurrentUser) loads
+        // where WPF and System.AddIn are absent, e.g. under Mono.
+        private static object customServiceView;
+        private static object addInTokens;
+
         /// <summary>
         /// 当前登录用户
         /// ServiceRetriever sends this user's token with every call.
@@ -34,12 +39,20 @@ namespace TELLAFEN.AppCode
         /// <summary>
         /// 当前打开的在线客服窗口
         /// </summary>
-        public static CustomServiceView CustomServiceView { get; set; }
+        public static CustomServiceView CustomServiceView
+        {
+            get { return (CustomServiceView)customServiceView; }
+            set { customServiceView = value; }
+        }
 
         /// <summary>
         /// 已找到的插件
         /// </summary>
-        public static IList<AddInToken> AddInTokens { get; set; }
+        public static IList<AddInToken> AddInTokens
+        {
+            get { return (IList<AddInToken>)addInTokens; }
+            set { addInTokens = value; }
+        }
 
         /// <summary>
         /// 服务器地址集（传给插件）

@@ -81,14 +81,14 @@ namespace TELLAFEN.ViewModel
             Timer timer = null;
             timer = new Timer((state) =>
             {
-                // The chat window clears this when it closes; the poll then stops.
-                if (TELLAFENContext.CustomServiceView == null)
-                {
-                    timer.Dispose();
-                    return;
-                }
                 try
                 {
+                    // The chat window clears this when it closes; the poll then stops.
+                    if (TELLAFENContext.CustomServiceView == null)
+                    {
+                        timer.Dispose();
+                        return;
+                    }
                     List<CSMessage> msgs = FetchMessages(csID);
                     if (msgs.Count > 0)
                     {
