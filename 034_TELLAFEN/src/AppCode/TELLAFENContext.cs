@@ -11,7 +11,7 @@ namespace TELLAFEN.AppCode
     /// What the login sets and the windows read: the signed-in user, the company, the login result,
     /// the add-in tokens and the open chat window.
     /// </summary>
-    internal static class TELLAFENContext
+    public static class TELLAFENContext
     {
         private static List<RALNEZO.CyriMex.HostContext.ServerAddress> hostServerAddressList;
 
