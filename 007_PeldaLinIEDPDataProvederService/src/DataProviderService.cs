@@ -30,8 +30,11 @@ namespace PeldaLin.IEDP.DataProveder.Service
         protected IDbDataAdapter dbadapter;
         protected string connString;
 
-        [DllImport("User32.dll")]
-        public static extern bool MessageBox(IntPtr hwnd, string lpText, string lpCaption, int uType);
+        // User32's MessageBox through WinForms, which also shows it under Mono.
+        public static bool MessageBox(IntPtr hwnd, string lpText, string lpCaption, int uType)
+        {
+            return System.Windows.Forms.MessageBox.Show(lpText, lpCaption) == System.Windows.Forms.DialogResult.OK;
+        }
 
         protected void WriteUpdateError(string errInfo)
         {
