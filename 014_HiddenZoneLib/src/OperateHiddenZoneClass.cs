@@ -5,13 +5,12 @@ namespace HiddenZoneLib
     using System.Runtime.InteropServices;
     
     /// <summary>
-    /// Coclass for IOperateHiddenZone; creating it with new activates the registered COM class by
-    /// this GUID, so it works only where that class is registered.
+    /// Coclass for IOperateHiddenZone. The members the client calls are partial and hand on to the
+    /// stand-in key (OperateHiddenZoneClass.2.cs); the other externs have no implementation.
     /// </summary>
     [Guid("3311A066-2A65-42AA-A031-04F8AE05BED4"), 
-     TypeLibType(2), ClassInterface((short)0), ComSourceInterfaces("HiddenZoneLib._IOperateHiddenZoneEvents\0\0"), 
-     ComImport]
-    public class OperateHiddenZoneClass : IOperateHiddenZone, OperateHiddenZone, _IOperateHiddenZoneEvents_Event
+     TypeLibType(2), ClassInterface((short)0), ComSourceInterfaces("HiddenZoneLib._IOperateHiddenZoneEvents\0\0")]
+    public partial class OperateHiddenZoneClass : IOperateHiddenZone, OperateHiddenZone, _IOperateHiddenZoneEvents_Event
     {
         /// <summary>
         /// Each extern below mirrors the interface member with the same DispId; a change here must
@@ -23,16 +22,14 @@ namespace HiddenZoneLib
         /// <summary>
         /// Connect before any other operation; the int result is a status code, not an exception.
         /// </summary>
-        [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(2)]
-        public virtual extern int UKHiddenConnect(
+        public virtual partial int UKHiddenConnect(
                                                   [MarshalAs(UnmanagedType.BStr), In] string szKey);
         /// <summary>
         /// Ends the session opened by UKHiddenConnect or UKHiddenConnectSelectDrive.
         /// </summary>
-        [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(3)]
-        public virtual extern int UKHiddenDisConnect();
+        public virtual partial int UKHiddenDisConnect();
         /// <summary>
         /// Formatting destroys the existing contents of the hidden area; dwRootSize is sent as is.
         /// </summary>
@@ -47,16 +44,14 @@ namespace HiddenZoneLib
         [DispId(6)]
         public virtual extern int UKHiddenDeleteDir(
                                                     [MarshalAs(UnmanagedType.BStr), In] string szDirName);
-        [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(7)]
-        public virtual extern int UKHiddenCreateFile(
+        public virtual partial int UKHiddenCreateFile(
                                                     [MarshalAs(UnmanagedType.BStr), In] string szFileName);
         /// <summary>
         /// ref BSTR parameters need variables; the native side may hand back a changed string.
         /// </summary>
-        [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(8)]
-        public virtual extern int UKHiddenDeleteFile(
+        public virtual partial int UKHiddenDeleteFile(
                                                      [MarshalAs(UnmanagedType.BStr), In] ref string szFileName);
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(9)]
@@ -91,44 +86,37 @@ namespace HiddenZoneLib
         /// <summary>
         /// The uint handle must be kept and released with UKHiddenCloseFile.
         /// </summary>
-        [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(15)]
-        public virtual extern uint UKHiddenOpenFile(
+        public virtual partial uint UKHiddenOpenFile(
                                                     [MarshalAs(UnmanagedType.BStr), In] ref string szFileName, 
                                                     [In] uint dwFlag);
-        [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(16)]
-        public virtual extern int UKHiddenCloseFile([In] uint hFileHandle);
+        public virtual partial int UKHiddenCloseFile([In] uint hFileHandle);
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(17)]
         public virtual extern void UKHiddenSetFilePos([In] uint fFileHandle, [In] uint dwPos);
-        [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(18)]
-        public virtual extern uint UKHiddenGetFileLength([In] uint hFileHandle);
+        public virtual partial uint UKHiddenGetFileLength([In] uint hFileHandle);
         /// <summary>
         /// Reads advance from the position set by UKHiddenSetFilePos or UKHiddenSetFilePosByForm.
         /// </summary>
-        [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(19)]
         [return: MarshalAs(UnmanagedType.BStr)]
-        public virtual extern string UKHiddenReadFile([In] uint hFileHandle, [In] uint dwLen);
-        [MethodImpl(MethodImplOptions.InternalCall)]
+        public virtual partial string UKHiddenReadFile([In] uint hFileHandle, [In] uint dwLen);
         [DispId(20)]
-        public virtual extern int UKHiddenWriteFile(
+        public virtual partial int UKHiddenWriteFile(
                                                     [In] uint hFileHandle, 
                                                     [MarshalAs(UnmanagedType.BStr), In] string pvarBuffer);
         /// <summary>
         /// Search state is held per object; mixing searches on one instance breaks the sequence.
         /// </summary>
-        [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(21)]
         [return: MarshalAs(UnmanagedType.BStr)]
-        public virtual extern string UKHiddenFindFirstFile(
+        public virtual partial string UKHiddenFindFirstFile(
                                                            [MarshalAs(UnmanagedType.BStr), In] ref string szFindName);
-        [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(22)]
         [return: MarshalAs(UnmanagedType.BStr)]
-        public virtual extern string UKHiddenFindNextFile();
+        public virtual partial string UKHiddenFindNextFile();
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(23)]
         public virtual extern void UKHiddenFindClose();
