@@ -162,3 +162,37 @@ INSERT INTO iedp_modules (modulecode, modulename, CataGuid, isdispinnavbar, shor
 INSERT INTO iedp_modules (modulecode, modulename, CataGuid, isdispinnavbar, shortcutformenuitem, parentcode, islastlevel, redenorder)
     VALUES ('01010000', '用户管理', '', 1, '用户管理(&U)', '01000000', 1, 1);
 INSERT INTO iedp_rolemodule (RoleID, modulecode) VALUES (10, '01010000');
+
+-- 工作台菜单：发票管理(017)、数据上传(017，外包导入标志 DRBZ=N 时不显示 04070000/04080000)
+INSERT INTO iedp_modules (modulecode, modulename, CataGuid, isdispinnavbar, shortcutformenuitem, parentcode, islastlevel, redenorder)
+    VALUES ('02000000', '发票管理', '', 1, '发票管理(&F)', '', 0, 2);
+INSERT INTO iedp_modules (modulecode, modulename, CataGuid, isdispinnavbar, shortcutformenuitem, parentcode, islastlevel, redenorder)
+    VALUES ('02010000', '发票开具', '', 1, '发票开具(&K)', '02000000', 1, 1);
+INSERT INTO iedp_modules (modulecode, modulename, CataGuid, isdispinnavbar, shortcutformenuitem, parentcode, islastlevel, redenorder)
+    VALUES ('02020000', '常用开票项目维护', '', 1, '常用开票项目维护(&M)', '02000000', 1, 2);
+INSERT INTO iedp_modules (modulecode, modulename, CataGuid, isdispinnavbar, shortcutformenuitem, parentcode, islastlevel, redenorder)
+    VALUES ('02030000', '发票验旧汇总', '', 1, '发票验旧汇总(&Y)', '02000000', 1, 3);
+INSERT INTO iedp_modules (modulecode, modulename, CataGuid, isdispinnavbar, shortcutformenuitem, parentcode, islastlevel, redenorder)
+    VALUES ('02050000', '网络发票验旧', '', 1, '网络发票验旧(&W)', '02000000', 1, 4);
+INSERT INTO iedp_modules (modulecode, modulename, CataGuid, isdispinnavbar, shortcutformenuitem, parentcode, islastlevel, redenorder)
+    VALUES ('02090000', '合同信息', '', 1, '合同信息(&H)', '02000000', 1, 5);
+INSERT INTO iedp_modules (modulecode, modulename, CataGuid, isdispinnavbar, shortcutformenuitem, parentcode, islastlevel, redenorder)
+    VALUES ('04000000', '数据上传', '', 1, '数据上传(&D)', '', 0, 3);
+INSERT INTO iedp_modules (modulecode, modulename, CataGuid, isdispinnavbar, shortcutformenuitem, parentcode, islastlevel, redenorder)
+    VALUES ('04070000', '发票信息导入', '', 1, '发票信息导入(&I)', '04000000', 1, 1);
+INSERT INTO iedp_modules (modulecode, modulename, CataGuid, isdispinnavbar, shortcutformenuitem, parentcode, islastlevel, redenorder)
+    VALUES ('04080000', '发票信息上传', '', 1, '发票信息上传(&U)', '04000000', 1, 2);
+INSERT INTO iedp_rolemodule (RoleID, modulecode) VALUES (10, '02010000');
+INSERT INTO iedp_rolemodule (RoleID, modulecode) VALUES (10, '02020000');
+INSERT INTO iedp_rolemodule (RoleID, modulecode) VALUES (10, '02030000');
+INSERT INTO iedp_rolemodule (RoleID, modulecode) VALUES (10, '02050000');
+INSERT INTO iedp_rolemodule (RoleID, modulecode) VALUES (10, '02090000');
+INSERT INTO iedp_rolemodule (RoleID, modulecode) VALUES (10, '04070000');
+INSERT INTO iedp_rolemodule (RoleID, modulecode) VALUES (10, '04080000');
+INSERT INTO iedp_rolemodule (RoleID, modulecode) VALUES (20, '02010000');
+INSERT INTO iedp_rolemodule (RoleID, modulecode) VALUES (20, '02020000');
+INSERT INTO iedp_rolemodule (RoleID, modulecode) VALUES (20, '02030000');
+INSERT INTO iedp_rolemodule (RoleID, modulecode) VALUES (20, '02050000');
+INSERT INTO iedp_rolemodule (RoleID, modulecode) VALUES (20, '02090000');
+INSERT INTO iedp_rolemodule (RoleID, modulecode) VALUES (20, '04070000');
+INSERT INTO iedp_rolemodule (RoleID, modulecode) VALUES (20, '04080000');
