@@ -43,6 +43,8 @@ namespace PeldaLin.Tests
             Assert.Equal("测试路1号", EnterpriseInfo.CurrentKJYWRDZ);
             Assert.Equal("KPD01", EnterpriseInfo.CurrentKPDID);
             Assert.Equal("一号开票点", EnterpriseInfo.CurrentKPDMC);
+            Assert.Equal("国税一分局", EnterpriseInfo.CurrentNSR_SWJG_MC_GS);
+            Assert.Equal("地税一分局", EnterpriseInfo.CurrentNSR_SWJG_MC_DS);
             Assert.Equal("N", EnterpriseInfo.CurrentLXKJBZ);
             // Flags from PeldaLin.IEDP.Config (YjmsSection, operateSection).
             Assert.Equal("N", EnterpriseInfo.CurrentYJMS);
@@ -87,6 +89,18 @@ namespace PeldaLin.Tests
             Assert.Equal(0, login.JudgePwdExit(new User("kpy502", null)));
             Assert.Equal(1, login.Authentication(new User("kpy502", "neu502")));
             Assert.Equal(0, login.Authentication(new User("kpy502", "")));
+        }
+
+        [Fact]
+        public void LastLoginUserIsSavedToTheConfigFile()
+        {
+            LogInService login = Singleton<LogInService>.Instance;
+            login.SaveLoginUser("kpy504");
+            login.SaveLoginUser("kpy505");
+
+            Assert.Equal("kpy505", login.GetLastLoginUser());
+            string file = System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PeldaLin.IEDP.Config"));
+            Assert.Contains("LastLoginUser=\"kpy505\"", file);
         }
 
         [Fact]
