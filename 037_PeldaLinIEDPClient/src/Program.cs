@@ -11,7 +11,7 @@ using PeldaLin.IEDP.SetupRgn;
 
 namespace PeldaLin.IEDP.Client
 {
-    static class Program
+    public static class Program
     {
         /// <summary>
         /// 网络发票开具系统：读配置、建库、读消息列表，开票点未注册时先运行初始化向导，然后登录进入工作台
