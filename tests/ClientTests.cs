@@ -232,7 +232,7 @@ namespace PeldaLin.Tests
         /// <summary>Clicks the wizard's Next button.</summary>
         public static void Next(Wizards.Wizard wizard)
         {
-            wizard.Controls.Find("btnNext", true).OfType<Button>().Single().PerformClick();
+            wizard.Controls.OfType<Button>().Single(b => b.Text.StartsWith("下一步")).PerformClick();
         }
 
         public static void Pump(Func<bool> until, int milliseconds)

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
+using PeldaLin.IEDP.AppConfigService;
+using PeldaLin.IEDP.AppSections;
 using PeldaLin.IEDP.BaseClasses;
 using PeldaLin.IEDP.DataProveder.Service;
 using PeldaLin.IEDP.GlobalInfo;
@@ -24,7 +26,7 @@ namespace PeldaLin.IEDP
         public EdpWorkbench()
         {
             InitializeComponent();
-            this.Text = Singleton<SystemCfg>.Instance.GetCustomSection<PeldaLin.IEDP.AppSections.SystemInfoSection>("ApplicationSection").SysName;
+            this.Text = Singleton<SystemCfg>.Instance.GetCustomSection<SystemInfoSection>("ApplicationSection").SysName;
             BuildMenu();
             Singleton<StatusBarService>.Instance.Attch(this.barManager);
         }
