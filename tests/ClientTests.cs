@@ -140,6 +140,7 @@ namespace PeldaLin.Tests
 
                 using (LoginForm login = new LoginForm())
                 {
+                    login.Show();
                     Assert.Equal("kpy01", Ui.Find<TextBox>(login, "txtUserName").Text);
                     Assert.Equal(DialogResult.OK, Login(login, "admin", "admin1"));
                 }

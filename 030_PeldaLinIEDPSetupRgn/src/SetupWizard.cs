@@ -51,7 +51,7 @@ namespace PeldaLin.IEDP.SetupRgn
         private string nsrsbh = string.Empty;
         private string nsrmc = string.Empty;
         private string syncErrorMessage = string.Empty;
-        string timeout;
+        string timeout = "0";
 
         #endregion
        
