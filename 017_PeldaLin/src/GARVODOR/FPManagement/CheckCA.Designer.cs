@@ -1,4 +1,4 @@
-namespace PeldaLin.GARVODOR.FPManagement
+namespace PeldaLin.IEDP.FPManagement
 {
     partial class CheckCA
     {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-namespace PeldaLin.GARVODOR.FPManagement
+namespace PeldaLin.IEDP.FPManagement
 {
     public partial class CheckCA : Form
     {

@@ -7,7 +7,7 @@ using System.Drawing;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
-using PeldaLin.GARVODOR.FPManagement.Validator;
+using PeldaLin.IEDP.FPManagement.Validator;
 using Jint;
 using DevExpress.XtraEditors.Repository;
 using System.IO;
@@ -18,13 +18,13 @@ using System.Drawing.Design;
 using DevExpress.XtraEditors.Controls;
 using System.ComponentModel.Design.Serialization;
 using DevExpress.Utils;
-using PeldaLin.GARVODOR.FPManagement.Properties;
+using PeldaLin.IEDP.FPManagement.Properties;
 using System.Drawing.Printing;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using System.Text.RegularExpressions;
 
-namespace PeldaLin.GARVODOR.FPManagement
+namespace PeldaLin.IEDP.FPManagement
 {
     public class FPKJControl : UserControl
     {
@@ -38,7 +38,7 @@ namespace PeldaLin.GARVODOR.FPManagement
         private Graphics globalGPI = null;
         private const string FUNC_NUM_UPPER = "NumUpper";//小写转大写函数名
         private string currencyText = string.Empty;//格式为当前币种显示文本
-        private Jint.JintEngine jintEngine = new JintEngine();
+        private Jint.Engine jintEngine = new Engine();
         private List<ControlDiscrit> FPControlsDiscs = new List<ControlDiscrit>();
         private List<Control> removeRowButtons = new List<Control>();
         private String qrcodePath;//二维码存放路径
@@ -334,7 +334,7 @@ namespace PeldaLin.GARVODOR.FPManagement
                 zydGridCellPropertyList = (List<ZDYGridCellProperty>)Utility.BinaryDeserialize(designerInfo.ZdypmGridItem);
             }
             this.FPControlsDiscs.Clear();
-            XmlDocument xmlDoc = (XmlDocument)JavaScriptConvert.DeserializeXmlNode(designerInfo.FPMB);
+            XmlDocument xmlDoc = (XmlDocument)JsonConvert.DeserializeXmlNode(designerInfo.FPMB);
 
             XmlNode xnVersion = xmlDoc.SelectSingleNode("root/version");
             if (xnVersion != null)
@@ -415,7 +415,7 @@ namespace PeldaLin.GARVODOR.FPManagement
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.LoadXml(sb.ToString());
 
-            XmlDocument fpmbDoc = (XmlDocument)JavaScriptConvert.DeserializeXmlNode(designerInfo.FPMB);
+            XmlDocument fpmbDoc = (XmlDocument)JsonConvert.DeserializeXmlNode(designerInfo.FPMB);
             XmlNode node1 = fpmbDoc.ImportNode(xmlDoc.FirstChild, true);
             XmlNode root = fpmbDoc.SelectSingleNode("root/mxdata");
 
@@ -2281,7 +2281,7 @@ namespace PeldaLin.GARVODOR.FPManagement
                         continue;
                     }
 
-                    objResult = jintEngine.Run(FormatJS(ParseFormula(RemoveNumUpper(kp.Value))));
+                    objResult = jintEngine.Execute(FormatJS(ParseFormula(RemoveNumUpper(kp.Value))), new Jint.Parser.ParserOptions { Tolerant = true }).GetCompletionValue().ToObject();
                     if (objResult == null)
                     {
                         continue;
@@ -2351,7 +2351,7 @@ namespace PeldaLin.GARVODOR.FPManagement
                     {
                         continue;
                     }
-                    objResult = jintEngine.Run(FormatJS(ParseGridCellFormula(dicGridRowControls[rowindex], RemoveNumUpper(kp.Value))));
+                    objResult = jintEngine.Execute(FormatJS(ParseGridCellFormula(dicGridRowControls[rowindex], RemoveNumUpper(kp.Value))), new Jint.Parser.ParserOptions { Tolerant = true }).GetCompletionValue().ToObject();
                     if (objResult == null)
                     {
                         continue;

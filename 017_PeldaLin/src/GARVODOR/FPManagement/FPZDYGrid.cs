@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using DevExpress.XtraVerticalGrid;
 using DevExpress.XtraVerticalGrid.Events;
 
-namespace PeldaLin.GARVODOR.FPManagement
+namespace PeldaLin.IEDP.FPManagement
 {
     /// <summary>
     /// Edits the caller's column list and formula list in place, so changes are visible to the

@@ -9,10 +9,9 @@ using System.Windows.Forms;
 
 using OrgPackService;
 using BasPostMeta;
-using PeldaLin.GARVODOR.GlobalInfo;
-using PeldaLin.GARVODOR.FPManagement.Util;
+using PeldaLin.IEDP.GlobalInfo;
 
-namespace PeldaLin.GARVODOR.FPManagement
+namespace PeldaLin.IEDP.FPManagement
 {
     /// <summary>
     /// Builds the handed-in or cancelled invoice request as a single sub-package and reads the

@@ -2,10 +2,10 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Windows.Forms;
-using PeldaLin.GARVODOR.BaseClasses;
-using PeldaLin.GARVODOR.GlobalInfo;
+using PeldaLin.IEDP.BaseClasses;
+using PeldaLin.IEDP.GlobalInfo;
 
-namespace PeldaLin.GARVODOR.FPManagement
+namespace PeldaLin.IEDP.FPManagement
 {
     public static class IOService
     {

@@ -5,7 +5,7 @@ using System.Drawing;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
 
-namespace PeldaLin.GARVODOR.FPManagement
+namespace PeldaLin.IEDP.FPManagement
 {
     public class InvoiceDetailSubReport : DevExpress.XtraReports.UI.XtraReport
     {

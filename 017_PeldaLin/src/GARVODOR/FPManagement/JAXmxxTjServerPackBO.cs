@@ -5,7 +5,7 @@ using System.Text;
 using System.IO;
 using System.Xml;
 
-namespace PeldaLin.GARVODOR.FPManagement
+namespace PeldaLin.IEDP.FPManagement
 {
     /// <summary>
     /// Builds a single request that can hold add, update and delete sections, and reads the reply;
@@ -41,7 +41,7 @@ namespace PeldaLin.GARVODOR.FPManagement
             XmlTextWriter xmlTextWriter = new XmlTextWriter(ms, Encoding.GetEncoding("gb2312"));//写文件流
             xmlTextWriter.WriteProcessingInstruction("xml", "version=\"1.0\" encoding=\"utf-8\"");
             xmlTextWriter.WriteStartElement("taxXML");//根节点
-            xmlTextWriter.WriteElementString("NSRDZDAH", PeldaLin.GARVODOR.GlobalInfo.EnterpriseInfo.CurrentNSRDZDAH);//纳税人地址代码
+            xmlTextWriter.WriteElementString("NSRDZDAH", PeldaLin.IEDP.GlobalInfo.EnterpriseInfo.CurrentNSRDZDAH);//纳税人地址代码
 
             if (inDs != null)
             {
@@ -82,8 +82,8 @@ namespace PeldaLin.GARVODOR.FPManagement
                 xmlTextWriter.WriteElementString("JSDW_LXDH", dr["JSDW_LXDH"].ToString());
                 // The builder's tax number and name come from the global enterprise info, not from
                 // the row.
-                xmlTextWriter.WriteElementString("SGDW_NSRSBH", PeldaLin.GARVODOR.GlobalInfo.EnterpriseInfo.CurrentNSRSBH);
-                xmlTextWriter.WriteElementString("SGDW_NSRMC", PeldaLin.GARVODOR.GlobalInfo.EnterpriseInfo.CurrentKJYWRMC);
+                xmlTextWriter.WriteElementString("SGDW_NSRSBH", PeldaLin.IEDP.GlobalInfo.EnterpriseInfo.CurrentNSRSBH);
+                xmlTextWriter.WriteElementString("SGDW_NSRMC", PeldaLin.IEDP.GlobalInfo.EnterpriseInfo.CurrentKJYWRMC);
                 xmlTextWriter.WriteElementString("SGDW_LXR", dr["SGDW_LXR"].ToString());
                 xmlTextWriter.WriteElementString("SGDW_LXDH", dr["SGDW_LXDH"].ToString());
                 xmlTextWriter.WriteElementString("SGXKZFZJG", dr["SGXKZFZJG"].ToString());
@@ -134,8 +134,8 @@ namespace PeldaLin.GARVODOR.FPManagement
                 xmlTextWriter.WriteElementString("JSDW_MC", dr["JSDW_MC"].ToString());
                 xmlTextWriter.WriteElementString("JSDW_LXR", dr["JSDW_LXR"].ToString());
                 xmlTextWriter.WriteElementString("JSDW_LXDH", dr["JSDW_LXDH"].ToString());
-                xmlTextWriter.WriteElementString("SGDW_NSRSBH", PeldaLin.GARVODOR.GlobalInfo.EnterpriseInfo.CurrentNSRSBH);
-                xmlTextWriter.WriteElementString("SGDW_NSRMC", PeldaLin.GARVODOR.GlobalInfo.EnterpriseInfo.CurrentKJYWRMC);
+                xmlTextWriter.WriteElementString("SGDW_NSRSBH", PeldaLin.IEDP.GlobalInfo.EnterpriseInfo.CurrentNSRSBH);
+                xmlTextWriter.WriteElementString("SGDW_NSRMC", PeldaLin.IEDP.GlobalInfo.EnterpriseInfo.CurrentKJYWRMC);
                 xmlTextWriter.WriteElementString("SGDW_LXR", dr["SGDW_LXR"].ToString());
                 xmlTextWriter.WriteElementString("SGDW_LXDH", dr["SGDW_LXDH"].ToString());
                 xmlTextWriter.WriteElementString("SGXKZFZJG", dr["SGXKZFZJG"].ToString());
@@ -182,7 +182,7 @@ namespace PeldaLin.GARVODOR.FPManagement
             // Decoded only for the log; the raw bytes are what gets sent.
             string reportStr = System.Text.Encoding.GetEncoding("gb2312").GetString(buffer);
 
-            PeldaLin.GARVODOR.IOService.WriteXmlLog(string.Format("{0}   建安项目信息请求业务报文:\r\n{1}", DateTime.Now, reportStr));
+            IOService.WriteXmlLog(string.Format("{0}   建安项目信息请求业务报文:\r\n{1}", DateTime.Now, reportStr));
 
             List<BasPostMeta.subPackageType> pt = new List<BasPostMeta.subPackageType>();
             BasPostMeta.subPackageType p1 = new BasPostMeta.subPackageType();

@@ -6,9 +6,9 @@ using System.Text;
 using System.Collections.Generic;
 using BasPostMeta;
 using OrgPackService;
-using PeldaLin.GARVODOR.GlobalInfo;
+using PeldaLin.IEDP.GlobalInfo;
 
-namespace PeldaLin.GARVODOR.FPManagement
+namespace PeldaLin.IEDP.FPManagement
 {
     public class KbycxxcjServerPackBO : DefaultSubPackBO
     {

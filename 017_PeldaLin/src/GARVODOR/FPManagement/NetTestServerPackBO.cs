@@ -7,7 +7,7 @@ using System.Xml;
 using System.IO;
 using System.Data;
 
-namespace PeldaLin.GARVODOR.FPManagement
+namespace PeldaLin.IEDP.FPManagement
 {    
     /// <summary>
     /// Builds an empty request used only to check that the tax server answers, and judges the reply

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using PeldaLin.IEDP.Message;
 
 namespace PeldaLin.IEDP.FPManagement
 {

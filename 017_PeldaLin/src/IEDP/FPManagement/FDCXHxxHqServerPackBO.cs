@@ -3,18 +3,12 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using System.Data;
-using PeldaLin.Framework.BasPost;
 using System.Xml;
-using PeldaLin.Framework.BasPost.DBObject;
-using PeldaLin.Framework.BasPost.SubSys.BasPostMetaProto;
 using System.IO;
-using PeldaLin.Framework.CBOFramework;
-using PeldaLin.Framework.Encrypt.TaxEncrypt;
 using System.Data.SqlClient;
 using PeldaLin.IEDP.BaseClasses;
-using PeldaLin.IEDP.OrgPackService;
+using OrgPackService;
 using PeldaLin.IEDP.DataProveder;
-using PeldaLin.IEDP.XMLCommunicateService;
 using PeldaLin.IEDP.GlobalInfo;
 
 namespace PeldaLin.IEDP.FPManagement

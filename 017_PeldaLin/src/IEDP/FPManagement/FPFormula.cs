@@ -12,7 +12,7 @@ namespace PeldaLin.IEDP.FPManagement
         private bool changed = false;
 
         //脚本引擎
-        private Jint.JintEngine jintEngine = new Jint.JintEngine();
+        private Jint.Engine jintEngine = new Jint.Engine();
 
         //取数公式集合
         private List<ItemFormula> itemFormulae;
@@ -239,7 +239,7 @@ namespace PeldaLin.IEDP.FPManagement
             {
                 // Any exception from the engine, such as a syntax error from unbalanced operators,
                 // is caught below and reported as a failed check with an empty errorMsg.
-                object result = jintEngine.Run(sb.ToString());
+                object result = jintEngine.Execute(sb.ToString(), new Jint.Parser.ParserOptions { Tolerant = true }).GetCompletionValue().ToObject();
 
                 if (result == null)
                 {

@@ -1,9 +1,5 @@
-using PeldaLin.IEDP.BusinessRules;
 using PeldaLin.IEDP.CommunicatServic;
 using PeldaLin.IEDP.DataProveder.Service;
-using PeldaLin.IEDP.FPManagement.Code;
-using PeldaLin.IEDP.FPManagement.Common;
-using PeldaLin.IEDP.FPManagement.UserControls;
 using PeldaLin.IEDP.GlobalInfo;
 using PeldaLin.IEDP.LogServices;
 using OrgPackService;

@@ -6,23 +6,13 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Management;
 using PeldaLin.IEDP.DataProveder.Service;
-using PeldaLin.IEDP.BaseClasses.Service;
 using PeldaLin.IEDP.LogServices;
 using PeldaLin.IEDP.GlobalInfo;
 using PeldaLin.IEDP.CommunicatServic;
-using PeldaLin.IEDP.MessageService.MessageSrv;
 namespace PeldaLin.IEDP.FPManagement
 {
     public partial class FPManage
     {
-        /// <summary>
-        /// 转义SQL字符串常量中的单引号
-        /// </summary>
-        private static string EscapeSqlLiteral(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
         /// <summary>
         /// 根据类型获取模版ID
         /// </summary>

@@ -5,7 +5,6 @@ using PeldaLin.IEDP.DataProveder.Service;
 using PeldaLin.IEDP.GlobalInfo;
 using System.Data;
 using System.Windows.Forms;
-using PeldaLin.IEDP.DataProveder.DbHelper;
 using PeldaLin.IEDP.BaseClasses;
 using OrgPackService;
 using PeldaLin.IEDP.CommunicatServic;
@@ -727,16 +726,6 @@ namespace PeldaLin.IEDP.FPManagement
                 return ds.Tables[0].Rows[0][0].ToString();
         }
 
-        /// <summary>
-        /// 转义SQL字符串中的单引号
-        /// </summary>
-        private static string EscapeSql(string value)
-        {
-            // Doubles each single quote so the value stays inside a quoted SQL literal. For
-            // example, O'Neil becomes O''Neil. Null stays null, and string concatenation then adds
-            // nothing.
-            return value == null ? null : value.Replace("'", "''");
-        }
 
     }
 }

@@ -8,8 +8,7 @@ using PeldaLin.IEDP.BaseClasses;
 using PeldaLin.IEDP.DataProveder.Service;
 using PeldaLin.IEDP.GlobalInfo;
 using System.Data;
-using Update;
-using CommunicatServic;
+using PeldaLin.IEDP.CommunicatServic;
 
 namespace PeldaLin.IEDP.FPManagement
 {

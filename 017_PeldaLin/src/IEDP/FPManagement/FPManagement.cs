@@ -3,10 +3,9 @@ using System.Data;
 
 using System.Xml.Serialization;
 using System.Windows.Forms;
-using PeldaLin.IEDP.LogModule;
 
 using PeldaLin.IEDP.BaseClasses;
-using PeldaLin.IEDP.OrgPackService;
+using OrgPackService;
 
 namespace PeldaLin.IEDP.FPManagement
 {
@@ -507,10 +506,5 @@ namespace PeldaLin.IEDP.FPManagement
             }
         }
 
-        //转义SQL字符串值中的单引号
-        private static string EscapeSqlValue(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
     }
 }

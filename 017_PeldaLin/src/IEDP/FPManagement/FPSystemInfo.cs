@@ -1,7 +1,6 @@
 using System;
 using PeldaLin.IEDP.BaseClasses;
 using PeldaLin.IEDP.DataProveder.Service;
-using PeldaLin.IEDP.Reporting.EngineControl.Utility;
 
 namespace PeldaLin.IEDP.FPManagement
 {

@@ -791,7 +791,7 @@ namespace PeldaLin.IEDP.FPManagement
                                 bool resp = OrgPackService.OrgPackSrv.ProceByReturnTirPack(respData, out msg_cwm, out msg_scsm);
                                 if (msg_cwm != "-3")
                                 {
-                                    string fpid = FPManage.GetFpkpidByFPDMHM(drs[0]["FPZL_DM"].ToString(), drs[0]["FP_DM"].ToString(), drs[0]["FPHM"].ToString());
+                                    string fpid = FPManage.CheckKjxx(drs[0]["FPZL_DM"].ToString(), drs[0]["FP_DM"].ToString(), drs[0]["FPHM"].ToString());
 
                                     string kjid = FPManage.GetNewRowID();
                                     DataSet xxbg_kc = SetFPKC(drs[0]["FPZL_DM"].ToString(), drs[0]["FP_DM"].ToString(), drs[0]["FPHM"].ToString());
@@ -882,7 +882,7 @@ namespace PeldaLin.IEDP.FPManagement
                 {
                     for (int i = 0; i < rc_kbj; i++)
                     {
-                        DataSet ds_jc = FPManage.GetJC();
+                        DataSet ds_jc = FPManage.GetAvialableKC();
                         drs[0] = dsFPKB.Tables[0].Rows[i];
 
                         DataSet ds_hx = FPManage.GetNullHxKC();
@@ -1189,7 +1189,7 @@ namespace PeldaLin.IEDP.FPManagement
         {
             int fphmn = 0;
             fphmn = int.Parse(fphm);
-            DataSet dsKC = FPManage.GetKCByZL_DM(fpzl_dm, fp_dm);
+            DataSet dsKC = FPManage.GetKCByZLAndDm(fpzl_dm, fp_dm);
 
             for (int i = 0; i < dsKC.Tables[0].Rows.Count; i++)
             {

@@ -12,7 +12,6 @@ using PeldaLin.IEDP.CommunicatServic;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Mask;
 using DevExpress.XtraEditors.Controls;
-using TransactionModule;
 using PeldaLin.IEDP.BaseClasses;
 
 using OrgPackService;
@@ -158,7 +157,7 @@ namespace PeldaLin.IEDP.FPManagement
                                     // extension rows are deleted first, so a second upload of the
                                     // same invoice replaces the record instead of adding a
                                     // duplicate.
-                                    string oldkpid = FPManage.GetFpkpidByFPDMHM(fpzl_dm, fp_dm, fphm);
+                                    string oldkpid = FPManage.CheckKjxx(fpzl_dm, fp_dm, fphm);
                                     string kpid = FPManage.GetNewRowID();
                                     // The main row and the extension row share one KPID, which
                                     // links them.
@@ -222,7 +221,7 @@ namespace PeldaLin.IEDP.FPManagement
                         string fp_dm = cmbKB_FPDM.Text.Trim();
                         string qh = txtFPQH.Text.Trim();
                         string zh = txtFPZH.Text.Trim();
-                        DataSet jcds = FPManage.GetJC();
+                        DataSet jcds = FPManage.GetAvialableKC();
                         DataSet hxkcds = FPManage.GetNullHxKC();
                         DataTable hxkcds_ds = hxkcds.Tables[0];
                         DataRow hxkcdr = hxkcds_ds.NewRow();
@@ -451,7 +450,7 @@ namespace PeldaLin.IEDP.FPManagement
 
         private void InitFPMC()
         {
-            DataSet ds = FPManage.GetFPMC_DM();
+            DataSet ds = FPManage.GetFPZL_DM();
             cmbFPMC.Properties.Items.Clear();
             cmbKB_FPMC.Properties.Items.Clear();
             if (ds.Tables[0].Rows.Count > 0)
@@ -1000,7 +999,7 @@ namespace PeldaLin.IEDP.FPManagement
         {
             long row_fphm = 0;
             row_fphm = long.Parse(fphm);
-            DataSet ds = FPManage.GetKCByZL_DM(fpzl_dm, fp_dm);
+            DataSet ds = FPManage.GetKCByZLAndDm(fpzl_dm, fp_dm);
             for (int j = 0; j < ds.Tables[0].Rows.Count; j++)
             {
                 DataRow dr = ds.Tables[0].Rows[j];

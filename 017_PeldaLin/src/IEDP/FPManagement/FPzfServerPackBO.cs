@@ -68,7 +68,7 @@ namespace PeldaLin.IEDP.FPManagement
             string postString = System.Text.Encoding.GetEncoding("gb2312").GetString(postBytes);
 
 
-            LogModule.IOService.WriteXmlLog(string.Format("{0}   发票作废请求业务报文:\r\n{1}", DateTime.Now, postString));
+            IOService.WriteXmlLog(string.Format("{0}   发票作废请求业务报文:\r\n{1}", DateTime.Now, postString));
             #endregion
 
 
@@ -93,7 +93,7 @@ namespace PeldaLin.IEDP.FPManagement
             {
                 string strPost = System.Text.Encoding.GetEncoding("gb2312").GetString((byte[])bizdata);
 
-                LogModule.IOService.WriteXmlLog(string.Format("{0}   发票作废返回业务报文:\r\n{1}", DateTime.Now, strPost));
+                IOService.WriteXmlLog(string.Format("{0}   发票作废返回业务报文:\r\n{1}", DateTime.Now, strPost));
 
                 DataSet ds = GetResponseDS(strPost, "taxXML");
 

@@ -7,16 +7,11 @@ using System.Text;
 using System.Windows.Forms;
 using System.Xml;
 using BasPostMeta;
-using PeldaLin.CommunicatService;
-using PeldaLin.CommunicatService.TaxAdapter;
 using PeldaLin.IEDP.BaseClasses;
-using PeldaLin.IEDP.CLP.Services.OrganConfigManage;
 using PeldaLin.IEDP.DataProveder.Service;
 using PeldaLin.IEDP.GlobalInfo;
 using PeldaLin.IEDP.LogServices;
-using PeldaLin.IEDP.OrganConfigManage;
 using Res = PeldaLin.IEDP.FPManagement.Properties.Resources;
-using PeldaLin.IEDP.MessageService;
 using System.Data.SqlClient;
 using OrgPackService;
 
@@ -168,7 +163,7 @@ namespace PeldaLin.IEDP.FPManagement
                         // conversion a single root element. Empty MBXX leaves MB_ALL as an empty
                         // string.
                         string jsonTest1 = "{root:" + rr["MBXX"].ToString() + "}";
-                        XmlNode node1 = (XmlNode)Newtonsoft.Json.JavaScriptConvert.DeserializeXmlNode(jsonTest1);
+                        XmlNode node1 = (XmlNode)Newtonsoft.Json.JsonConvert.DeserializeXmlNode(jsonTest1);
                         password = node1.OuterXml;
                     }
                     string PRINT_MB = string.Empty;
@@ -177,7 +172,7 @@ namespace PeldaLin.IEDP.FPManagement
                         if (!string.IsNullOrEmpty(rr["PRINT_MB"].ToString()))
                         {
                             string jsonTest2 = "{root:" + rr["PRINT_MB"].ToString() + "}";
-                            XmlNode node2 = (XmlNode)Newtonsoft.Json.JavaScriptConvert.DeserializeXmlNode(jsonTest2);
+                            XmlNode node2 = (XmlNode)Newtonsoft.Json.JsonConvert.DeserializeXmlNode(jsonTest2);
                             PRINT_MB = node2.OuterXml;
 
                         }

@@ -1,16 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using PeldaLin.Framework.BasPost;
-using PeldaLin.Framework.CBOFramework;
 using System.Data;
 using System.Xml;
-using PeldaLin.Framework.BasPost.DBObject;
 using System.IO;
-using PeldaLin.Framework.BasPost.SubSys.BasPostMetaProto;
 using PeldaLin.IEDP.BaseClasses;
 using PeldaLin.IEDP.DataProveder.Service;
-using PeldaLin.IEDP.OrgPackService;
+using OrgPackService;
 using PeldaLin.IEDP.GlobalInfo;
 using PeldaLin.IEDP.LogServices;
 

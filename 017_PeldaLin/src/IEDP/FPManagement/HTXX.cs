@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using PeldaLin.IEDP.DataProveder.Service;
 using PeldaLin.IEDP.BaseClasses;
 using PeldaLin.IEDP.GlobalInfo;
-using PeldaLin.IEDP.Message;
 
 using System.Collections;
 using PeldaLin.IEDP.FPManagement;

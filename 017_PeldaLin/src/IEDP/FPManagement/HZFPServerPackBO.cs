@@ -5,7 +5,6 @@ using System.IO;
 using System.Xml;
 using PeldaLin.IEDP.FPManagement;
 using PeldaLin.IEDP.GlobalInfo;
-using PeldaLin.IEDP.Message;
 using PeldaLin.IEDP.BaseClasses;
 using BasPostMeta;
 using System.Data;

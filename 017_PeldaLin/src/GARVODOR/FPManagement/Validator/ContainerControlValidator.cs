@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 
-namespace PeldaLin.GARVODOR.FPManagement.Validator
+namespace PeldaLin.IEDP.FPManagement.Validator
 {
     /// <summary>
     /// Keeps one validator list per control, checks them together in Valide or one control at a

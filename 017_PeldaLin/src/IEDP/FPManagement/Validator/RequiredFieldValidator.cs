@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using PeldaLin.IEDP.BaseClasses.Validator;
 
 namespace PeldaLin.IEDP.FPManagement.Validator
 {
