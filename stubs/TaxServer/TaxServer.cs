@@ -23,7 +23,7 @@ using OrgPackService;
 
 namespace TaxServer
 {
-    public class TaxServer
+    public partial class TaxServer
     {
         private static readonly Encoding gb2312 = Encoding.GetEncoding("gb2312");
         private static readonly XmlSerializer serializer = new XmlSerializer(typeof(tiripPackageType));
@@ -67,6 +67,7 @@ namespace TaxServer
                 { "WP17", UploadClerks },
                 { "WP18", QueryClerks },
             };
+            AddInvoiceServices();
         }
 
         public void Start()

@@ -193,8 +193,9 @@ namespace PeldaLin.IEDP.FPManagement
                                         //数据同步成功时
                                         List<string> urSql = new List<string>();
                                         // The batch is marked uploaded by its ID range from minMid
-                                        // to maxMid, limited to the current taxpayer and terminal.
-                                        urSql.Add("update IEDP_FP_KJXX set SCZT=1 where NSRDZDAH='" + EnterpriseInfo.CurrentNSRDZDAH + "' and KPDID='" + EnterpriseInfo.CurrentKPDID + "' and ID>='" + minMid + "' and ID<='" + maxMid + "'");
+                                        // to maxMid and its kind, limited to the current taxpayer
+                                        // and terminal.
+                                        urSql.Add("update IEDP_FP_KJXX set SCZT=1 where NSRDZDAH='" + EnterpriseInfo.CurrentNSRDZDAH + "' and KPDID='" + EnterpriseInfo.CurrentKPDID + "' and ID>='" + minMid + "' and ID<='" + maxMid + "' and KPID in (select KPID FROM IEDP_FP_KJXX_KZ where SFHZFP=0 and SFZFFP=0)");
                                         dps.ExcuteCommandWithNonData(urSql.ToArray());
                                     }
                                     else if (!bState && HTTP_RTCODE.Equals("-3"))
@@ -291,7 +292,7 @@ namespace PeldaLin.IEDP.FPManagement
                                             string kpid = ds1.Tables[0].Rows[i][0].ToString();
                                             urSql.Add("update IEDP_FP_KJXX_KZ set ZFSCBZ=1 where  KPID='" + EscapeSql(kpid) + "'");
                                         }
-                                        urSql.Add("update IEDP_FP_KJXX set SCZT=1 where NSRDZDAH='" + EnterpriseInfo.CurrentNSRDZDAH + "' and KPDID='" + EnterpriseInfo.CurrentKPDID + "' and ID>='" + minMid + "' and ID<='" + maxMid + "'");
+                                        urSql.Add("update IEDP_FP_KJXX set SCZT=1 where NSRDZDAH='" + EnterpriseInfo.CurrentNSRDZDAH + "' and KPDID='" + EnterpriseInfo.CurrentKPDID + "' and ID>='" + minMid + "' and ID<='" + maxMid + "' and KPID in (select KPID FROM IEDP_FP_KJXX_KZ where SFZFFP=1)");
                                         dps.ExcuteCommandWithNonData(urSql.ToArray());
                                     }
                                     else if (!bState && HTTP_RTCODE.Equals("-3"))//3代表局端数据已存在，存在此情况不予同步，直接修改成SCZT为已同步
@@ -382,7 +383,7 @@ namespace PeldaLin.IEDP.FPManagement
                                 {
                                     //数据同步成功时
                                     List<string> urSql = new List<string>();
-                                    urSql.Add("update IEDP_FP_KJXX set SCZT=1 where NSRDZDAH='" + EnterpriseInfo.CurrentNSRDZDAH + "' and KPDID='" + EnterpriseInfo.CurrentKPDID + "' and ID>='" + minMid + "' and ID<='" + maxMid + "'");
+                                    urSql.Add("update IEDP_FP_KJXX set SCZT=1 where NSRDZDAH='" + EnterpriseInfo.CurrentNSRDZDAH + "' and KPDID='" + EnterpriseInfo.CurrentKPDID + "' and ID>='" + minMid + "' and ID<='" + maxMid + "' and KPID in (select KPID FROM IEDP_FP_KJXX_KZ where SFHZFP=1 and SFZFFP=0)");
                                     dps.ExcuteCommandWithNonData(urSql.ToArray());
                                 }
                                 else if (!bState && HTTP_RTCODE.Equals("-3"))//3代表局端数据已存在，存在此情况不予同步，直接修改成SCZT为已同步

@@ -83,6 +83,26 @@ namespace PeldaLin.IEDP.FPManagement
 				newRow["FP_KCZT_DM"] = srcRow["KCZT_DM"];
 				localDS.Tables[0].Rows.Add(newRow);
 			}
+			//以局端的有效库存替换本开票点的库存
+			IDbDataParameter[] pa = new IDbDataParameter[2];
+			object[] values = { EnterpriseInfo.CurrentNSRDZDAH, EnterpriseInfo.CurrentKPDID };
+			for (int i = 0; i < pa.Length; i++)
+			{
+				pa[i] = dps.GetDbFactory().CreateParameter();
+				pa[i].ParameterName = "@p" + i;
+				pa[i].Value = values[i];
+			}
+			DataSet oldDS = dps.DoDataSet("select * from IEDP_FP_KC where NSRDZDAH=@p0 and KPDID=@p1", pa);
+			foreach (DataRow row in oldDS.Tables[0].Rows)
+			{
+				row.Delete();
+			}
+			if (!dps.UpdateDataSetsWithTransaction(new DataSet[] { oldDS, localDS }, new string[] { "IEDP_FP_KC", "IEDP_FP_KC" }))
+			{
+				error = "保存有效库存信息失败！";
+				errcode = "-3";
+				rtnstate = false;
+			}
 		}
 	}
 }
