@@ -176,6 +176,39 @@ namespace PeldaLin.Tests
             Assert.Null(Singleton<LogInService>.Instance.CurrentUser);
         }
 
+        [Fact]
+        public void AModuleFromTheMenuOpensInATabThatEdpWorkbenchCloseCloses()
+        {
+            AddPointWithClerks();
+            List<string> messages = new List<string>();
+            int pagesOpen = -1, pagesAfterClose = -1;
+            string title = null, screen = null;
+            Ui.Run(() =>
+            {
+                using (Ui.Answer(messages))
+                {
+                    using (LoginForm login = new LoginForm())
+                        Assert.Equal(DialogResult.OK, Login(login, "kpy01", "kpy1"));
+                    using (EdpWorkbench workbench = new EdpWorkbench())
+                    {
+                        workbench.Show();
+                        ToolStripMenuItem invoices = workbench.MainMenuStrip.Items.Cast<ToolStripMenuItem>().Single(i => i.Text == "发票管理(&F)");
+                        invoices.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "发票开具(&K)").PerformClick();
+                        TabControl pages = Ui.Find<TabControl>(workbench, "tabModules");
+                        pagesOpen = pages.TabCount;
+                        title = pages.SelectedTab.Text;
+                        screen = pages.SelectedTab.Controls.Cast<Control>().Single().GetType().Name;
+                        EdpWorkbench.Close(pages.SelectedTab.Controls[0]);
+                        pagesAfterClose = pages.TabCount;
+                    }
+                }
+            });
+            Assert.Equal(1, pagesOpen);
+            Assert.Equal("发票开具", title);
+            Assert.Equal("FPList", screen);
+            Assert.Equal(0, pagesAfterClose);
+        }
+
         private static DialogResult Login(LoginForm login, string userName, string password)
         {
             login.Show();

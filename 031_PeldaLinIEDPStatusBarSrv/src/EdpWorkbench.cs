@@ -90,10 +90,10 @@ namespace PeldaLin.IEDP
 
             TabPage newPage = new TabPage(module.ModuleName);
             newPage.Tag = module.ModuleID;
-            control.Dock = DockStyle.Fill;
-            newPage.Controls.Add(control);
             this.tabModules.TabPages.Add(newPage);
             this.tabModules.SelectedTab = newPage;
+            control.Dock = DockStyle.Fill;
+            newPage.Controls.Add(control);
         }
 
         private void BuildMenu()
