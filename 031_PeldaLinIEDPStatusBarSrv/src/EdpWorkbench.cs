@@ -54,7 +54,7 @@ namespace PeldaLin.IEDP
         /// <summary>
         /// 打开模块：已打开的控件界面切换到其标签页
         /// </summary>
-        public void OpenModule(Module module)
+        private void OpenModule(Module module)
         {
             foreach (TabPage page in this.tabModules.TabPages)
             {
