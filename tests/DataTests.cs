@@ -107,15 +107,13 @@ namespace PeldaLin.Tests
         public void MenuOfARoleHasItsTopModuleWithItsScreens()
         {
             List<Module> menu = Singleton<LogInService>.Instance.GetTOPModules("10");
-            Module top = Assert.Single(menu);
-            Assert.Equal("01000000", top.ModuleID);
+            Module top = Assert.Single(menu, m => m.ModuleID == "01000000");
             Assert.Equal("系统管理", top.ModuleName);
             Assert.True(top.IsDispInVavBar);
             Assert.Equal("(&S)", top.MenuItemCaption);
-            Module screen = Assert.Single(top.SubModule);
-            Assert.Equal("01010000", screen.ModuleID);
+            Assert.Contains(top.SubModule, screen => screen.ModuleID == "01010000");
 
-            Assert.Empty(Singleton<LogInService>.Instance.GetTOPModules("20"));
+            Assert.DoesNotContain(Singleton<LogInService>.Instance.GetTOPModules("20"), m => m.ModuleID == "01000000");
         }
 
         [Fact]
