@@ -3,13 +3,13 @@ using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Collections.Generic;
-using PeldaLin.GARVODOR.CommunicatServic;
-using PeldaLin.GARVODOR.GlobalInfo;
-using PeldaLin.GARVODOR.LogServices;
-using PeldaLin.GARVODOR.MsgService;
+using PeldaLin.IEDP.CommunicatServic;
+using PeldaLin.IEDP.GlobalInfo;
+using PeldaLin.IEDP.LogServices;
+using PeldaLin.IEDP.MsgService;
 using OrgPackService;
 
-namespace PeldaLin.GARVODOR.UserAdmin
+namespace PeldaLin.IEDP.UserAdmin
 {
     /// <summary>系统用户添加/修改窗体</summary>
     public class UserAdd : System.Windows.Forms.Form
