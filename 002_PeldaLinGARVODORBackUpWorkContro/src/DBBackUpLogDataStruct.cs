@@ -19,4 +19,18 @@ namespace PeldaLin.GARVODOR.BackUpWorkControl
         [XmlElement("Access")]
         public BACKUPLOGDATABASELOG[] ACCESS { set; get; }
     }
+
+    /// <summary>
+    /// One backup: its time and the path of the backup file. DATETIME is written only when
+    /// DATETIMESpecified is set.
+    /// </summary>
+    public class BACKUPLOGDATABASELOG
+    {
+        public System.DateTime DATETIME { set; get; }
+
+        [XmlIgnore]
+        public bool DATETIMESpecified { set; get; }
+
+        public string PATH { set; get; }
+    }
 }

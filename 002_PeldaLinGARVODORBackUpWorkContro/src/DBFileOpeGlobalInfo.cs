@@ -25,12 +25,12 @@ namespace PeldaLin.GARVODOR.BackUpWorkControl
 
                 //当从自定义时，当前目录在Exe.目录内，所以需要往上层目录找
 
-                string dir = currentDir.TrimEnd('\\');
+                string dir = currentDir.TrimEnd('\\', '/');
 
-                // BaseDirectory ends in a backslash. Trimming it and cutting at the last backslash
-                // gives the parent folder, for example "C:\App\bin\" gives "C:\App". The path must
-                // contain a backslash.
-                return dir.Substring(0, dir.LastIndexOf("\\"));
+                // BaseDirectory ends in a separator. Trimming it and cutting at the last separator
+                // gives the parent folder, for example "C:\App\bin\" gives "C:\App" (and
+                // "/opt/App/bin/" gives "/opt/App" under Mono).
+                return dir.Substring(0, dir.LastIndexOfAny(new char[] { '\\', '/' }));
             }
         }
 

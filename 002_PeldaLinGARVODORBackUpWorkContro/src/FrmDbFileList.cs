@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using PeldaLin.GARVODOR.BaseClasses;
-using PeldaLin.GARVODOR.MsgService;
+using PeldaLin.IEDP.BaseClasses;
+using PeldaLin.IEDP.MsgService;
 
 namespace PeldaLin.GARVODOR.BackUpWorkControl
 {

@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.Xml;
-using PeldaLin.GARVODOR.LogServices;
+using PeldaLin.IEDP.LogServices;
 
 namespace PeldaLin.GARVODOR.BackUpWorkControl
 {
