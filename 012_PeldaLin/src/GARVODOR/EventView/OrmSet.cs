@@ -1,4 +1,4 @@
-namespace PeldaLin.GARVODOR.EventView
+namespace PeldaLin.IEDP.EventView
 {
     public class OrmSet
     {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using com.peldalin.IEDP.IEDP_DataServiceCall.EntityObj;
 using DevExpress.XtraBars;
 using PeldaLin.IEDP.BaseClasses;
 
