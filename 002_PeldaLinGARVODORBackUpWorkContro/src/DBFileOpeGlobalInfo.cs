@@ -43,8 +43,8 @@ namespace PeldaLin.GARVODOR.BackUpWorkControl
             {
                 
                 // This is relative to BaseDirectory itself, not to the parent folder used by
-                // GetCurrentDir.
-                return System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory,"Data\\IDP.db");
+                // GetCurrentDir. It is the SQLite file of 001 DataBaseSection, spelled the same.
+                return System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory,"Data\\IDP.DB");
             }
         }
 

@@ -3,7 +3,6 @@
 // window message 1040 to this control; where that message is not delivered (Mono's user32
 // stand-in drops SendMessage) the columns are applied again when the dialog closes with OK.
 using System;
-using System.Collections.Generic;
 using System.Windows.Forms;
 using PeldaLin.IEDP.BaseClasses;
 using PeldaLin.IEDP.LogServices;
@@ -33,14 +32,19 @@ namespace PeldaLin.IEDP.EventView
             this.dgLog.DataSource = LogService.ReadLog("select ID,Ticket,Type,Descript,OprDate from IEDP_log order by ID desc");
         }
 
+        /// <summary>按列设置的顺序重建列</summary>
         private void ApplyColumns()
         {
-            List<OrmSet> sets = Singleton<ColumServ>.Instance.CurrentColumsSets;
-            for (int i = 0; i < sets.Count; i++)
+            this.dgLog.Columns.Clear();
+            foreach (OrmSet set in Singleton<ColumServ>.Instance.CurrentColumsSets)
             {
-                DataGridViewColumn col = this.dgLog.Columns[sets[i].Field];
-                col.Visible = sets[i].IsCheck;
-                col.DisplayIndex = i;
+                DataGridViewTextBoxColumn col = new DataGridViewTextBoxColumn();
+                col.Name = set.Field;
+                col.DataPropertyName = set.Field;
+                col.HeaderText = set.Label;
+                col.Width = set.Field == "Descript" ? 400 : 120;
+                col.Visible = set.IsCheck;
+                this.dgLog.Columns.Add(col);
             }
         }
 
@@ -94,15 +98,6 @@ namespace PeldaLin.IEDP.EventView
             this.dgLog.AllowUserToDeleteRows = false;
             this.dgLog.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             this.dgLog.AutoGenerateColumns = false;
-            foreach (OrmSet set in Singleton<ColumServ>.Instance.CurrentColumsSets)
-            {
-                DataGridViewTextBoxColumn col = new DataGridViewTextBoxColumn();
-                col.Name = set.Field;
-                col.DataPropertyName = set.Field;
-                col.HeaderText = set.Label;
-                col.Width = set.Field == "Descript" ? 400 : 120;
-                this.dgLog.Columns.Add(col);
-            }
 
             this.Controls.Add(this.dgLog);
             this.Controls.Add(this.toolBar);
