@@ -162,6 +162,12 @@ INSERT INTO iedp_modules (modulecode, modulename, CataGuid, isdispinnavbar, shor
 INSERT INTO iedp_modules (modulecode, modulename, CataGuid, isdispinnavbar, shortcutformenuitem, parentcode, islastlevel, redenorder)
     VALUES ('01010000', '用户管理', '', 1, '用户管理(&U)', '01000000', 1, 1);
 INSERT INTO iedp_rolemodule (RoleID, modulecode) VALUES (10, '01010000');
+INSERT INTO iedp_modules (modulecode, modulename, CataGuid, isdispinnavbar, shortcutformenuitem, parentcode, islastlevel, redenorder)
+    VALUES ('01020000', '操作日志', '', 1, '操作日志(&L)', '01000000', 1, 2);
+INSERT INTO iedp_modules (modulecode, modulename, CataGuid, isdispinnavbar, shortcutformenuitem, parentcode, islastlevel, redenorder)
+    VALUES ('01030000', '数据备份与恢复', '', 1, '数据备份与恢复(&B)', '01000000', 1, 3);
+INSERT INTO iedp_rolemodule (RoleID, modulecode) VALUES (10, '01020000');
+INSERT INTO iedp_rolemodule (RoleID, modulecode) VALUES (10, '01030000');
 
 -- 工作台菜单：发票管理(017)、数据上传(017，外包导入标志 DRBZ=N 时不显示 04070000/04080000)
 INSERT INTO iedp_modules (modulecode, modulename, CataGuid, isdispinnavbar, shortcutformenuitem, parentcode, islastlevel, redenorder)
