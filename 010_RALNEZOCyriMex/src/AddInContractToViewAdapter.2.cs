@@ -1,0 +1,11 @@
+namespace RALNEZO.CyriMex
+{
+    using System.AddIn.Pipeline;
+
+    public partial class AddInContractToViewAdapter
+    {
+        private IAddInContract _contract;
+
+        private ContractHandle _handle;
+    }
+}
