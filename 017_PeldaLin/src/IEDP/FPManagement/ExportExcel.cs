@@ -11,6 +11,7 @@ using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using Marshal = Excel.Marshal;
 
 namespace PeldaLin.IEDP.FPManagement
 {
