@@ -25,7 +25,7 @@ namespace TaxServer
             public string NSRDZDAH, KPDID, FPZL_DM, FP_DM, FPHM, KPRQ, SPF_MC, SPF_SBH, KPR, CXH;
             public decimal HJJE;
             public bool Voided, Red;
-            public string ZFYY, DYLZ_FPDM, DYLZ_FPHM, KJHZYY, HYFL_DM;
+            public string ZFYY, DYLZ_FPDM, DYLZ_FPHM, KJHZYY, HYFL_DM, SFMSFP;
             /// <summary>The invoice content (KJXX children, items in XMXX) as the client sent it.</summary>
             public string PrivateXML;
             public int Prints;
@@ -206,7 +206,7 @@ namespace TaxServer
             return Reply("00", "成功", new XElement("AttachMsg", new XElement("JMM", Jmm(last)), new XElement("CXH", last.CXH)));
         }
 
-        // WP19 红字发票查询: the content of an issued invoice by FP_DM and FPHM.
+        // WP19 蓝字发票查询: an issued invoice by FP_DM and FPHM, its content and its record.
         private XElement QueryIssued(XElement req)
         {
             XElement item = req.Elements("QUERY").Elements("item").FirstOrDefault();
@@ -215,7 +215,11 @@ namespace TaxServer
                 || record.NSRDZDAH != Text(item, "NSRDZDAH"))
                 return Reply("00", "成功", new XElement("KJXX", new XElement("RtnMsg", "局端不存在此发票！")));
             return Reply("00", "成功", new XElement("KJXX", new XElement("PrivateXML", record.PrivateXML),
-                new XElement("HYFL_DM", record.HYFL_DM)));
+                new XElement("HYFL_DM", record.HYFL_DM), new XElement("FPZL_DM", record.FPZL_DM),
+                new XElement("FP_DM", record.FP_DM), new XElement("FPHM", record.FPHM), new XElement("KPRQ", record.KPRQ),
+                new XElement("HJJE", record.HJJE.ToString("0.00", CultureInfo.InvariantCulture)),
+                new XElement("KJZT_DM", record.Voided ? "20" : "10"), new XElement("SPF_SBH", record.SPF_SBH),
+                new XElement("SPF_MC", record.SPF_MC), new XElement("SFMSFP", record.SFMSFP ?? "N")));
         }
 
         // WP42 开具前校验: the number must be in the point's allotted stock and not used yet.
