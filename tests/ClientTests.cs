@@ -280,10 +280,10 @@ namespace PeldaLin.Tests
         }
 
         /// <summary>
-        /// While the returned timer lives, message boxes are answered Yes/OK and their texts
-        /// collected; any other modal dialog goes to the handler.
+        /// While the returned timer lives, message boxes are answered Yes/OK (or as reply says) and
+        /// their texts collected; any other modal dialog goes to the handler.
         /// </summary>
-        public static IDisposable Answer(List<string> messages, Action<Form> dialog = null)
+        public static IDisposable Answer(List<string> messages, Action<Form> dialog = null, Func<string, DialogResult> reply = null)
         {
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
             timer.Interval = 100;
@@ -295,9 +295,10 @@ namespace PeldaLin.Tests
                         continue;
                     if (form.GetType().Name == "MessageBoxForm")
                     {
+                        string text = (string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
                         lock (messages)
-                            messages.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form));
-                        form.DialogResult = DialogResult.Yes;
+                            messages.Add(text);
+                        form.DialogResult = reply == null ? DialogResult.Yes : reply(text);
                     }
                     else if (dialog != null)
                     {

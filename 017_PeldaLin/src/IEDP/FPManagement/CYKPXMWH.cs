@@ -275,7 +275,7 @@ namespace PeldaLin.IEDP.FPManagement
 							{
 								dr["YXBZ"] = "False";
 							}
-							dr["KPXM"] = dt.Rows[i]["劳务名称"].ToString();
+							dr["KPXM"] = dt.Rows[i]["项目名称"].ToString();
 							string hymc = dt.Rows[i]["行业名称"].ToString();
 							// The imported sheet holds the industry name. It is turned into the
 							// code that the combo box and the join use.
