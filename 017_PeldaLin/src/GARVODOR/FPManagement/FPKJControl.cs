@@ -1374,7 +1374,7 @@ namespace PeldaLin.IEDP.FPManagement
             List<float> grid_cell_line = null;
             int printSerieNo = 0;
             float yOffset, xOffset;
-            using (Graphics gg = definedPrinter.CreateMeasurementGraphics())
+            using (Graphics gg = CreateMeasurementGraphics(definedPrinter))
             {
                 gg.PageUnit = GraphicsUnit.Millimeter;
                 #region 打印内容
@@ -1649,6 +1649,21 @@ namespace PeldaLin.IEDP.FPManagement
             info.Format = topSb.ToString();
             info.Content = bottomSb.ToString();
             return info;
+        }
+
+        /// <summary>
+        /// 打印机的度量画布；运行库不提供时(Mono)用屏幕分辨率的位图画布
+        /// </summary>
+        private static Graphics CreateMeasurementGraphics(PrinterSettings printer)
+        {
+            try
+            {
+                return printer.CreateMeasurementGraphics();
+            }
+            catch (NotImplementedException)
+            {
+                return Graphics.FromImage(new Bitmap(1, 1));
+            }
         }
 
         private float GetLeftOffset(float strWidth, float width, string align, float correctedValue = 0f)
