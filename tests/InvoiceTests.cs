@@ -38,6 +38,7 @@ namespace PeldaLin.Tests
         private readonly NetParamSection net;
         private readonly string dataServer;
         private readonly string spool;
+        private readonly int plscts;
         private readonly List<string> messages = new List<string>();
 
         public InvoiceTests(IedpDatabase db)
@@ -62,6 +63,7 @@ namespace PeldaLin.Tests
             dataServer = net.DataServer;
             net.DataServer = server.Url;
 
+            plscts = EnterpriseInfo.CurrentPLSCTS;
             spool = Path.Combine(Path.GetTempPath(), "InvoiceTests-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("POSPRINT_SPOOL", spool);
         }
@@ -70,7 +72,9 @@ namespace PeldaLin.Tests
         {
             net.DataServer = dataServer;
             server.Stop();
+            // both are saved to the configuration when set
             EnterpriseInfo.CurrentYJMS = "N";
+            EnterpriseInfo.CurrentPLSCTS = plscts;
             Environment.SetEnvironmentVariable("POSPRINT_SPOOL", null);
             if (Directory.Exists(spool))
                 Directory.Delete(spool, true);
