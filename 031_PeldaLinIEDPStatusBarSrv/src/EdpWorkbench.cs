@@ -54,7 +54,7 @@ namespace PeldaLin.IEDP
         /// <summary>
         /// 打开模块：已打开的控件界面切换到其标签页
         /// </summary>
-        public void OpenModule(Module module)
+        private void OpenModule(Module module)
         {
             foreach (TabPage page in this.tabModules.TabPages)
             {
@@ -90,10 +90,10 @@ namespace PeldaLin.IEDP
 
             TabPage newPage = new TabPage(module.ModuleName);
             newPage.Tag = module.ModuleID;
-            control.Dock = DockStyle.Fill;
-            newPage.Controls.Add(control);
             this.tabModules.TabPages.Add(newPage);
             this.tabModules.SelectedTab = newPage;
+            control.Dock = DockStyle.Fill;
+            newPage.Controls.Add(control);
         }
 
         private void BuildMenu()
