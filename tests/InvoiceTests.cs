@@ -293,5 +293,49 @@ namespace PeldaLin.Tests
             Assert.NotNull(red);
             Assert.True(red.Red);
         }
+        [Fact]
+        public void ReprintingAnIssuedInvoiceSendsThePrintRecord()
+        {
+            IssueFromList(form => Fill(form, "北京示范科技有限公司", new[] { "代理服务费", "次", "2", "100" }));
+            string kpid = Table("select KPID from IEDP_FP_KJXX").Rows[0][0].ToString();
+
+            RunForm(new FPKJ("10101", "5191", kpid, FPBillType.FPBD), form =>
+            {
+                Assert.Equal("贰佰元整", Face(form, "HJJE_DX").Text);
+                Field<Button>(form, "btnPrint").PerformClick();
+            });
+
+            Assert.Equal(1, server.FindInvoice(Fpdm, "00000001").Prints);
+            DataRow bdxx = Table("select * from IEDP_FP_BDXX").Rows.Cast<DataRow>().Single();
+            Assert.Equal("00000001", bdxx["FPHM"]);
+            Assert.Equal(true, bdxx["SCZT"]);
+            Assert.Equal(2, Directory.GetFiles(spool).Length);
+        }
+
+        [Fact]
+        public void StockSyncReplacesTheLocalStockWithTheServersValidStock()
+        {
+            IssueFromList(form => Fill(form, "北京示范科技有限公司", new[] { "代理服务费", "次", "2", "100" }));
+            db.Exec("delete from IEDP_FP_KC");
+
+            Ui.Run(() =>
+            {
+                using (Ui.Answer(messages))
+                using (Form host = new Form())
+                {
+                    FPList list = new FPList();
+                    host.Controls.Add(list);
+                    host.Show();
+                    Field<Button>(list, "btnTBKC").PerformClick();
+                }
+            });
+
+            Assert.Contains("有效库存信息同步成功！", messages);
+            DataRow kc = Table("select * from IEDP_FP_KC").Rows.Cast<DataRow>().Single();
+            Assert.Equal(Kpd, kc["KPDID"]);
+            Assert.Equal("00000002", kc["FPQH"]);
+            Assert.Equal("00000100", kc["FPZH"]);
+            Assert.Equal(99, Convert.ToInt32(kc["FS"]));
+        }
     }
 }
