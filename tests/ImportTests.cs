@@ -191,10 +191,11 @@ namespace PeldaLin.Tests
         [Fact]
         public void TheCommonItemsListExportedAndImportedAgainGivesTheSameRows()
         {
-            db.Exec("delete from IEDP_FP_CYKPXMSZ");
-            db.Exec("insert into IEDP_FP_CYKPXMSZ (NSRDZDAH,HYFL_DM,KPXM,JLDW,GG,DJ,YXBZ) values (@p0,'5191','代理服务费','次','',100,1)", Nsrdzdah);
-            db.Exec("insert into IEDP_FP_CYKPXMSZ (NSRDZDAH,HYFL_DM,KPXM,JLDW,GG,DJ,YXBZ) values (@p0,'5191','咨询服务费','小时','A级',50.5,0)", Nsrdzdah);
+            // The shipped items (IEDP.sql) and one no longer in use, with a grade.
+            db.Exec("delete from IEDP_FP_CYKPXMSZ where KPXM = '培训服务费'");
+            db.Exec("insert into IEDP_FP_CYKPXMSZ (NSRDZDAH,HYFL_DM,KPXM,JLDW,GG,DJ,YXBZ) values (@p0,'5191','培训服务费','期','A级',2000.25,0)", Nsrdzdah);
             string[] before = Items();
+            Assert.Equal(3, before.Length);
             string file = Path.Combine(folder, "常用劳务信息.xls");
             List<string> messages = new List<string>();
             string[] emptied = null;
@@ -205,8 +206,8 @@ namespace PeldaLin.Tests
                 {
                     CYKPXMWH screen = (CYKPXMWH)OpenModule(workbench, "发票管理(&F)", "常用开票项目维护(&M)");
                     Ui.Find<Button>(screen, "btCheckOut").PerformClick();
-                    Ui.Find<Button>(screen, "btnDel").PerformClick();
-                    Ui.Find<Button>(screen, "btnDel").PerformClick();
+                    for (int i = 0; i < before.Length; i++)
+                        Ui.Find<Button>(screen, "btnDel").PerformClick();
                     Ui.Find<Button>(screen, "btnSave").PerformClick();
                     emptied = Items();
                     Ui.Find<Button>(screen, "btCheckIn").PerformClick();
@@ -216,6 +217,7 @@ namespace PeldaLin.Tests
             Assert.Equal(new[] { "文件导出成功，是否打开此文件？", "保存成功！", "导入成功,请保存！", "保存成功！" }, messages);
             Assert.Empty(emptied);
             Assert.Equal(before, Items());
+            db.Exec("delete from IEDP_FP_CYKPXMSZ where KPXM = '培训服务费'");
         }
 
         /// <summary>
