@@ -41,6 +41,8 @@ namespace PeldaLin.IEDP
                 TabPage page = c as TabPage;
                 if (page != null && page.Parent is TabControl && page.FindForm() is EdpWorkbench)
                 {
+                    // 焦点先移出标签页：Mono 的 TabControl 在移除含焦点的最后一页时出错
+                    page.Parent.Focus();
                     ((TabControl)page.Parent).TabPages.Remove(page);
                     page.Dispose();
                     return;
