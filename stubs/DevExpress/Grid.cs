@@ -349,7 +349,7 @@ namespace DevExpress.XtraGrid.Columns
             col.Width = width;
             col.ReadOnly = !OptionsColumn.AllowEdit || OptionsColumn.ReadOnly;
             col.Tag = this;
-            if (DisplayFormat.FormatType != FormatType.None) col.DefaultCellStyle.Format = DisplayFormat.FormatString;
+            if (DisplayFormat.FormatType != FormatType.None) col.DefaultCellStyle.Format = DisplayFormat.Specifier;
             if (AppearanceCell.Options.UseTextOptions && AppearanceCell.TextOptions.HAlignment == HorzAlignment.Far)
                 col.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleRight;
             return col;

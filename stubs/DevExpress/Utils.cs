@@ -14,11 +14,17 @@ namespace DevExpress.Utils
         public string FormatString { get; set; } = "";
         public FormatType FormatType { get; set; }
 
+        /// <summary>The format specifier: FormatString is one ("N2") or a composite format ("{0:N2}").</summary>
+        internal string Specifier
+        {
+            get { return FormatString.StartsWith("{0:") && FormatString.EndsWith("}") ? FormatString.Substring(3, FormatString.Length - 4) : FormatString; }
+        }
+
         internal string Format(object value)
         {
             if (value == null || value == DBNull.Value) return "";
             if (FormatType != FormatType.None && !string.IsNullOrEmpty(FormatString) && value is IFormattable f)
-                return f.ToString(FormatString, null);
+                return f.ToString(Specifier, null);
             return value.ToString();
         }
     }
