@@ -181,177 +181,192 @@ namespace PeldaLin.Tests
         [Fact]
         public void AddedClerkIsUploadedAndSavedWithItsRole()
         {
-            RegisterPoint();
-            using (ModalHandler boxes = new ModalHandler())
-            using (UserAdd form = new UserAdd())
+            Ui.Run(() =>
             {
-                Fill(form, "sy02", "收银员二", "pw02", "pw02");
-                Call(form, "btn_ok_Click");
+                RegisterPoint();
+                using (ModalHandler boxes = new ModalHandler())
+                using (UserAdd form = new UserAdd())
+                {
+                    Fill(form, "sy02", "收银员二", "pw02", "pw02");
+                    Call(form, "btn_ok_Click");
 
-                Assert.Equal(new[] { "添加成功！" }, boxes.Shown);
-                Assert.Equal(DialogResult.OK, form.DialogResult);
-            }
+                    Assert.Equal(new[] { "添加成功！" }, boxes.Shown);
+                    Assert.Equal(DialogResult.OK, form.DialogResult);
+                }
 
-            // WP17 stored the clerk on the server; WP18 brought it back with its server id and role.
-            DataTable users = Table("select u.ID,u.Description,u.SSKPDID,r.RoleID from IEDP_Users u join IEDP_UserRole r on r.UserID=u.ID where u.UserName='sy02'");
-            Assert.Equal(1, users.Rows.Count);
-            Assert.Equal("收银员二", users.Rows[0]["Description"]);
-            Assert.Equal(EnterpriseInfo.CurrentKPDID, users.Rows[0]["SSKPDID"]);
-            Assert.Equal(20L, Convert.ToInt64(users.Rows[0]["RoleID"]));
-            Assert.Equal(1, Table("select * from IEDP_log where Descript='sy02添加成功！'").Rows.Count);
+                // WP17 stored the clerk on the server; WP18 brought it back with its server id and role.
+                DataTable users = Table("select u.ID,u.Description,u.SSKPDID,r.RoleID from IEDP_Users u join IEDP_UserRole r on r.UserID=u.ID where u.UserName='sy02'");
+                Assert.Equal(1, users.Rows.Count);
+                Assert.Equal("收银员二", users.Rows[0]["Description"]);
+                Assert.Equal(EnterpriseInfo.CurrentKPDID, users.Rows[0]["SSKPDID"]);
+                Assert.Equal(20L, Convert.ToInt64(users.Rows[0]["RoleID"]));
+                Assert.Equal(1, Table("select * from IEDP_log where Descript='sy02添加成功！'").Rows.Count);
+            });
         }
 
         [Fact]
         public void ClerkRefusedByTheFormsChecksIsNotSaved()
         {
-            RegisterPoint();
-            using (ModalHandler boxes = new ModalHandler())
-            using (UserAdd form = new UserAdd())
+            Ui.Run(() =>
             {
-                Fill(form, "sy%03", "收银员三", "pw03", "pw03");
-                Call(form, "btn_ok_Click");
-                Fill(form, "sy03", "收银员三", "pw03", "pw3");
-                Call(form, "btn_ok_Click");
-                Fill(form, "kpy01", "收银员三", "pw03", "pw03"); // kpy01 came down with WP18
-                Call(form, "btn_ok_Click");
+                RegisterPoint();
+                using (ModalHandler boxes = new ModalHandler())
+                using (UserAdd form = new UserAdd())
+                {
+                    Fill(form, "sy%03", "收银员三", "pw03", "pw03");
+                    Call(form, "btn_ok_Click");
+                    Fill(form, "sy03", "收银员三", "pw03", "pw3");
+                    Call(form, "btn_ok_Click");
+                    Fill(form, "kpy01", "收银员三", "pw03", "pw03"); // kpy01 came down with WP18
+                    Call(form, "btn_ok_Click");
 
-                Assert.Equal(3, boxes.Shown.Count);
-                Assert.Contains("[1120102]", boxes.Shown[0]);
-                Assert.Contains("[1120104]", boxes.Shown[1]);
-                Assert.Contains("[1120106]", boxes.Shown[2]);
-                Assert.Equal(DialogResult.None, form.DialogResult);
-            }
+                    Assert.Equal(3, boxes.Shown.Count);
+                    Assert.Contains("[1120102]", boxes.Shown[0]);
+                    Assert.Contains("[1120104]", boxes.Shown[1]);
+                    Assert.Contains("[1120106]", boxes.Shown[2]);
+                    Assert.Equal(DialogResult.None, form.DialogResult);
+                }
 
-            // Nothing went to the server either: a fresh download brings no new clerk.
-            string message;
-            Assert.True(Post("WP18", "", out message), message);
-            Assert.Equal(new[] { "admin", "kpy01" },
-                Table("select UserName from IEDP_Users order by UserName").Rows.Cast<DataRow>().Select(r => (string)r[0]));
+                // Nothing went to the server either: a fresh download brings no new clerk.
+                string message;
+                Assert.True(Post("WP18", "", out message), message);
+                Assert.Equal(new[] { "admin", "kpy01" },
+                    Table("select UserName from IEDP_Users order by UserName").Rows.Cast<DataRow>().Select(r => (string)r[0]));
+            });
         }
 
         [Fact]
         public void UserManageEditsAndDeletesAClerk()
         {
-            RegisterPoint();
-            using (ModalHandler boxes = new ModalHandler())
-            using (UserManage manage = new UserManage())
-            using (Form host = Host(manage))
+            Ui.Run(() =>
             {
-                DataGridView grid = Get<DataGridView>(manage, "dgUsers");
-                DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["UserName"].Value == "kpy01");
-                string id = row.Cells["ID"].Value.ToString();
-                grid.CurrentCell = row.Cells["UserName"];
-
-                boxes.On<UserAdd>(form =>
+                RegisterPoint();
+                using (ModalHandler boxes = new ModalHandler())
+                using (UserManage manage = new UserManage())
+                using (Form host = Host(manage))
                 {
-                    Fill(form, "kpy01", "开票员甲", "new01", "new01");
-                    Call(form, "btn_ok_Click");
-                });
-                Call(manage, "btnEdit_Click");
+                    DataGridView grid = Get<DataGridView>(manage, "dgUsers");
+                    DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["UserName"].Value == "kpy01");
+                    string id = row.Cells["ID"].Value.ToString();
+                    grid.CurrentCell = row.Cells["UserName"];
 
-                Assert.Equal(new[] { "修改成功！" }, boxes.Shown);
-                Assert.Equal("开票员甲", Table("select Description from IEDP_Users where ID=" + id).Rows[0][0]);
-                Assert.Equal("开票员甲", grid.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["ID"].Value.ToString() == id).Cells["Description"].Value);
+                    boxes.On<UserAdd>(form =>
+                    {
+                        Fill(form, "kpy01", "开票员甲", "new01", "new01");
+                        Call(form, "btn_ok_Click");
+                    });
+                    Call(manage, "btnEdit_Click");
 
-                grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["ID"].Value.ToString() == id).Cells["UserName"];
-                Call(manage, "btnDelete_Click");
+                    Assert.Equal(new[] { "修改成功！" }, boxes.Shown);
+                    Assert.Equal("开票员甲", Table("select Description from IEDP_Users where ID=" + id).Rows[0][0]);
+                    Assert.Equal("开票员甲", grid.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["ID"].Value.ToString() == id).Cells["Description"].Value);
 
-                Assert.Single(boxes.Shown);
-                Assert.Empty(Table("select * from IEDP_Users where ID=" + id).Rows);
-                Assert.Empty(Table("select * from IEDP_UserRole where UserID=" + id).Rows);
-                Assert.DoesNotContain(grid.Rows.Cast<DataGridViewRow>(), r => r.Cells["ID"].Value.ToString() == id);
-            }
+                    grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["ID"].Value.ToString() == id).Cells["UserName"];
+                    Call(manage, "btnDelete_Click");
 
-            // The server dropped it too: the next download does not bring it back.
-            string message;
-            Assert.True(Post("WP18", "", out message), message);
-            Assert.Equal(new[] { "admin" },
-                Table("select UserName from IEDP_Users order by UserName").Rows.Cast<DataRow>().Select(r => (string)r[0]));
+                    Assert.Single(boxes.Shown);
+                    Assert.Empty(Table("select * from IEDP_Users where ID=" + id).Rows);
+                    Assert.Empty(Table("select * from IEDP_UserRole where UserID=" + id).Rows);
+                    Assert.DoesNotContain(grid.Rows.Cast<DataGridViewRow>(), r => r.Cells["ID"].Value.ToString() == id);
+                }
+
+                // The server dropped it too: the next download does not bring it back.
+                string message;
+                Assert.True(Post("WP18", "", out message), message);
+                Assert.Equal(new[] { "admin" },
+                    Table("select UserName from IEDP_Users order by UserName").Rows.Cast<DataRow>().Select(r => (string)r[0]));
+            });
         }
 
         [Fact]
         public void ChosenLogColumnsAreAppliedToTheLogView()
         {
-            EnterpriseInfo.CurrentNSRDZDAH = "11010100000001";
-            LogService.WriteLog(LogType.LOGTYPE_XT, "sy02添加成功！");
-            List<OrmSet> sets = Singleton<ColumServ>.Instance.CurrentColumsSets;
-            List<OrmSet> saved = sets.ToList();
-            try
+            Ui.Run(() =>
             {
-                using (ModalHandler boxes = new ModalHandler())
-                using (LogView view = new LogView())
-                using (Form host = Host(view))
+                EnterpriseInfo.CurrentNSRDZDAH = "11010100000001";
+                LogService.WriteLog(LogType.LOGTYPE_XT, "sy02添加成功！");
+                List<OrmSet> sets = Singleton<ColumServ>.Instance.CurrentColumsSets;
+                List<OrmSet> saved = sets.ToList();
+                try
                 {
-                    DataGridView grid = Get<DataGridView>(view, "dgLog");
-                    Assert.Equal("sy02添加成功！", grid.Rows[0].Cells["Descript"].Value);
-
-                    boxes.On<ColumnSetDialog>(dialog =>
+                    using (ModalHandler boxes = new ModalHandler())
+                    using (LogView view = new LogView())
+                    using (Form host = Host(view))
                     {
-                        CheckedListBoxControl list = Get<CheckedListBoxControl>(dialog, "listColumns");
-                        list.Items[0].CheckState = CheckState.Unchecked; // 事件编号
-                        list.SelectedIndex = 3;                            // 事件描述 up one
-                        dialog.GetType().GetMethod("btnMoveUp_ItemClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { null, null });
-                        dialog.GetType().GetMethod("btnOk_ItemClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { null, null });
-                    });
-                    Call(view, "btnColumns_Click");
+                        DataGridView grid = Get<DataGridView>(view, "dgLog");
+                        Assert.Equal("sy02添加成功！", grid.Rows[0].Cells["Descript"].Value);
 
-                    Assert.False(grid.Columns["ID"].Visible);
-                    Assert.True(grid.Columns["Descript"].Visible);
-                    Assert.Equal("sy02添加成功！", grid.Rows[0].Cells["Descript"].Value);
-                    Assert.Equal(new[] { "ID", "Ticket", "Descript", "Type", "OprDate" },
-                        grid.Columns.Cast<DataGridViewColumn>().Select(c => c.Name));
-                    Assert.Empty(boxes.Shown);
+                        boxes.On<ColumnSetDialog>(dialog =>
+                        {
+                            CheckedListBoxControl list = Get<CheckedListBoxControl>(dialog, "listColumns");
+                            list.Items[0].CheckState = CheckState.Unchecked; // 事件编号
+                            list.SelectedIndex = 3;                            // 事件描述 up one
+                            dialog.GetType().GetMethod("btnMoveUp_ItemClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { null, null });
+                            dialog.GetType().GetMethod("btnOk_ItemClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { null, null });
+                        });
+                        Call(view, "btnColumns_Click");
+
+                        Assert.False(grid.Columns["ID"].Visible);
+                        Assert.True(grid.Columns["Descript"].Visible);
+                        Assert.Equal("sy02添加成功！", grid.Rows[0].Cells["Descript"].Value);
+                        Assert.Equal(new[] { "ID", "Ticket", "Descript", "Type", "OprDate" },
+                            grid.Columns.Cast<DataGridViewColumn>().Select(c => c.Name));
+                        Assert.Empty(boxes.Shown);
+                    }
                 }
-            }
-            finally
-            {
-                sets.Clear();
-                foreach (OrmSet set in saved) { set.IsCheck = true; sets.Add(set); }
-            }
+                finally
+                {
+                    sets.Clear();
+                    foreach (OrmSet set in saved) { set.IsCheck = true; sets.Add(set); }
+                }
+            });
         }
 
         [Fact]
         public void RestorePointPickedFromTheBackupLogIsCopiedBack()
         {
-            string backupDir = Path.Combine(Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/')), "DataBackup");
-            if (Directory.Exists(backupDir)) Directory.Delete(backupDir, true);
-            EnterpriseInfo.CurrentNSRDZDAH = "11010100000001";
-            try
+            Ui.Run(() =>
             {
-                using (ModalHandler boxes = new ModalHandler())
-                using (DbBackupControl backup = new DbBackupControl())
-                using (Form host = Host(backup))
-                {
-                    Call(backup, "btnBackup_Click");
-                    db.Exec("insert into IEDP_log (Ticket,Descript) values ('t','after first backup')");
-                    System.Threading.Thread.Sleep(1100); // backup files are named by the second
-                    Call(backup, "btnBackup_Click");
-                    db.Exec("insert into IEDP_log (Ticket,Descript) values ('t','after second backup')");
-
-                    string picked = null;
-                    List<string> offered = null;
-                    boxes.On<FrmDbFileList>(list =>
-                    {
-                        DataGridView grid = Get<DataGridView>(list, "dgView");
-                        offered = grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["backupPath"].Value).ToList();
-                        grid.ClearSelection();
-                        grid.Rows[1].Selected = true;  // the older restore point
-                        Call(list, "btnOk_Click");
-                        picked = list.GetFileName;
-                    });
-                    Call(backup, "btnRestore_Click");
-
-                    Assert.Equal(new[] { "数据备份成功！", "数据备份成功！", "数据恢复成功！" }, boxes.Shown);
-                    Assert.Equal(2, offered.Count);
-                    Assert.True(string.CompareOrdinal(offered[0], offered[1]) > 0, "newest restore point first");
-                    Assert.Equal(offered[1], picked);
-                }
-                Assert.Empty(Table("select * from IEDP_log where Descript like 'after%'").Rows);
-            }
-            finally
-            {
+                string backupDir = Path.Combine(Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/')), "DataBackup");
                 if (Directory.Exists(backupDir)) Directory.Delete(backupDir, true);
-            }
+                EnterpriseInfo.CurrentNSRDZDAH = "11010100000001";
+                try
+                {
+                    using (ModalHandler boxes = new ModalHandler())
+                    using (DbBackupControl backup = new DbBackupControl())
+                    using (Form host = Host(backup))
+                    {
+                        Call(backup, "btnBackup_Click");
+                        db.Exec("insert into IEDP_log (Ticket,Descript) values ('t','after first backup')");
+                        System.Threading.Thread.Sleep(1100); // backup files are named by the second
+                        Call(backup, "btnBackup_Click");
+                        db.Exec("insert into IEDP_log (Ticket,Descript) values ('t','after second backup')");
+
+                        string picked = null;
+                        List<string> offered = null;
+                        boxes.On<FrmDbFileList>(list =>
+                        {
+                            DataGridView grid = Get<DataGridView>(list, "dgView");
+                            offered = grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["backupPath"].Value).ToList();
+                            grid.ClearSelection();
+                            grid.Rows[1].Selected = true;  // the older restore point
+                            Call(list, "btnOk_Click");
+                            picked = list.GetFileName;
+                        });
+                        Call(backup, "btnRestore_Click");
+
+                        Assert.Equal(new[] { "数据备份成功！", "数据备份成功！", "数据恢复成功！" }, boxes.Shown);
+                        Assert.Equal(2, offered.Count);
+                        Assert.True(string.CompareOrdinal(offered[0], offered[1]) > 0, "newest restore point first");
+                        Assert.Equal(offered[1], picked);
+                    }
+                    Assert.Empty(Table("select * from IEDP_log where Descript like 'after%'").Rows);
+                }
+                finally
+                {
+                    if (Directory.Exists(backupDir)) Directory.Delete(backupDir, true);
+                }
+            });
         }
     }
 }

@@ -250,6 +250,10 @@ namespace PeldaLin.Tests
             {
                 try { action(); }
                 catch (Exception e) { error = e; }
+                // Mono's WinForms keeps the windows of a finished thread as zombies that upset
+                // the windows of later tests: close what this thread left open.
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                    form.Dispose();
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
