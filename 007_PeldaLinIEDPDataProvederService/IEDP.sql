@@ -208,11 +208,11 @@ INSERT INTO iedp_rolemodule (RoleID, modulecode) VALUES (20, '04080000');
 -- 11010100000001001，见 stubs/TaxServer/taxpayers.xml)的发票种类、核定、模板与库存
 -- ============================================================================================
 
-ALTER TABLE IEDP_SYSTEM_CS ADD COLUMN HDTBSJ VARCHAR(20);
-ALTER TABLE IEDP_SYSTEM_CS ADD COLUMN JXTBSJ VARCHAR(20);
-ALTER TABLE IEDP_SYSTEM_CS ADD COLUMN MBTBSJ VARCHAR(20);
-ALTER TABLE IEDP_SYSTEM_CS ADD COLUMN GGXXTBSJ VARCHAR(20);
-ALTER TABLE IEDP_SYSTEM_CS ADD COLUMN TZTBSJ VARCHAR(20);
+ALTER TABLE IEDP_SYSTEM_CS ADD COLUMN HDTBSJ DATETIME;
+ALTER TABLE IEDP_SYSTEM_CS ADD COLUMN JXTBSJ DATETIME;
+ALTER TABLE IEDP_SYSTEM_CS ADD COLUMN MBTBSJ DATETIME;
+ALTER TABLE IEDP_SYSTEM_CS ADD COLUMN GGXXTBSJ DATETIME;
+ALTER TABLE IEDP_SYSTEM_CS ADD COLUMN TZTBSJ DATETIME;
 
 -- 核定信息(WP03)
 ALTER TABLE IEDP_FP_HDXX ADD COLUMN NSRDZDAH VARCHAR(20);
@@ -432,7 +432,8 @@ CREATE TABLE IEDP_FP_YYWH (
 
 -- 合同
 CREATE TABLE IEDP_FP_HTWH (
-    XH INTEGER PRIMARY KEY AUTOINCREMENT,
+    ID INTEGER PRIMARY KEY AUTOINCREMENT,
+    XH VARCHAR(20),
     NSRDZDAH VARCHAR(20),
     HYFL_DM VARCHAR(20),
     HTBH VARCHAR(50),
@@ -441,9 +442,9 @@ CREATE TABLE IEDP_FP_HTWH (
     FKDWMC VARCHAR(200),
     QYSJ DATETIME,
     HTJE DECIMAL(18,2),
-    LYSJ DATETIME,
-    ZFBZ CHAR(1),
-    SCBZ CHAR(1),
+    LYSJ VARCHAR(10),
+    ZFBZ BIT,
+    SCBZ BIT,
     BZ VARCHAR(500)
 );
 
@@ -649,3 +650,14 @@ INSERT INTO IEDP_MB_WH (ID, NSRDZDAH, MB_DM, MB_MC, BBH, SS_SWJG_DM, MBXX, YXQ_Q
 INSERT INTO IEDP_FP_MB_DZ (NSRDZDAH, MB_DM, FPZL_DM, HYFL_DM, SWJG_DM, SWJGLX) VALUES ('11010100000001', 'MB10101', '10101', '5191', '11101010000', '0');
 INSERT INTO IEDP_FP_MB_Client (ID, WH_ID, PM_ZDY, GRID_ZDY, MB_ALL, FORMULA, PRINT_MB, C_BBH)
     VALUES (1, 1, '', '', '<root><version>1</version><pageSize>A5</pageSize><X_MM>210</X_MM><Y_MM>148</Y_MM><DYLS>1</DYLS><mxdata><title><clazz>label</clazz><X_mm>70</X_mm><Y_mm>4</Y_mm><width_mm>80</width_mm><height_mm>8</height_mm><content>通用机打发票</content><font>宋体</font><font_size>16</font_size></title><lFP_DM><clazz>label</clazz><X_mm>130</X_mm><Y_mm>14</Y_mm><width_mm>20</width_mm><height_mm>5</height_mm><content>发票代码</content><font>宋体</font><font_size>10</font_size></lFP_DM><FP_DM><clazz>input</clazz><X_mm>150</X_mm><Y_mm>13</Y_mm><width_mm>45</width_mm><height_mm>6</height_mm><DataElement>FP_DM</DataElement><readOnly>true</readOnly><font>宋体</font><font_size>10</font_size></FP_DM><lFPHM><clazz>label</clazz><X_mm>130</X_mm><Y_mm>21</Y_mm><width_mm>20</width_mm><height_mm>5</height_mm><content>发票号码</content><font>宋体</font><font_size>10</font_size></lFPHM><FPHM><clazz>input</clazz><X_mm>150</X_mm><Y_mm>20</Y_mm><width_mm>45</width_mm><height_mm>6</height_mm><DataElement>FPHM</DataElement><readOnly>true</readOnly><font>宋体</font><font_size>10</font_size></FPHM><lKPRQ><clazz>label</clazz><X_mm>10</X_mm><Y_mm>21</Y_mm><width_mm>20</width_mm><height_mm>5</height_mm><content>开票日期</content><font>宋体</font><font_size>10</font_size></lKPRQ><KPRQ><clazz>input</clazz><X_mm>30</X_mm><Y_mm>20</Y_mm><width_mm>35</width_mm><height_mm>6</height_mm><DataElement>KPRQ</DataElement><readOnly>true</readOnly><font>宋体</font><font_size>10</font_size></KPRQ><lHYFL><clazz>label</clazz><X_mm>70</X_mm><Y_mm>21</Y_mm><width_mm>20</width_mm><height_mm>5</height_mm><content>行业分类</content><font>宋体</font><font_size>10</font_size></lHYFL><HYFL_DM><clazz>input</clazz><X_mm>90</X_mm><Y_mm>20</Y_mm><width_mm>35</width_mm><height_mm>6</height_mm><DataElement>HYFL_DM</DataElement><readOnly>true</readOnly><font>宋体</font><font_size>10</font_size></HYFL_DM><lSPF_MC><clazz>label</clazz><X_mm>10</X_mm><Y_mm>29</Y_mm><width_mm>20</width_mm><height_mm>5</height_mm><content>受票方名称</content><font>宋体</font><font_size>10</font_size></lSPF_MC><SPF_MC><clazz>input</clazz><X_mm>30</X_mm><Y_mm>28</Y_mm><width_mm>95</width_mm><height_mm>6</height_mm><DataElement>SPF_MC</DataElement><required>true</required><Maxlength>100</Maxlength><font>宋体</font><font_size>10</font_size></SPF_MC><lSPF_SBH><clazz>label</clazz><X_mm>130</X_mm><Y_mm>29</Y_mm><width_mm>20</width_mm><height_mm>5</height_mm><content>受票方识别号</content><font>宋体</font><font_size>10</font_size></lSPF_SBH><SPF_SBH><clazz>input</clazz><X_mm>150</X_mm><Y_mm>28</Y_mm><width_mm>45</width_mm><height_mm>6</height_mm><DataElement>SPF_SBH</DataElement><Maxlength>20</Maxlength><font>宋体</font><font_size>10</font_size></SPF_SBH><grid><clazz>grid</clazz><X_mm>10</X_mm><Y_mm>37</Y_mm><width_mm>185</width_mm><height_mm>6</height_mm><row>1</row><maxrow>8</maxrow><col>5</col><items>cXM</items><items>cDW</items><items>cSL</items><items>cDJ</items><items>cJE</items><printflag>true</printflag><printBorder>true</printBorder></grid><cXM><clazz>grid_cell</clazz><cell_id>cXM</cell_id><X_mm>0</X_mm><Y_mm>37</Y_mm><width_mm>70</width_mm><height_mm>6</height_mm><content>项目名称</content><DataElement4CELL>XM</DataElement4CELL><cell_align>left</cell_align><font>宋体</font><font_size>10</font_size><required>true</required></cXM><cDW><clazz>grid_cell</clazz><cell_id>cDW</cell_id><X_mm>0</X_mm><Y_mm>37</Y_mm><width_mm>20</width_mm><height_mm>6</height_mm><content>单位</content><DataElement4CELL>DW</DataElement4CELL><cell_align>center</cell_align><font>宋体</font><font_size>10</font_size></cDW><cSL><clazz>grid_cell</clazz><cell_id>cSL</cell_id><X_mm>0</X_mm><Y_mm>37</Y_mm><width_mm>25</width_mm><height_mm>6</height_mm><content>数量</content><DataElement4CELL>SL</DataElement4CELL><cell_align>right</cell_align><font>宋体</font><font_size>10</font_size></cSL><cDJ><clazz>grid_cell</clazz><cell_id>cDJ</cell_id><X_mm>0</X_mm><Y_mm>37</Y_mm><width_mm>30</width_mm><height_mm>6</height_mm><content>单价</content><DataElement4CELL>DJ</DataElement4CELL><cell_align>right</cell_align><font>宋体</font><font_size>10</font_size></cDJ><cJE><clazz>grid_cell</clazz><cell_id>cJE</cell_id><X_mm>0</X_mm><Y_mm>37</Y_mm><width_mm>40</width_mm><height_mm>6</height_mm><content>金额</content><DataElement4CELL>JE</DataElement4CELL><cell_align>right</cell_align><font>宋体</font><font_size>10</font_size><formula>SL*DJ</formula><readOnly>true</readOnly></cJE><lHJJE_XX><clazz>label</clazz><X_mm>120</X_mm><Y_mm>95</Y_mm><width_mm>25</width_mm><height_mm>5</height_mm><content>合计(小写)</content><font>宋体</font><font_size>10</font_size></lHJJE_XX><HJJE_XX><clazz>input</clazz><X_mm>145</X_mm><Y_mm>94</Y_mm><width_mm>50</width_mm><height_mm>6</height_mm><DataElement>HJJE_XX</DataElement><formula>SUM(JE)</formula><readOnly>true</readOnly><font>宋体</font><font_size>10</font_size></HJJE_XX><lHJJE_DX><clazz>label</clazz><X_mm>10</X_mm><Y_mm>95</Y_mm><width_mm>25</width_mm><height_mm>5</height_mm><content>合计(大写)</content><font>宋体</font><font_size>10</font_size></lHJJE_DX><HJJE_DX><clazz>input</clazz><X_mm>35</X_mm><Y_mm>94</Y_mm><width_mm>80</width_mm><height_mm>6</height_mm><DataElement>HJJE_DX</DataElement><formula>NumUpper(HJJE_XX)</formula><readOnly>true</readOnly><font>宋体</font><font_size>10</font_size></HJJE_DX><lBZ><clazz>label</clazz><X_mm>10</X_mm><Y_mm>103</Y_mm><width_mm>20</width_mm><height_mm>5</height_mm><content>备注</content><font>宋体</font><font_size>10</font_size></lBZ><BZ><clazz>input</clazz><X_mm>30</X_mm><Y_mm>102</Y_mm><width_mm>165</width_mm><height_mm>6</height_mm><DataElement>BZ</DataElement><Maxlength>200</Maxlength><font>宋体</font><font_size>10</font_size></BZ><lKPF_MC><clazz>label</clazz><X_mm>10</X_mm><Y_mm>111</Y_mm><width_mm>25</width_mm><height_mm>5</height_mm><content>开票方名称</content><font>宋体</font><font_size>10</font_size></lKPF_MC><KPF_MC><clazz>input</clazz><X_mm>35</X_mm><Y_mm>110</Y_mm><width_mm>90</width_mm><height_mm>6</height_mm><DataElement>KPF_MC</DataElement><readOnly>true</readOnly><font>宋体</font><font_size>10</font_size></KPF_MC><lKPF_SBH><clazz>label</clazz><X_mm>130</X_mm><Y_mm>111</Y_mm><width_mm>20</width_mm><height_mm>5</height_mm><content>开票方识别号</content><font>宋体</font><font_size>10</font_size></lKPF_SBH><KPF_SBH><clazz>input</clazz><X_mm>150</X_mm><Y_mm>110</Y_mm><width_mm>45</width_mm><height_mm>6</height_mm><DataElement>KPF_SBH</DataElement><readOnly>true</readOnly><font>宋体</font><font_size>10</font_size></KPF_SBH><lKPR><clazz>label</clazz><X_mm>10</X_mm><Y_mm>119</Y_mm><width_mm>20</width_mm><height_mm>5</height_mm><content>开票人</content><font>宋体</font><font_size>10</font_size></lKPR><KPR><clazz>input</clazz><X_mm>30</X_mm><Y_mm>118</Y_mm><width_mm>35</width_mm><height_mm>6</height_mm><DataElement>KPR</DataElement><font>宋体</font><font_size>10</font_size></KPR><lCXH><clazz>label</clazz><X_mm>120</X_mm><Y_mm>119</Y_mm><width_mm>20</width_mm><height_mm>5</height_mm><content>查验号</content><font>宋体</font><font_size>10</font_size></lCXH><CXH><clazz>input</clazz><X_mm>140</X_mm><Y_mm>118</Y_mm><width_mm>55</width_mm><height_mm>6</height_mm><DataElement>CXH</DataElement><font>宋体</font><font_size>10</font_size></CXH><qrcode><clazz>qrcode</clazz><X_mm>10</X_mm><Y_mm>4</Y_mm><width_mm>25</width_mm><height_mm>25</height_mm></qrcode></mxdata></root>', '', '', '1');
+
+-- 017 发票模板维护：票证模板设计器(工作台菜单)；设计器工具箱的自定义项 ZDYXM_1..5 为票面数据元
+INSERT INTO iedp_modules (modulecode, modulename, CataGuid, isdispinnavbar, shortcutformenuitem, parentcode, islastlevel, redenorder)
+    VALUES ('02100000', '发票模板维护', '', 1, '发票模板维护(&T)', '02000000', 1, 6);
+INSERT INTO iedp_rolemodule (RoleID, modulecode) VALUES (10, '02100000');
+INSERT INTO iedp_rolemodule (RoleID, modulecode) VALUES (20, '02100000');
+INSERT INTO IEDP_DM_FPMB_DE (DE_DM, DE_MC, CONTROL, DOMAIN) VALUES ('ZDYXM_1', '自定义项1', 'input', 'VARCHAR(100)');
+INSERT INTO IEDP_DM_FPMB_DE (DE_DM, DE_MC, CONTROL, DOMAIN) VALUES ('ZDYXM_2', '自定义项2', 'input', 'VARCHAR(100)');
+INSERT INTO IEDP_DM_FPMB_DE (DE_DM, DE_MC, CONTROL, DOMAIN) VALUES ('ZDYXM_3', '自定义项3', 'input', 'VARCHAR(100)');
+INSERT INTO IEDP_DM_FPMB_DE (DE_DM, DE_MC, CONTROL, DOMAIN) VALUES ('ZDYXM_4', '自定义项4', 'input', 'VARCHAR(100)');
+INSERT INTO IEDP_DM_FPMB_DE (DE_DM, DE_MC, CONTROL, DOMAIN) VALUES ('ZDYXM_5', '自定义项5', 'input', 'VARCHAR(100)');

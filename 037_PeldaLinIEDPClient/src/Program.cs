@@ -1,10 +1,12 @@
 using System;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using PeldaLin.IEDP.AppConfigService;
 using PeldaLin.IEDP.AppSections;
 using PeldaLin.IEDP.BaseClasses;
 using PeldaLin.IEDP.DataProveder.Service;
+using PeldaLin.IEDP.FPManagement;
 using PeldaLin.IEDP.GlobalInfo;
 using PeldaLin.IEDP.MsgService;
 using PeldaLin.IEDP.SetupRgn;
@@ -14,7 +16,8 @@ namespace PeldaLin.IEDP.Client
     public static class Program
     {
         /// <summary>
-        /// 网络发票开具系统：读配置、建库、读消息列表，开票点未注册时先运行初始化向导，然后登录进入工作台
+        /// 网络发票开具系统：读配置、建库、读消息列表，开票点未注册时先运行初始化向导，然后登录进入工作台；
+        /// 登录后在后台同步基础信息(核定信息、发票模板、公共信息)
         /// </summary>
         [STAThread]
         static void Main()
@@ -45,6 +48,7 @@ namespace PeldaLin.IEDP.Client
                 if (login.ShowDialog() != DialogResult.OK)
                     return;
             }
+            new Thread(FPManage.SyncJcxx) { IsBackground = true }.Start();
             Application.Run(new EdpWorkbench());
         }
 

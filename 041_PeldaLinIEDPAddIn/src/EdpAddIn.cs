@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 using PeldaLin.IEDP.AppConfigService;
@@ -11,6 +12,7 @@ using PeldaLin.IEDP.AppSections;
 using PeldaLin.IEDP.BaseClasses;
 using PeldaLin.IEDP.Client;
 using PeldaLin.IEDP.DataProveder.Service;
+using PeldaLin.IEDP.FPManagement;
 using PeldaLin.IEDP.GlobalInfo;
 using PeldaLin.IEDP.MsgService;
 using PeldaLin.IEDP.SetupRgn;
@@ -22,7 +24,7 @@ namespace PeldaLin.IEDP.AddIn
 {
     /// <summary>
     /// 网络发票开具系统作为门户(TELLAFEN)的应用：初始化时记下宿主上下文并如独立运行时一样建库、读消息列表、
-    /// 注册开票点、登录；执行时把工作台放进宿主的标签页
+    /// 注册开票点、登录，登录后在后台同步基础信息；执行时把工作台放进宿主的标签页
     /// </summary>
     [AddIn("IEDP", Version = "1.0.0", Description = "网络发票开具")]
     public class EdpAddIn : AddInView
@@ -56,6 +58,7 @@ namespace PeldaLin.IEDP.AddIn
                 if (login.ShowDialog() != DialogResult.OK)
                     return Result(false, "用户未登录！");
             }
+            new Thread(FPManage.SyncJcxx) { IsBackground = true }.Start();
             return Result(true, string.Empty);
         }
 
