@@ -147,7 +147,7 @@ namespace PeldaLin.Tests
                 using (EdpWorkbench workbench = new EdpWorkbench())
                     adminMenu = MenuOf(workbench);
             });
-            Assert.Equal(new[] { "发票管理(&F)/发票开具(&K),常用开票项目维护(&M),发票验旧汇总(&Y),网络发票验旧(&W),合同信息(&H)", "数据上传(&D)/" }, clerkMenu);
+            Assert.Equal(new[] { "发票管理(&F)/发票开具(&K),常用开票项目维护(&M),发票验旧汇总(&Y),网络发票验旧(&W),合同信息(&H),发票模板维护(&T)", "数据上传(&D)/" }, clerkMenu);
             Assert.Equal("系统管理(&S)/用户管理(&U),操作日志(&L),数据备份与恢复(&B)", adminMenu[0]);
             Assert.Equal(clerkMenu, adminMenu.Skip(1));
             Assert.Equal("Y", Singleton<DataProviderService>.Instance.GetScalar("select login from IEDP_Users where ID=1"));
