@@ -123,6 +123,7 @@ namespace PeldaLin.Tests
                 {
                     FPMBWH page = OpenDesigner();
                     FPKJControl designer = Ui.Find<FPKJControl>(page, "fpKJControl");
+                    PickTool(designer, "标签");
                     PickTool(designer, "自定义项1");
                     Ui.Find<Button>(page, "btnFormula").PerformClick();
                     Ui.Find<Button>(page, "btnSave").PerformClick();
@@ -144,6 +145,7 @@ namespace PeldaLin.Tests
                 }
             });
             Assert.Contains("模板保存成功！", messages);
+            Assert.Contains("<Label1><clazz>label</clazz>", allCode);
             Assert.Contains("<ZDYXM_1><clazz>input</clazz>", allCode);
             Assert.Contains("<DataElement>ZDYXM_1</DataElement><formula>HJJE_XX*2</formula>", allCode);
             Assert.Contains("name=\"ZDYXM_1\"", pmZdy);

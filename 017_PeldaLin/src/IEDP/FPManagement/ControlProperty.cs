@@ -19,6 +19,12 @@ namespace PeldaLin.IEDP.FPManagement
         {
             this.control = control;
             this.frameLocation = frameLocation;
+            // A control added on the design surface is named by its site (NameCreationService); Mono's
+            // Control.Name, unlike .NET's, does not fall back to the site's name.
+            if (string.IsNullOrEmpty(control.Name) && control.Site != null)
+            {
+                control.Name = control.Site.Name;
+            }
         }
 
         [Browsable(false)]

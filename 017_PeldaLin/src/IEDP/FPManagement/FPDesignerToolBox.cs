@@ -123,6 +123,12 @@ namespace PeldaLin.IEDP.FPManagement
                 {
                     toolItem.Bitmap = (Bitmap)attribute.GetImage(type);
                 }
+                // Without a toolbox image (Mono has none) the row gets a blank one like the pointer's,
+                // since list_DrawItem draws nothing for a row whose Bitmap is null.
+                if (toolItem.Bitmap == null)
+                {
+                    toolItem.Bitmap = new Bitmap(16, 16);
+                }
                 toolItem.DisplayName = tbItem.DisplayName;
                 // Carries the field key, such as "ZDYXM_1", on the item. The label entry carries
                 // an empty string.
