@@ -68,6 +68,7 @@ namespace TaxServer
                 { "WP18", QueryClerks },
             };
             AddInvoiceServices();
+            AddSummaryServices();
         }
 
         public void Start()

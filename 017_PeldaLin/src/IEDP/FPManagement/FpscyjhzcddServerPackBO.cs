@@ -34,8 +34,8 @@ namespace PeldaLin.IEDP.FPManagement
         /// <returns></returns>
         public override BasPostMeta.subPackageType[] BDBox(object Param)
         {
-            // Expects at least six strings in this order: invoice code, start number, end number,
-            // slip type, start date, end date.
+            // Expects strings in this order: invoice code, start number, end number, slip type and,
+            // optionally, start date and end date (FPYJHZXX sends the first four).
             List<string> objParameter = (List<string>)Param;
             cddlx = objParameter[3];
             MemoryStream mstream = new MemoryStream( );
@@ -58,8 +58,8 @@ namespace PeldaLin.IEDP.FPManagement
             xmlWriter.WriteElementString("FPZH", objParameter[2]);
             xmlWriter.WriteElementString("KPDID", EnterpriseInfo.CurrentKPDID);
             xmlWriter.WriteElementString("YJLX", objParameter[3]);
-            xmlWriter.WriteElementString("SCRQQ", objParameter[4]);
-            xmlWriter.WriteElementString("SCRQZ",  objParameter[5]);
+            xmlWriter.WriteElementString("SCRQQ", objParameter.Count > 4 ? objParameter[4] : "");
+            xmlWriter.WriteElementString("SCRQZ", objParameter.Count > 5 ? objParameter[5] : "");
             xmlWriter.WriteEndElement();
             xmlWriter.WriteEndElement();
             xmlWriter.WriteEndElement();
