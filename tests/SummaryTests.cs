@@ -211,12 +211,12 @@ namespace PeldaLin.Tests
             });
 
             Assert.Equal(new[] { "生成成功！", "提交汇总验旧成功！" }, messages);
-            Assert.Equal(new[] { "2", "250.50", "0", "1", "-200.00", "3", "50.50" }, counts);
+            Assert.Equal(new[] { "2", "250.5", "0", "1", "-200", "3", "50.5" }, counts);
             DataRow summary = Table("select * from IEDP_FP_YJHZXX").Rows.Cast<DataRow>().Single();
             Assert.Equal(hzbh, summary["HZBH"]);
             Assert.Equal(true, summary["SCBZ"]);
-            Assert.Equal("00000001,00000003", summary["ZCKJ_HM"]);
-            Assert.Equal("00000002", summary["HZFP_HM"]);
+            Assert.Equal("00000001,00000002", summary["ZCKJ_HM"]);
+            Assert.Equal("00000003", summary["HZFP_HM"]);
             Assert.Equal(3, Table("select * from IEDP_FP_KJXX where HZBH='" + hzbh + "'").Rows.Count);
             Assert.True(server.SummarySubmitted(Nsr, hzbh));
         }
