@@ -41,6 +41,8 @@ namespace PeldaLin.IEDP
                 TabPage page = c as TabPage;
                 if (page != null && page.Parent is TabControl && page.FindForm() is EdpWorkbench)
                 {
+                    // focus leaves the page first: Mono's TabControl fails when the focused page goes
+                    ((TabControl)page.Parent).Focus();
                     ((TabControl)page.Parent).TabPages.Remove(page);
                     page.Dispose();
                     return;
