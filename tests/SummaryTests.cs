@@ -204,14 +204,15 @@ namespace PeldaLin.Tests
                 Assert.Equal("00000001", Field<TextBox>(form, "txtFPQH").Text);
                 Assert.Equal("00000003", Field<TextBox>(form, "txtFPZH").Text);
                 Click(form, "btnGen");
-                counts = new[] { "txtZCFS", "txtZCJE", "txtZFFS", "txtCZFS", "txtCZJE", "txtHJFS", "txtHJJE" }
+                counts = new[] { "txtZCFS", "txtZCJE", "txtZFFS", "txtCZFS", "txtCZJE", "txtHJFS", "txtHJJE", "txtKPRQ_Q", "txtKPRQ_Z" }
                     .Select(t => Field<TextBox>(form, t).Text).ToArray();
                 hzbh = Field<string>(form, "hzbh");
                 Click(form, "btnSubmit");
             });
 
             Assert.Equal(new[] { "生成成功！", "提交汇总验旧成功！" }, messages);
-            Assert.Equal(new[] { "2", "250.5", "0", "1", "-200", "3", "50.5" }, counts);
+            Assert.Equal(new[] { "2", "250.5", "0", "1", "-200", "3", "50.5" }, counts.Take(7));
+            Assert.Equal(counts[7], counts[8]);   // all issued today: the period starts and ends that day
             DataRow summary = Table("select * from IEDP_FP_YJHZXX").Rows.Cast<DataRow>().Single();
             Assert.Equal(hzbh, summary["HZBH"]);
             Assert.Equal(true, summary["SCBZ"]);

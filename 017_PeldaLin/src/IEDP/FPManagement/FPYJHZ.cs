@@ -150,7 +150,7 @@ namespace PeldaLin.IEDP.FPManagement
 
                 //开票日期
                 this.txtKPRQ_Q.Text = time.Split(' ')[0].ToString();
-                this.txtKPRQ_Z.Text = time.Split(' ')[1].ToString().Substring(8);
+                this.txtKPRQ_Z.Text = time.Split(',')[1].Split(' ')[0];
 
                 DataSet ds = FPManage.GetNullYJHZ();
                 //生成验旧汇总编号
@@ -166,7 +166,7 @@ namespace PeldaLin.IEDP.FPManagement
                 dr["FPQH"] = this.txtFPQH.Text.Trim();
                 dr["FPZH"] = this.txtFPZH.Text.Trim();
                 dr["KPRQ_Q"] = time.Split(' ')[0].ToString();
-                dr["KPRQ_Z"] = time.Split(' ')[1].ToString().Substring(8);
+                dr["KPRQ_Z"] = time.Split(',')[1].Split(' ')[0];
                 dr["ZCKJ_FS"] = this.txtZCFS.Text;
                 dr["ZCKJ_JE"] = this.txtZCJE.Text;
                 dr["ZCKJ_SE"] = this.txtZCSE.Text;

@@ -153,7 +153,7 @@ namespace PeldaLin.IEDP.FPManagement
             #endregion
 
             string ss = Encoding.GetEncoding("gb2312").GetString(buffer);
-            IOService.WriteTextFile("c:\\\\yjxx.xml", ss);
+            IOService.WriteXmlLog(string.Format("{0}   发票验旧汇总提交请求业务报文:\r\n{1}", DateTime.Now, ss));
 
             List<subPackageType> list = new List<subPackageType>();
             subPackageType subType = new subPackageType();
