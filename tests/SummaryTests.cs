@@ -272,24 +272,32 @@ namespace PeldaLin.Tests
             Issue("咨询服务费", "1", "50.5");
             messages.Clear();
 
-            // 网络发票验旧: the code from WP21, its range from WP22, the slip from WP23
+            // 网络发票验旧 from the workbench menu: the code from WP21, its range from WP22, the slip
+            // from WP23; 退出 closes its tab
             string[] shown = null;
+            int pagesAfterExit = -1;
             Ui.Run(() =>
             {
                 using (Ui.Answer(messages))
-                using (Form host = new Form())
+                using (EdpWorkbench workbench = new EdpWorkbench())
                 {
-                    FPYJHZXX screen = new FPYJHZXX();
-                    host.Controls.Add(screen);
-                    host.Show();
+                    workbench.Show();
+                    ToolStripMenuItem invoices = workbench.MainMenuStrip.Items.Cast<ToolStripMenuItem>().Single(i => i.Text == "发票管理(&F)");
+                    invoices.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "网络发票验旧(&W)").PerformClick();
+                    TabControl pages = Ui.Find<TabControl>(workbench, "tabModules");
+                    FPYJHZXX screen = (FPYJHZXX)pages.SelectedTab.Controls[0];
                     DevExpress.XtraEditors.ComboBoxEdit codes = Field<DevExpress.XtraEditors.ComboBoxEdit>(screen, "cmbFP");
                     codes.SelectedIndex = 0;
                     Click(screen, "btnGen");
                     shown = new[] { codes.Text, "txtFPQH", "txtFPZH", "txtZCFS", "txtZCJE", "txtHJFS" }
                         .Select(t => t.StartsWith("txt") ? Field<TextBox>(screen, t).Text : t).ToArray();
+                    Field<TextBox>(screen, "txtFPQH").Focus();
+                    Click(screen, "btnCancle");
+                    pagesAfterExit = pages.TabCount;
                 }
             });
             Assert.Equal(new[] { "发票验旧汇总生成成功！" }, messages);
+            Assert.Equal(0, pagesAfterExit);
             Assert.Equal(new[] { Fpdm, "00000001", "00000002", "2", "250.50", "2" }, shown);
             DataRow slip = Table("select * from IEDP_FP_YJHZXX").Rows.Cast<DataRow>().Single();
             string hzbh = slip["HZBH"].ToString();
