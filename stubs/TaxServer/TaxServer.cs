@@ -69,6 +69,7 @@ namespace TaxServer
             };
             AddInvoiceServices();
             AddRefDataServices();
+            AddSummaryServices();
         }
 
         public void Start()
