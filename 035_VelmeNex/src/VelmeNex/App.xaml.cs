@@ -23,6 +23,7 @@ using InternalServiceManager.Interface;
 using VelmeNex.AppCode;
 using VelmeNex.ViewModel;
 using VelmeNex.View;
+using TELLAFEN;
 using System.Security.Permissions;
 
 namespace VelmeNex
@@ -42,7 +43,7 @@ namespace VelmeNex
         private Timer updateUserTimer;
         private Timer csMsgTimer;
         private Timer updateServiceCheckTimer;
-        private Hardcodet.Wpf.TaskbarNotification.TaskbarIcon taskbarIcon;
+        private H.NotifyIcon.TaskbarIcon taskbarIcon;
 
         [DllImport("User32.dll")]
         private static extern byte SetForegroundWindow(IntPtr hwnd);
@@ -310,15 +311,17 @@ namespace VelmeNex
             res.Source = new Uri("/VelmeNex;component/Resources/AppRes.xaml", UriKind.Relative);
 
             //实例托盘对象
-            taskbarIcon = new Hardcodet.Wpf.TaskbarNotification.TaskbarIcon();
+            taskbarIcon = new H.NotifyIcon.TaskbarIcon();
             //设置托盘图标
             taskbarIcon.IconSource = new BitmapImage(new Uri("pack://application:,,,/Images/logo.ico", UriKind.Absolute));
             //设置菜单
             taskbarIcon.ContextMenu = (ContextMenu)res["contextMenu"];
             //弹出窗口及菜单的激活方式
-            taskbarIcon.PopupActivation = Hardcodet.Wpf.TaskbarNotification.PopupActivationMode.All;
-            taskbarIcon.MenuActivation = Hardcodet.Wpf.TaskbarNotification.PopupActivationMode.LeftOrRightClick;
+            taskbarIcon.PopupActivation = H.NotifyIcon.Core.PopupActivationMode.All;
+            taskbarIcon.MenuActivation = H.NotifyIcon.Core.PopupActivationMode.LeftOrRightClick;
             taskbarIcon.Visibility = Visibility.Visible;
+            //托盘图标不在可视树中，须显式创建
+            taskbarIcon.ForceCreate(false);
             //提示信息
             taskbarIcon.ToolTipText = "示例省网络发票综合服务平台";
             //设置双击事件

@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Input;
 using RALNEZO.AppLib.WPF.MVVM;
 using VelmeNex.View;
+using TELLAFEN;
 
 namespace VelmeNex.ViewModel {
     /// <summary>

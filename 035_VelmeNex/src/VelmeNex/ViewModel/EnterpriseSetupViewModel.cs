@@ -4,9 +4,9 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
 using RALNEZO.AppLib.WPF.MVVM;
-using RALNEZO.AppLib.Common;
 using Entity;
 using InternalServiceManager.Service;
+using BAL = InternalServiceManager.Service.BAL;
 
 namespace VelmeNex.ViewModel
 {
