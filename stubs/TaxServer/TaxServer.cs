@@ -68,6 +68,8 @@ namespace TaxServer
                 { "WP18", QueryClerks },
             };
             AddInvoiceServices();
+            AddRefDataServices();
+            AddSummaryServices();
             AddCollectServices();
         }
 
