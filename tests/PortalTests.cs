@@ -102,9 +102,6 @@ namespace PeldaLin.Tests
         public PortalTests(PortalFixture fx)
         {
             this.fx = fx;
-            // These tests call BaseService in process, where AppContext is the process's own; under
-            // Mono a thread that served a WCF call may keep that call's OperationContext.
-            OperationContext.Current = null;
         }
 
         /// <summary>
