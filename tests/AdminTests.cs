@@ -75,16 +75,6 @@ namespace PeldaLin.Tests
             return OrgPackSrv.ProceByReturnTirPack(reply, out code, out message);
         }
 
-        /// <summary>Registers the first point of taxpayer 1 (WP01) and downloads its clerks (WP18).</summary>
-        private static void RegisterPoint()
-        {
-            string message;
-            EnterpriseInfo.CurrentNSRSBH = "110101000000001";
-            EnterpriseInfo.CurrentZCM = "ZC0001-8A3F";
-            Assert.True(Post("WP01", "", out message), message);
-            Assert.True(Post("WP18", "", out message), message);
-        }
-
         private static DataTable Table(string sql)
         {
             return Singleton<DataProviderService>.Instance.GetTable(sql);
@@ -183,7 +173,7 @@ namespace PeldaLin.Tests
         {
             Ui.Run(() =>
             {
-                RegisterPoint();
+                db.Register();
                 using (ModalHandler boxes = new ModalHandler())
                 using (UserAdd form = new UserAdd())
                 {
@@ -209,7 +199,7 @@ namespace PeldaLin.Tests
         {
             Ui.Run(() =>
             {
-                RegisterPoint();
+                db.Register();
                 using (ModalHandler boxes = new ModalHandler())
                 using (UserAdd form = new UserAdd())
                 {
@@ -240,7 +230,7 @@ namespace PeldaLin.Tests
         {
             Ui.Run(() =>
             {
-                RegisterPoint();
+                db.Register();
                 using (ModalHandler boxes = new ModalHandler())
                 using (UserManage manage = new UserManage())
                 using (Form host = Host(manage))

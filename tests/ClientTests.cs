@@ -38,7 +38,7 @@ namespace PeldaLin.Tests
 
         private void AddPointWithClerks()
         {
-            db.AddTaxpayer("11010100000001", "110101000000001", "北京测试商贸有限公司", Kpd, "总部开票点");
+            db.RegisterAtANewServer();
             db.AddClerk(1, "admin", "admin1", 10, Kpd);
             db.AddClerk(2, "kpy01", "kpy1", 20, Kpd);
         }
@@ -73,7 +73,7 @@ namespace PeldaLin.Tests
                         Ui.Find<TextBox>(wizard, "txtZCM").Text = "ZC0001-8A3F";
                         Wizards.Wizard steps = Ui.Find<Wizards.Wizard>(wizard, "initWizard");
                         Ui.Next(steps);   // 开票点注册
-                        Ui.Next(steps);   // 完成: confirm, save, WP01 then WP18 on the worker thread
+                        Ui.Next(steps);   // 完成: confirm, save, WP01, WP02 and WP18 on the worker thread
                         Ui.Pump(() => messages.Contains("初始化成功！") || messages.Count > 1, 30000);
                         success = wizard.SyncSuccess;
                     }
@@ -88,6 +88,9 @@ namespace PeldaLin.Tests
 
             Assert.True(Program.IsRegistered());
             Assert.Equal(Kpd, EnterpriseInfo.CurrentKPDID);
+            Assert.Equal("11010100000001", EnterpriseInfo.CurrentNSRDZDAH);
+            Assert.Equal("北京测试商贸有限公司", EnterpriseInfo.CurrentKJYWRMC);
+            Assert.Equal("国家税务局东城分局", EnterpriseInfo.CurrentNSR_SWJG_MC_GS);
             DataTable users = Singleton<DataProviderService>.Instance.GetTable(
                 "select u.UserName, r.RoleID, u.Password from IEDP_Users u join IEDP_UserRole r on r.UserID = u.ID order by u.UserName");
             Assert.Equal(new[] { "admin", "kpy01" }, users.Rows.Cast<DataRow>().Select(r => r["UserName"].ToString()));

@@ -31,7 +31,7 @@ namespace PeldaLin.Tests
         public ContractTests(IedpDatabase db)
         {
             this.db = db;
-            db.AddTaxpayer("11010100000001", "110101000000001", "北京测试商贸有限公司", "11010100000001001", "总部开票点");
+            db.RegisterAtANewServer();
             db.Exec("delete from IEDP_FP_HTWH");
 
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);

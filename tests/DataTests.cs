@@ -19,7 +19,7 @@ namespace PeldaLin.Tests
         public DataTests(IedpDatabase db)
         {
             this.db = db;
-            db.AddTaxpayer("1001", "110101000000001", "测试企业", "KPD01", "一号开票点");
+            db.RegisterAtANewServer();
         }
 
         [Fact]
@@ -37,14 +37,14 @@ namespace PeldaLin.Tests
         [Fact]
         public void EnterpriseInfoLoadsTaxpayerInvoicingPointAndFlags()
         {
-            Assert.Equal("1001", EnterpriseInfo.CurrentNSRDZDAH);
+            Assert.Equal("11010100000001", EnterpriseInfo.CurrentNSRDZDAH);
             Assert.Equal("110101000000001", EnterpriseInfo.CurrentNSRSBH);
-            Assert.Equal("测试企业", EnterpriseInfo.CurrentKJYWRMC);
-            Assert.Equal("测试路1号", EnterpriseInfo.CurrentKJYWRDZ);
-            Assert.Equal("KPD01", EnterpriseInfo.CurrentKPDID);
-            Assert.Equal("一号开票点", EnterpriseInfo.CurrentKPDMC);
-            Assert.Equal("国税一分局", EnterpriseInfo.CurrentNSR_SWJG_MC_GS);
-            Assert.Equal("地税一分局", EnterpriseInfo.CurrentNSR_SWJG_MC_DS);
+            Assert.Equal("北京测试商贸有限公司", EnterpriseInfo.CurrentKJYWRMC);
+            Assert.Equal("北京市东城区测试路1号", EnterpriseInfo.CurrentKJYWRDZ);
+            Assert.Equal("11010100000001001", EnterpriseInfo.CurrentKPDID);
+            Assert.Equal("总部开票点", EnterpriseInfo.CurrentKPDMC);
+            Assert.Equal("国家税务局东城分局", EnterpriseInfo.CurrentNSR_SWJG_MC_GS);
+            Assert.Equal("地方税务局东城分局", EnterpriseInfo.CurrentNSR_SWJG_MC_DS);
             Assert.Equal("N", EnterpriseInfo.CurrentLXKJBZ);
             // Flags from PeldaLin.IEDP.Config (YjmsSection, operateSection).
             Assert.Equal("N", EnterpriseInfo.CurrentYJMS);
@@ -66,7 +66,7 @@ namespace PeldaLin.Tests
         [Fact]
         public void LoginChecksTheSaltedPassword()
         {
-            db.AddClerk(501, "kpy501", "pass501", 20, "KPD01");
+            db.AddClerk(501, "kpy501", "pass501", 20, EnterpriseInfo.CurrentKPDID);
             LogInService login = Singleton<LogInService>.Instance;
 
             Assert.Equal(1, login.Authentication(new User("kpy501", "pass501")));
@@ -78,7 +78,7 @@ namespace PeldaLin.Tests
         [Fact]
         public void FirstLoginWithoutPasswordSetsOne()
         {
-            db.AddClerk(502, "kpy502", null, 20, "KPD01");
+            db.AddClerk(502, "kpy502", null, 20, EnterpriseInfo.CurrentKPDID);
             LogInService login = Singleton<LogInService>.Instance;
             Assert.Equal(1, login.JudgePwdExit(new User("kpy502", null)));
 
@@ -119,7 +119,7 @@ namespace PeldaLin.Tests
         [Fact]
         public void WriteLogThenReadAndDeleteIt()
         {
-            db.AddClerk(503, "kpy503", "pass503", 10, "KPD01");
+            db.AddClerk(503, "kpy503", "pass503", 10, EnterpriseInfo.CurrentKPDID);
             Singleton<LogInService>.Instance.CurrentUser = new User("kpy503", "pass503");
             DateTime before = DateTime.Now.AddSeconds(-1);
 
@@ -129,7 +129,7 @@ namespace PeldaLin.Tests
             DataRow row = Assert.Single(t.Rows.Cast<DataRow>());
             Assert.Equal("LOGTYPE_XT", row["type"]);
             Assert.Equal("用户kpy503添加成功！", row["Descript"]);
-            Assert.Equal("1001", row["NSRDZDAH"]);
+            Assert.Equal("11010100000001", row["NSRDZDAH"]);
             DateTime when = Convert.ToDateTime(row["OprDate"]);
             Assert.InRange(when, before, DateTime.Now.AddSeconds(1));
 

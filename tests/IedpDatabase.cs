@@ -1,8 +1,15 @@
 using System;
 using System.Data.SQLite;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using PeldaLin.IEDP.BaseClasses;
+using OrgPackService;
+using PeldaLin.IEDP.AppConfigService;
+using PeldaLin.IEDP.AppSections;
+using PeldaLin.IEDP.CommunicatServic;
 using PeldaLin.IEDP.DataProveder.Service;
+using PeldaLin.IEDP.FPManagement;
 using PeldaLin.IEDP.GlobalInfo;
 using PeldaLin.IEDP.LoginService;
 using Xunit;
@@ -21,7 +28,7 @@ namespace PeldaLin.Tests
     /// <summary>
     /// Test fixture: a fresh Data\IDP.DB (the connection of PeldaLin.IEDP.Config), made once per
     /// run from the shipped IEDP.sql before EnterpriseInfo or SysInfo first read it; helpers to
-    /// run SQL and to add a taxpayer with its invoicing point, and a clerk.
+    /// run SQL, to register the taxpayer's invoicing point at the TaxServer stand-in, and to add a clerk.
     /// </summary>
     public class IedpDatabase
     {
@@ -55,20 +62,54 @@ namespace PeldaLin.Tests
         }
 
         /// <summary>
-        /// Replaces the taxpayer (IEDP_KJYWRJCXX), its registration (IEDP_KJYWR_ZC) and invoicing
-        /// point (IEDP_ZC), then reloads EnterpriseInfo from them.
+        /// Registers invoicing point ZC0001-8A3F of taxpayer 110101000000001 at the tax server that
+        /// DataServer points at, as a new user does on a fresh install: the setup wizard's entry
+        /// saved, WP01, WP02 and WP18; the login sync (FPManage.SyncJcxx); 同步库存 (WP30).
         /// </summary>
-        public void AddTaxpayer(string nsrdzdah, string nsrsbh, string nsrmc, string kpdid, string kpdmc, string lxkjbz = "N")
+        public void Register()
         {
-            Exec("delete from IEDP_KJYWRJCXX");
-            Exec("delete from IEDP_KJYWR_ZC");
-            Exec("delete from IEDP_ZC");
-            Exec("insert into IEDP_KJYWRJCXX (NSRDZDAH,NSRSBH,NSRMC,SCJYD_DZ,SCJYD_DH,NSR_SWJG_DM_GS,NSR_SWJG_MC_GS,NSR_SWJG_DM_DS,NSR_SWJG_MC_DS) values (@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8)",
-                nsrdzdah, nsrsbh, nsrmc, "测试路1号", "010-12345678", "11101000000", "国税一分局", "21101000000", "地税一分局");
-            Exec("insert into IEDP_KJYWR_ZC (NSRSBH,NSRMC,RZFS,RZZS,SBMM,LXKJBZ) values (@p0,@p1,'0','',@p0,@p2)", nsrsbh, nsrmc, lxkjbz);
-            Exec("insert into IEDP_ZC (NSRDZDAH,ZCM,KPDID,KPDMC,SJKPDID,SJKPDMC) values (@p0,'ZCM001',@p1,@p2,'','')", nsrdzdah, kpdid, kpdmc);
+            foreach (string table in new[] { "IEDP_KJYWRJCXX", "IEDP_KJYWR_ZC", "IEDP_ZC", "IEDP_SYSTEM_CS" })
+                Exec("delete from " + table);
+            Exec("insert into IEDP_KJYWR_ZC (NSRSBH,NSRMC,RZFS,RZZS,SBMM,LXKJBZ) values ('110101000000001','北京测试商贸有限公司','0','','110101000000001','N')");
             EnterpriseInfo.CurrentNSRDZDAH = null;
+            EnterpriseInfo.CurrentNSRSBH = "110101000000001";
+            EnterpriseInfo.CurrentZCM = "ZC0001-8A3F";
+            Post("WP01");
+            Post("WP02");
+            Post("WP18");
             EnterpriseInfo.ResetBizInfos();
+            FPManage.SyncJcxx();
+            Post("WP30");
+        }
+
+        /// <summary>Registers as Register does at a TaxServer of its own, stopped afterwards.</summary>
+        public void RegisterAtANewServer()
+        {
+            NetParamSection net = Singleton<ApplicationCfg>.Instance.GetCustomSection<NetParamSection>("NetParamSection");
+            string dataServer = net.DataServer;
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            TaxServer.TaxServer server = new TaxServer.TaxServer(port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "taxpayers.xml"));
+            server.Start();
+            net.DataServer = server.Url;
+            try
+            {
+                Register();
+            }
+            finally
+            {
+                net.DataServer = dataServer;
+                server.Stop();
+            }
+        }
+
+        private static void Post(string serviceId)
+        {
+            string code, message;
+            byte[] reply = HttpNetProvider.SyncNetPost(OrgPackSrv.BuiTirPack(serviceId, out message, ""));
+            Assert.True(reply != null && OrgPackSrv.ProceByReturnTirPack(reply, out code, out message), serviceId + ": " + message);
         }
 
         /// <summary>Adds a clerk with a role; a null password is stored as NULL (first login).</summary>

@@ -46,12 +46,8 @@ namespace PeldaLin.Tests
         {
             this.db = db;
             Directory.CreateDirectory(folder);
-            db.AddTaxpayer(Nsrdzdah, "110101000000001", "北京测试商贸有限公司", Kpd, "总部开票点");
-            db.AddClerk(2, "kpy01", "kpy1", 20, Kpd);
             foreach (string table in new[] { "IEDP_FP_KJXX", "IEDP_FP_KJXX_KZ", "IEDP_FP_HXKC", "IEDP_FP_KC" })
                 db.Exec("delete from " + table);
-            db.Exec("insert into IEDP_FP_KC (NSRDZDAH,KPDID,SWJGLX,FPZL_DM,FP_DM,FPQH,FPZH,FS,FP_KCZT_DM) values (@p0,@p1,'0','10101',@p2,'00000001','00000100',100,'01')",
-                Nsrdzdah, Kpd, Fpdm);
 
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -62,6 +58,8 @@ namespace PeldaLin.Tests
             net = Singleton<ApplicationCfg>.Instance.GetCustomSection<NetParamSection>("NetParamSection");
             dataServer = net.DataServer;
             net.DataServer = server.Url;
+            db.Register();
+            db.AddClerk(2, "kpy01", "kpy1", 20, Kpd);
             // The upload screens are for taxpayers whose own invoicing system's invoices are imported
             // (DRBZ=Y); the shipped configuration has N, which leaves them out of the menu.
             drbz = EnterpriseInfo.CurrentDrBZ;
@@ -189,22 +187,29 @@ namespace PeldaLin.Tests
         }
 
         [Fact]
-        public void TheCommonItemsListExportedAndImportedAgainGivesTheSameRows()
+        public void ACommonItemAddedOnTheScreenIsSavedAndTheListExportedAndImportedAgainGivesTheSameRows()
         {
-            // The shipped items (IEDP.sql) and one no longer in use, with a grade.
-            db.Exec("delete from IEDP_FP_CYKPXMSZ where KPXM = '培训服务费'");
+            // One item no longer in use, with a grade; one added on the screen.
+            db.Exec("delete from IEDP_FP_CYKPXMSZ");
             db.Exec("insert into IEDP_FP_CYKPXMSZ (NSRDZDAH,HYFL_DM,KPXM,JLDW,GG,DJ,YXBZ) values (@p0,'5191','培训服务费','期','A级',2000.25,0)", Nsrdzdah);
-            string[] before = Items();
-            Assert.Equal(3, before.Length);
             string file = Path.Combine(folder, "常用劳务信息.xls");
             List<string> messages = new List<string>();
-            string[] emptied = null;
+            string[] before = null, emptied = null;
             RunUi(() =>
             {
                 using (Ui.Answer(messages, dialog => Choose(dialog, file), text => text.StartsWith("文件导出成功") ? DialogResult.No : DialogResult.Yes))
                 using (EdpWorkbench workbench = OpenWorkbench())
                 {
                     CYKPXMWH screen = (CYKPXMWH)OpenModule(workbench, "发票管理(&F)", "常用开票项目维护(&M)");
+                    DevExpress.XtraGrid.Views.Grid.GridView grid = (DevExpress.XtraGrid.Views.Grid.GridView)Ui.Find<DevExpress.XtraGrid.GridControl>(screen, "gridControl1").MainView;
+                    Ui.Find<Button>(screen, "btnAdd").PerformClick();
+                    DataRow added = grid.GetDataRow(grid.RowCount - 1);
+                    added["KPXM"] = "代理服务费";
+                    added["HYFL_DM"] = "5191";
+                    added["JLDW"] = "次";
+                    added["DJ"] = 100m;
+                    Ui.Find<Button>(screen, "btnSave").PerformClick();
+                    before = Items();
                     Ui.Find<Button>(screen, "btCheckOut").PerformClick();
                     for (int i = 0; i < before.Length; i++)
                         Ui.Find<Button>(screen, "btnDel").PerformClick();
@@ -214,10 +219,11 @@ namespace PeldaLin.Tests
                     Ui.Find<Button>(screen, "btnSave").PerformClick();
                 }
             });
-            Assert.Equal(new[] { "文件导出成功，是否打开此文件？", "保存成功！", "导入成功,请保存！", "保存成功！" }, messages);
+            Assert.Equal(new[] { "保存成功！", "文件导出成功，是否打开此文件？", "保存成功！", "导入成功,请保存！", "保存成功！" }, messages);
+            Assert.Equal(new[] { "代理服务费|5191|次||100.00|True", "培训服务费|5191|期|A级|2000.25|False" }, before);
             Assert.Empty(emptied);
             Assert.Equal(before, Items());
-            db.Exec("delete from IEDP_FP_CYKPXMSZ where KPXM = '培训服务费'");
+            Assert.Equal(2, Convert.ToInt32(Singleton<DataProviderService>.Instance.GetScalar("select count(*) from IEDP_FP_CYKPXMSZ where NSRDZDAH='11010100000001'")));
         }
 
         /// <summary>

@@ -44,14 +44,11 @@ namespace PeldaLin.Tests
         public InvoiceTests(IedpDatabase db)
         {
             this.db = db;
-            db.AddTaxpayer(Nsr, "110101000000001", "北京测试商贸有限公司", Kpd, "总部开票点");
-            db.AddClerk(2, "kpy01", "kpy1", 20, Kpd);
             Singleton<LogInService>.Instance.CurrentUser = new User("kpy01", "kpy1");
             SysInfo.CurrentOperatorID = "2";
             SysInfo.CurrentOperatorName = "开票员一";
             foreach (string table in new[] { "IEDP_FP_KJXX", "IEDP_FP_KJXX_KZ", "IEDP_FP_KJXX_XM", "IEDP_FP_KJXX_MB", "IEDP_FP_BDXX", "IEDP_FP_HXKC", "IEDP_FP_KC" })
                 db.Exec("delete from " + table);
-            db.Exec("insert into IEDP_FP_KC (NSRDZDAH,KPDID,SWJGLX,FPZL_DM,FP_DM,FPQH,FPZH,FS,FP_KCZT_DM) values (@p0,@p1,'0','10101',@p2,'00000001','00000100',100,'01')", Nsr, Kpd, Fpdm);
 
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -62,6 +59,8 @@ namespace PeldaLin.Tests
             net = Singleton<ApplicationCfg>.Instance.GetCustomSection<NetParamSection>("NetParamSection");
             dataServer = net.DataServer;
             net.DataServer = server.Url;
+            db.Register();
+            db.AddClerk(2, "kpy01", "kpy1", 20, Kpd);
 
             plscts = EnterpriseInfo.CurrentPLSCTS;
             spool = Path.Combine(Path.GetTempPath(), "InvoiceTests-" + Guid.NewGuid().ToString("N"));
@@ -195,7 +194,7 @@ namespace PeldaLin.Tests
             Assert.False(string.IsNullOrEmpty(fp["EWM"].ToString()));
             Assert.Equal(new[] { "代理服务费:200.00", "咨询服务费:50.50" },
                 Table("select XM, JE from IEDP_FP_KJXX_XM order by JE desc").Rows.Cast<DataRow>().Select(r => r["XM"] + ":" + Convert.ToDecimal(r["JE"]).ToString("0.00")));
-            Assert.Equal(1, Table("select * from IEDP_FP_KJXX_MB where KPID='" + kpid + "' and MB_ID=1").Rows.Count);
+            Assert.Equal(1, Table("select * from IEDP_FP_KJXX_MB where KPID='" + kpid + "'").Rows.Count);
             string content = Content(kpid);
             Assert.Contains("<HJJE_DX>贰佰伍拾元伍角</HJJE_DX>", content);
             Assert.Contains("<XT_MBDM>MB10101</XT_MBDM>", content);

@@ -41,15 +41,12 @@ namespace PeldaLin.Tests
         public SummaryTests(IedpDatabase db)
         {
             this.db = db;
-            db.AddTaxpayer(Nsr, "110101000000001", "北京测试商贸有限公司", Kpd, "总部开票点");
-            db.AddClerk(2, "kpy01", "kpy1", 20, Kpd);
             Singleton<LogInService>.Instance.CurrentUser = new User("kpy01", "kpy1");
             SysInfo.CurrentOperatorID = "2";
             SysInfo.CurrentOperatorName = "开票员一";
             foreach (string table in new[] { "IEDP_FP_KJXX", "IEDP_FP_KJXX_KZ", "IEDP_FP_KJXX_XM", "IEDP_FP_KJXX_MB", "IEDP_FP_BDXX",
                 "IEDP_FP_HXKC", "IEDP_FP_KC", "IEDP_FP_YJHZXX", "IEDP_FP_YJHZFPMX" })
                 db.Exec("delete from " + table);
-            db.Exec("insert into IEDP_FP_KC (NSRDZDAH,KPDID,SWJGLX,FPZL_DM,FP_DM,FPQH,FPZH,FS,FP_KCZT_DM) values (@p0,@p1,'0','10101',@p2,'00000001','00000100',100,'01')", Nsr, Kpd, Fpdm);
 
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -60,6 +57,8 @@ namespace PeldaLin.Tests
             net = Singleton<ApplicationCfg>.Instance.GetCustomSection<NetParamSection>("NetParamSection");
             dataServer = net.DataServer;
             net.DataServer = server.Url;
+            db.Register();
+            db.AddClerk(2, "kpy01", "kpy1", 20, Kpd);
             EnterpriseInfo.CurrentYJMS = "N";
 
             spool = Path.Combine(Path.GetTempPath(), "SummaryTests-" + Guid.NewGuid().ToString("N"));

@@ -34,8 +34,6 @@ namespace PeldaLin.Tests
         public TemplateTests(IedpDatabase db)
         {
             this.db = db;
-            db.AddTaxpayer("11010100000001", "110101000000001", "北京测试商贸有限公司", Kpd, "总部开票点");
-            db.AddClerk(1, "admin", "admin1", 10, Kpd);
 
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -46,20 +44,17 @@ namespace PeldaLin.Tests
             net = Singleton<ApplicationCfg>.Instance.GetCustomSection<NetParamSection>("NetParamSection");
             dataServer = net.DataServer;
             net.DataServer = server.Url;
+            db.Register();
+            db.AddClerk(1, "admin", "admin1", 10, Kpd);
         }
 
         public void Dispose()
         {
             net.DataServer = dataServer;
             server.Stop();
-            // Back to the seed: only the shipped template, no sync times, the seed's quota.
-            db.Exec("delete from IEDP_MB_WH where ID<>1");
-            db.Exec("delete from IEDP_FP_MB_Client where ID<>1");
-            db.Exec("update IEDP_SYSTEM_CS set HDTBSJ=NULL,MBTBSJ=NULL,GGXXTBSJ=NULL");
-            db.Exec("update IEDP_FP_HDXX set MYKPXE=NULL,HZMYKPXE=NULL");
-            db.Exec("delete from IEDP_GGXX where CSXH<>'50007'");
-            FPManage.Sync1 = false;
-            FPManage.NetWorkisConnected = false;
+            // The next class downloads the template again, as on a fresh install.
+            db.Exec("delete from IEDP_MB_WH");
+            db.Exec("delete from IEDP_FP_MB_Client");
         }
 
         private static DataTable Table(string sql)
@@ -70,8 +65,6 @@ namespace PeldaLin.Tests
         [Fact]
         public void SyncAfterLoginStoresTheQuotaTheDownloadedTemplateAndTheParameters()
         {
-            FPManage.SyncJcxx();
-
             Assert.True(FPManage.NetWorkisConnected);
             Assert.True(FPManage.Sync1);
             DataTable hd = Table("select SFLXKJ,LXKJZDFS,SCTS,MYKPXE,HZMYKPXE from IEDP_FP_HDXX where NSRDZDAH='11010100000001'");
@@ -94,22 +87,19 @@ namespace PeldaLin.Tests
         public void ASecondTemplateDownloadSendsTheStoredTimeAndAddsNothing()
         {
             string code, message;
-            Assert.True(OrgPackService.OrgPackSrv.ProceByReturnTirPack(
-                PeldaLin.IEDP.CommunicatServic.HttpNetProvider.SyncNetPost(OrgPackService.OrgPackSrv.BuiTirPack("WP13", out message, "")), out code, out message), message);
             object stored = Singleton<DataProviderService>.Instance.GetScalar("select MBTBSJ from IEDP_SYSTEM_CS");
 
             Assert.True(OrgPackService.OrgPackSrv.ProceByReturnTirPack(
                 PeldaLin.IEDP.CommunicatServic.HttpNetProvider.SyncNetPost(OrgPackService.OrgPackSrv.BuiTirPack("WP13", out message, "")), out code, out message), message);
 
-            Assert.Equal(2, Table("select * from IEDP_MB_WH").Rows.Count);
-            Assert.Equal(2, Table("select * from IEDP_FP_MB_Client").Rows.Count);
+            Assert.Equal(1, Table("select * from IEDP_MB_WH").Rows.Count);
+            Assert.Equal(1, Table("select * from IEDP_FP_MB_Client").Rows.Count);
             Assert.Equal(stored, Singleton<DataProviderService>.Instance.GetScalar("select MBTBSJ from IEDP_SYSTEM_CS"));
         }
 
         [Fact]
         public void AFieldAndAFormulaAddedInTheDesignerAreSavedAndUsedByFPKJ()
         {
-            FPManage.SyncJcxx();
             List<string> messages = new List<string>();
             string allCode = null, pmZdy = null, formulaShown = null;
             Ui.Run(() =>
@@ -155,7 +145,6 @@ namespace PeldaLin.Tests
         [Fact]
         public void AFormulaThatFPFormulaRefusesIsNotSaved()
         {
-            FPManage.SyncJcxx();
             List<string> messages = new List<string>();
             bool handled = false, stayedOpen = false;
             string allCode = null;

@@ -244,6 +244,23 @@ namespace PeldaLin.IEDP.SetupRgn
 
                 #endregion
 
+                #region WP02
+
+                // Stage one and a half (WP02) downloads the taxpayer's own information into
+                // IEDP_KJYWRJCXX, from which EnterpriseInfo reads the taxpayer's name and codes.
+                if (!this.LxCheckBox.Checked)
+                {
+                    byte[] bufferH02 = OrgPackService.OrgPackSrv.BuiTirPack("WP02", out sRet, "");
+                    byte[] bufferH02Re = bufferH02 == null ? null : CommunicatServic.HttpNetProvider.SyncNetPost(bufferH02);
+                    if (bufferH02Re == null || !OrgPackService.OrgPackSrv.ProceByReturnTirPack(bufferH02Re, out reReqinfo, out errorMessage))
+                    {
+                        syncErrorMessage = bufferH02Re == null ? "网络发送失败！" : errorMessage;
+                        return;
+                    }
+                }
+
+                #endregion
+
                 #region WP18
 
                 string sH26 = string.Empty;

@@ -10,7 +10,7 @@ namespace PeldaLin.IEDP.FPManagement
     public partial class FPManage
     {
         /// <summary>
-        /// 登录后同步基础信息(在后台线程中运行)：测试网络(NetWorkisConnected)，在线时依次下载核定信息(WP03)、
+        /// 登录后同步基础信息(在后台线程中运行)：测试网络(NetWorkisConnected)，在线时依次下载纳税人基础信息(WP02)、核定信息(WP03)、
         /// 发票模板(WP13)、公共信息(WP14)；完成后置 Sync1，发票开具列表(FPList)在同步完成前提示等待
         /// </summary>
         public static void SyncJcxx()
@@ -20,7 +20,7 @@ namespace PeldaLin.IEDP.FPManagement
                 NetWorkisConnected = EnterpriseInfo.CurrentLXKJBZ.Equals("N") && FPKJ.NetTest();
                 if (!NetWorkisConnected)
                     return;
-                foreach (string serviceId in new string[] { "WP03", "WP13", "WP14" })
+                foreach (string serviceId in new string[] { "WP02", "WP03", "WP13", "WP14" })
                 {
                     string code = string.Empty, msg = string.Empty;
                     byte[] pack = OrgPackSrv.BuiTirPack(serviceId, out msg, "");
