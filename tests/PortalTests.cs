@@ -239,6 +239,17 @@ namespace PeldaLin.Tests
         }
 
         [Fact]
+        public void NoticeListCountsOnlyTheUsersNotices()
+        {
+            Login("admin", "admin123");
+            fx.Server.PublishNotice(2, "申报提醒", "示例税务机关", "<p>请按期申报。</p>", false);
+            PacketManager.SyncInfomation(BaseService.QYH, 1001);
+
+            long count;
+            Assert.Equal(service.GetAllNotices(1001, 1, 100, out count).Count, count);
+        }
+
+        [Fact]
         public void ChatMessageIsSentAndTheAgentsReplySynced()
         {
             Login("admin", "admin123");

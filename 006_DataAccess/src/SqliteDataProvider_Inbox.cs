@@ -16,10 +16,10 @@ namespace DataAccess
         /// <returns></returns>
         public List<Infomation> GetInfoList(long userID, byte type, int currentPage, int pageSize, out long itemCount)
         {
-            // The count covers all of ZX_ZXXX, not just this user and type, so itemCount can be
-            // larger than the number of rows the filtered query can page through.
-            var sql = "SELECT COUNT([XH]) FROM [ZX_ZXXX]";
+            var sql = "SELECT COUNT([XH]) FROM [ZX_ZXXX] WHERE ZXLX = @Type AND USERID = @UserID";
             var cmd = database.GetSqlStringCommand(sql);
+            database.AddInParameter(cmd, "@Type", DbType.String, type);
+            database.AddInParameter(cmd, "@UserID", DbType.Int64, userID);
             itemCount = (long)(database.ExecuteScalar(cmd));
 
             if (currentPage < 1)
