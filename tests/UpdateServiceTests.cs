@@ -1,10 +1,13 @@
 using System;
 using System.IO;
 using System.IO.Pipes;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Security.Principal;
 using System.Text;
+using Entity;
 using ICSharpCode.SharpZipLib.Zip;
+using InternalServiceManager.Service;
 using TellafenUpdateSrv;
 using Xunit;
 
@@ -13,7 +16,7 @@ namespace PeldaLin.Tests
     /// <summary>
     /// The add-in install request of TELLAFEN (034 AppArea) against the update service's pipes.
     /// </summary>
-    public class UpdateServiceTests : IDisposable
+    public class UpdateServiceTests : IDisposable, IClassFixture<PortalFixture>
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "updatesrv-" + Guid.NewGuid().ToString("N"));
         private readonly string zipFile;
@@ -50,12 +53,17 @@ namespace PeldaLin.Tests
         /// </summary>
         private string Install(string md5)
         {
+            return Install("{DEMO-APP}", new Uri(zipFile).AbsoluteUri, md5, new FileInfo(zipFile).Length.ToString());
+        }
+
+        private string Install(params string[] entry)
+        {
             using (NamedPipeClientStream pipe = new NamedPipeClientStream(".", "tellafenUpdatePipServer", PipeDirection.InOut, PipeOptions.None, TokenImpersonationLevel.Impersonation))
             {
                 StreamWriter sw = new StreamWriter(pipe);
                 pipe.Connect(2000);
                 sw.AutoFlush = true;
-                sw.WriteLine("download:" + string.Join("|", new string[] { "{DEMO-APP}", new Uri(zipFile).AbsoluteUri, md5, new FileInfo(zipFile).Length.ToString() }));
+                sw.WriteLine("download:" + string.Join("|", entry));
             }
             using (NamedPipeServerStream answer = new NamedPipeServerStream("TELLAFEN", PipeDirection.InOut, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous))
             {
@@ -72,6 +80,14 @@ namespace PeldaLin.Tests
             Assert.Equal("DOWNLOADOK", Install(Md5Of(zipFile)));
             string manifest = Path.Combine(dir, "Platform", "Pipeline", "addins", "DemoApp", "manifest.config");
             Assert.Equal("<ProductMenifest/>", File.ReadAllText(manifest));
+        }
+
+        [Fact]
+        public void AppFromThePortalStoreIsDownloadedAndUnpacked()
+        {
+            AppBase app = new BaseService().GetAppFromAppStore(1001).Single();
+            Assert.Equal("DOWNLOADOK", Install(app.AppID, app.Address, app.MD5, app.Size.ToString()));
+            Assert.True(File.Exists(Path.Combine(dir, "Platform", "Pipeline", "addins", "IEDP", "manifest.config")));
         }
 
         [Fact]

@@ -7,6 +7,7 @@ using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Text;
 using System.Xml.Linq;
 
@@ -57,6 +58,7 @@ namespace PortalServer
         private readonly Dictionary<long, string> customServices = new Dictionary<long, string>();
         private readonly List<XElement> servers = new List<XElement>();
         private readonly List<XElement> apps = new List<XElement>();
+        private readonly Dictionary<string, byte[]> packages = new Dictionary<string, byte[]>();
         private readonly List<Notice> notices = new List<Notice>();
         private readonly List<ChatMessage> received = new List<ChatMessage>();
         private readonly List<ChatMessage> replies = new List<ChatMessage>();
@@ -97,7 +99,22 @@ namespace PortalServer
                 customServices[(long)cs.Attribute("KFBH")] = (string)cs.Attribute("KFMC");
             }
             servers.AddRange(root.Elements("Server"));
-            apps.AddRange(root.Elements("App"));
+            foreach (XElement app in root.Elements("App"))
+            {
+                // The package is the folder the URL names beside the data file (apps/IEDP.zip from
+                // apps/IEDP), zipped with that folder's name: it unpacks into Pipeline\addins\IEDP.
+                string url = (string)app.Attribute("URL");
+                string zipFile = Path.GetTempFileName();
+                File.Delete(zipFile);
+                ZipFile.CreateFromDirectory(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(dataFile)), Path.ChangeExtension(url, null)), zipFile, CompressionLevel.Optimal, true);
+                byte[] package = File.ReadAllBytes(zipFile);
+                File.Delete(zipFile);
+                packages["/" + url] = package;
+                // 036 checks the MD5 as Base64.
+                app.SetAttributeValue("MD5", Convert.ToBase64String(MD5.Create().ComputeHash(package)));
+                app.SetAttributeValue("WJCD", package.Length);
+                apps.Add(app);
+            }
             foreach (XElement n in root.Elements("Notice"))
             {
                 PublishNotice(byte.Parse((string)n.Attribute("ZXLX")), (string)n.Attribute("ZT"), (string)n.Attribute("FBDW"), n.Value, (string)n.Attribute("SFTC") == "Y");
@@ -107,6 +124,21 @@ namespace PortalServer
         public string CompanyID
         {
             get { return qyh; }
+        }
+
+        /// <summary>
+        /// The server's own address (set by Program.Start); the store's package URLs are relative to it.
+        /// </summary>
+        public string ServerUrl { get; set; }
+
+        /// <summary>
+        /// The app package served at a URL path such as /apps/IEDP.zip, or null.
+        /// </summary>
+        public byte[] Package(string path)
+        {
+            byte[] package;
+            packages.TryGetValue(path, out package);
+            return package;
         }
 
         /// <summary>
@@ -439,7 +471,7 @@ namespace PortalServer
                     new XElement("CPH", (string)app.Attribute("CPH")),
                     new XElement("TB", string.Empty),
                     new XElement("CPMC", (string)app.Attribute("CPMC")),
-                    new XElement("URL", (string)app.Attribute("URL")),
+                    new XElement("URL", ServerUrl + (string)app.Attribute("URL")),
                     new XElement("MD5", (string)app.Attribute("MD5")),
                     new XElement("BQSYZ", (string)app.Attribute("BQSYZ")),
                     new XElement("TJDJ", (string)app.Attribute("TJDJ")),

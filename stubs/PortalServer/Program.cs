@@ -1,5 +1,6 @@
 // Stand-in for the remote TELLAFEN portal server (the ZTQServer of NetConf.cfg): answers the YF
-// messages of 022 PacketManager over HTTP on 127.0.0.1. State comes from portal-data.xml beside
+// messages of 022 PacketManager over HTTP on 127.0.0.1, and on GET the app store's packages for
+// 036 to download. State comes from portal-data.xml beside
 // the exe and lives in memory. Start: mono PortalServer.exe [port] [data file] (port 18090 by
 // default). Console commands: "notice <1|2> <title>|<html body>" publishes an announcement (1)
 // or notice (2); "reply <USERID> <KFBH> <text>" answers a user as an agent; "messages" lists what
@@ -48,7 +49,8 @@ namespace PortalServer
         public static HttpListener Start(PortalState state, int port)
         {
             HttpListener listener = new HttpListener();
-            listener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", port));
+            state.ServerUrl = string.Format("http://127.0.0.1:{0}/", port);
+            listener.Prefixes.Add(state.ServerUrl);
             listener.Start();
             Thread thread = new Thread(() =>
             {
@@ -80,8 +82,9 @@ namespace PortalServer
                 {
                     request = reader.ReadToEnd();
                 }
-                byte[] reply = Encoding.UTF8.GetBytes(state.Handle(request));
-                context.Response.ContentType = "text/xml; charset=utf-8";
+                bool get = context.Request.HttpMethod == "GET";
+                byte[] reply = get ? state.Package(context.Request.Url.AbsolutePath) : Encoding.UTF8.GetBytes(state.Handle(request));
+                context.Response.ContentType = get ? "application/zip" : "text/xml; charset=utf-8";
                 context.Response.ContentLength64 = reply.Length;
                 context.Response.OutputStream.Write(reply, 0, reply.Length);
                 context.Response.Close();
