@@ -72,6 +72,7 @@ namespace PeldaLin.Tests
                         Ui.Find<TextBox>(wizard, "txtNSRMCZC").Text = "北京测试商贸有限公司";
                         Ui.Find<TextBox>(wizard, "txtZCM").Text = "ZC0001-8A3F";
                         Wizards.Wizard steps = Ui.Find<Wizards.Wizard>(wizard, "initWizard");
+                        Assert.All(steps.Controls.OfType<Button>(), b => Assert.True(wizard.ClientRectangle.Contains(wizard.RectangleToClient(b.RectangleToScreen(b.ClientRectangle))), b.Text));
                         Ui.Next(steps);   // 开票点注册
                         Ui.Next(steps);   // 完成: confirm, save, WP01 then WP18 on the worker thread
                         Ui.Pump(() => messages.Contains("初始化成功！") || messages.Count > 1, 30000);

@@ -132,6 +132,7 @@ namespace Wizards
         public Wizard()
         {
             Pages = new WizardPageCollection(this);
+            Dock = DockStyle.Fill;
             backButton.Text = "< 上一步";
             nextButton.Text = "下一步 >";
             cancelButton.Text = "取消";
@@ -226,15 +227,16 @@ namespace Wizards
 
         private void LayoutButtons()
         {
-            int y = ClientSize.Height - ButtonBarHeight + (ButtonBarHeight - 24) / 2;
-            cancelButton.Location = new Point(ClientSize.Width - 92, y);
-            nextButton.Location = new Point(ClientSize.Width - 184, y);
-            backButton.Location = new Point(ClientSize.Width - 266, y);
+            int y = ClientSize.Height - (ButtonBarHeight + cancelButton.Height) / 2;
+            cancelButton.Location = new Point(ClientSize.Width - 12 - cancelButton.Width, y);
+            nextButton.Location = new Point(cancelButton.Left - 12 - nextButton.Width, y);
+            backButton.Location = new Point(nextButton.Left - backButton.Width, y);
         }
 
-        protected override void OnResize(EventArgs e)
+        // Laid out after any font scaling, from the size the form gives the wizard.
+        protected override void OnLayout(LayoutEventArgs e)
         {
-            base.OnResize(e);
+            base.OnLayout(e);
             LayoutButtons();
             if (current >= 0) Pages[current].Bounds = new Rectangle(0, 0, ClientSize.Width, ClientSize.Height - ButtonBarHeight);
         }
