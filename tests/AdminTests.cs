@@ -236,6 +236,40 @@ namespace PeldaLin.Tests
         }
 
         [Fact]
+        public void RefusedEntryKeepsTheClerkDialogOpenWithItsInput()
+        {
+            Ui.Run(() =>
+            {
+                RegisterPoint();
+                bool open = false;
+                using (ModalHandler boxes = new ModalHandler())
+                using (UserManage manage = new UserManage())
+                using (Form host = Host(manage))
+                {
+                    boxes.On<UserAdd>(form =>
+                    {
+                        Fill(form, "sy04", "", "pw04", "pw04");
+                        Get<Button>(form, "btnOK").PerformClick();
+                        Timer later = new Timer { Interval = 300, Enabled = true };
+                        later.Tick += delegate
+                        {
+                            later.Dispose();
+                            open = form.Visible && Get<TextBox>(form, "txtAccount").Text == "sy04";
+                            Get<TextBox>(form, "txtName").Text = "收银员四";
+                            Get<Button>(form, "btnOK").PerformClick();
+                        };
+                    });
+                    Call(manage, "btnAdd_Click");
+
+                    Assert.True(open);
+                    Assert.Contains("[1120103]", boxes.Shown[0]);
+                    Assert.Equal("添加成功！", boxes.Shown[1]);
+                    Assert.Single(Table("select * from IEDP_Users where UserName='sy04'").Rows);
+                }
+            });
+        }
+
+        [Fact]
         public void UserManageEditsAndDeletesAClerk()
         {
             Ui.Run(() =>
