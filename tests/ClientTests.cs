@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -207,6 +208,45 @@ namespace PeldaLin.Tests
             Assert.Equal("发票开具", title);
             Assert.Equal("FPList", screen);
             Assert.Equal(0, pagesAfterClose);
+        }
+
+        [Fact]
+        public void AnAdminScreensTabClosesFromItsHeadersMenuAndReopensAfresh()
+        {
+            AddPointWithClerks();
+            List<string> messages = new List<string>();
+            Ui.Run(() =>
+            {
+                using (Ui.Answer(messages))
+                {
+                    using (LoginForm login = new LoginForm())
+                        Assert.Equal(DialogResult.OK, Login(login, "admin", "admin1"));
+                    using (EdpWorkbench workbench = new EdpWorkbench())
+                    {
+                        workbench.Show();
+                        TabControl pages = Ui.Find<TabControl>(workbench, "tabModules");
+                        ContextMenuStrip menu = (ContextMenuStrip)typeof(EdpWorkbench).GetField("tabMenu", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(workbench);
+                        ToolStripItem[] screens = workbench.MainMenuStrip.Items.Cast<ToolStripMenuItem>().Single(i => i.Text == "系统管理(&S)").DropDownItems.Cast<ToolStripItem>().ToArray();
+                        foreach (ToolStripItem item in screens) item.PerformClick();
+                        Control[] opened = pages.TabPages.Cast<TabPage>().Select(p => p.Controls[0]).ToArray();
+                        foreach (Control screen in opened)
+                        {
+                            Rectangle header = pages.GetTabRect(0);
+                            typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic)
+                                .Invoke(pages, new object[] { new MouseEventArgs(MouseButtons.Right, 1, header.X + 5, header.Y + 5, 0) });
+                            Assert.True(menu.Visible);
+                            menu.Items.Cast<ToolStripItem>().Single(i => i.Text == "关闭").PerformClick();
+                            Assert.True(pages.TabCount == 0 || pages.SelectedTab.Visible, "the tab left selected shows its screen");
+                        }
+                        Assert.Equal(0, pages.TabCount);
+                        Assert.All(opened, c => Assert.True(c.IsDisposed));
+                        foreach (ToolStripItem item in screens) item.PerformClick();
+                        Assert.Equal(3, pages.TabCount);
+                        Assert.Empty(opened.Intersect(pages.TabPages.Cast<TabPage>().Select(p => p.Controls[0])));
+                    }
+                }
+            });
+            Assert.Empty(messages);
         }
 
         private static DialogResult Login(LoginForm login, string userName, string password)

@@ -15,12 +15,13 @@ namespace PeldaLin.IEDP
 {
     /// <summary>
     /// 工作台(主窗体)：菜单取自当前用户角色的模块；选中模块后经 Module 装载其界面，
-    /// 控件放在标签页中，窗体以对话框打开；界面经 EdpWorkbench.Close(this) 关闭自己的标签页
+    /// 控件放在标签页中，窗体以对话框打开；界面经 EdpWorkbench.Close(this) 关闭自己的标签页，右击标签页标题选“关闭”亦经此关闭
     /// </summary>
     public class EdpWorkbench : Form
     {
         private MenuStrip mainMenu;
         private TabControl tabModules;
+        private ContextMenuStrip tabMenu;
         private BarManager barManager;
 
         public EdpWorkbench()
@@ -41,10 +42,14 @@ namespace PeldaLin.IEDP
                 TabPage page = c as TabPage;
                 if (page != null && page.Parent is TabControl && page.FindForm() is EdpWorkbench)
                 {
-                    // focus leaves the page first: Mono's TabControl fails when the focused page goes
-                    ((TabControl)page.Parent).Focus();
-                    ((TabControl)page.Parent).TabPages.Remove(page);
+                    // focus leaves the page first: Mono's TabControl fails when the focused page goes;
+                    // Mono leaves the page that takes the closed one's place hidden
+                    TabControl tabs = (TabControl)page.Parent;
+                    tabs.Focus();
+                    tabs.TabPages.Remove(page);
                     page.Dispose();
+                    if (tabs.SelectedTab != null)
+                        tabs.SelectedTab.Show();
                     return;
                 }
             }
@@ -98,6 +103,26 @@ namespace PeldaLin.IEDP
             newPage.Controls.Add(control);
         }
 
+        /// <summary>
+        /// 右击标签页标题：选中该页并弹出“关闭”菜单
+        /// </summary>
+        private void tabModules_MouseUp(object sender, MouseEventArgs e)
+        {
+            for (int i = 0; i < this.tabModules.TabCount; i++)
+            {
+                if (e.Button == MouseButtons.Right && this.tabModules.GetTabRect(i).Contains(e.Location))
+                {
+                    this.tabModules.SelectedIndex = i;
+                    this.tabMenu.Show(this.tabModules, e.Location);
+                }
+            }
+        }
+
+        private void CloseTab_Click(object sender, EventArgs e)
+        {
+            Close(this.tabModules.SelectedTab);
+        }
+
         private void BuildMenu()
         {
             List<Module> modules = Singleton<LogInService>.Instance.GetTOPModules(GetRoleID());
@@ -146,6 +171,7 @@ namespace PeldaLin.IEDP
         {
             this.mainMenu = new MenuStrip();
             this.tabModules = new TabControl();
+            this.tabMenu = new ContextMenuStrip();
             this.barManager = new BarManager();
             this.SuspendLayout();
             // 
@@ -158,6 +184,11 @@ namespace PeldaLin.IEDP
             // 
             this.tabModules.Dock = DockStyle.Fill;
             this.tabModules.Name = "tabModules";
+            this.tabModules.MouseUp += new MouseEventHandler(this.tabModules_MouseUp);
+            // 
+            // tabMenu
+            // 
+            this.tabMenu.Items.Add("关闭", null, new EventHandler(this.CloseTab_Click));
             // 
             // barManager
             // 
