@@ -85,6 +85,7 @@ namespace PeldaLin.Tests
                 Invoice("00000092", kprq, "-100.00", "Y", Fpdm, "00000091", "退货"));
             List<string> messages = new List<string>();
             int rowsAfterImport = -1, rowsAfterUpload = -1;
+            bool offThread = false;
             RunUi(() =>
             {
                 using (Ui.Answer(messages, dialog => Choose(dialog, file)))
@@ -92,6 +93,9 @@ namespace PeldaLin.Tests
                 {
                     FPXXDR screen = (FPXXDR)OpenModule(workbench, "数据上传(&D)", "发票信息导入(&I)");
                     DevExpress.XtraGrid.Views.Grid.GridView grid = (DevExpress.XtraGrid.Views.Grid.GridView)Ui.Find<DevExpress.XtraGrid.GridControl>(screen, "gridControl2").MainView;
+                    // Rows the shown grid loses on the upload's worker thread break its next paint.
+                    DataGridView shown = grid.GridControl.Controls.OfType<DataGridView>().Single();
+                    shown.RowsRemoved += delegate { offThread |= shown.InvokeRequired; };
                     Ui.Find<Button>(screen, "btCheckIn").PerformClick();
                     Ui.Pump(() => messages.Count > 0, 30000);
                     rowsAfterImport = grid.RowCount;
@@ -101,6 +105,7 @@ namespace PeldaLin.Tests
                 }
             });
             Assert.Equal(new[] { "发票信息导入成功！", "请确认是否上传发票信息？", "发票信息上传完成！" }, messages);
+            Assert.False(offThread);
             Assert.Equal(2, rowsAfterImport);
             Assert.Equal(0, rowsAfterUpload);
 

@@ -146,6 +146,8 @@ namespace PeldaLin.IEDP.FPManagement
         /// <param name="e"></param>
         private void bgwork_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            gridControl2.DataSource = dsFPKJ.Tables[0];
+            gridControl1.DataSource = dsFPKB.Tables[0];
             SetEnableControl(new Control[] { btnUpLoad, btnTemplate, btCheckIn, btnExit }, true);
             xtraTabControlFPXXDR.Enabled = true;
             panelProgressBar.Visible = false;
@@ -648,6 +650,7 @@ namespace PeldaLin.IEDP.FPManagement
                     if (!bgwork.IsBusy)
                     {
                         //调用异步执行
+                        gridControl2.DataSource = gridControl1.DataSource = null;
                         bgwork.RunWorkerAsync(ds.Tables[0]);
                     }
                 }
@@ -733,6 +736,7 @@ namespace PeldaLin.IEDP.FPManagement
                     if (!bgwork.IsBusy)
                     {
                         //调用异步执行
+                        gridControl2.DataSource = gridControl1.DataSource = null;
                         bgwork.RunWorkerAsync();
                     }
                 }
