@@ -131,9 +131,11 @@ namespace PeldaLin.Tests
         public void ARowTheImportRefusesIsReportedAndNotSaved()
         {
             string kprq = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
-            // 10101 may be issued for less than 10000.00 a piece (IEDP_FP_ZL.DFFPKPXE).
-            string file = Sheet("发票开具信息.xls", InvoiceColumns,
-                Invoice("00000093", kprq, "500.00", "N", "", "", ""),
+            // 10101 may be issued for less than 10000.00 a piece (IEDP_FP_ZL.DFFPKPXE); rows 2 and 4 are another taxpayer's.
+            string[] foreign = Invoice("00000095", kprq, "60.00", "N", "", "", "");
+            foreign[0] = "110101000000009";
+            string file = Sheet("发票开具信息.xls", InvoiceColumns, foreign,
+                Invoice("00000093", kprq, "500.00", "N", "", "", ""), foreign,
                 Invoice("00000094", kprq, "10000.00", "N", "", "", ""));
             List<string> messages = new List<string>();
             int rowsAfterImport = -1;
@@ -151,7 +153,9 @@ namespace PeldaLin.Tests
                 }
             });
             Assert.Equal(3, messages.Count);
-            Assert.StartsWith("1. 第3行校验失败 【是否红字发票】为“N”时，【合计金额】必须小于单张限额", messages[0]);
+            Assert.StartsWith("1. 导入模板中<纳税人识别号>为:110101000000009 ", messages[0]);
+            Assert.Contains("\n2. 导入模板中<纳税人识别号>为:110101000000009 ", messages[0]);
+            Assert.Contains("\n3. 第5行校验失败 【是否红字发票】为“N”时，【合计金额】必须小于单张限额", messages[0]);
             Assert.EndsWith("请到excel模板中修改错误的内容！", messages[0]);
             Assert.Equal(1, rowsAfterImport);
             Assert.Equal("发票信息上传完成！", messages[2]);

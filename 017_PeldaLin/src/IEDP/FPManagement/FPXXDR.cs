@@ -302,7 +302,8 @@ namespace PeldaLin.IEDP.FPManagement
                     {
                         if (!nsrsbh.Equals(EnterpriseInfo.CurrentNSRSBH))
                         {
-                            sbErr.AppendLine(string.Format("{0}. 导入模板中<纳税人识别号>为:{1} 的发票信息不属于当前纳税人，此行不进行导入，请修改此行！", rowi, nsrsbh));
+                            sbErr.AppendLine(string.Format("{0}. 导入模板中<纳税人识别号>为:{1} 的发票信息不属于当前纳税人，此行不进行导入，请修改此行！", rowi++, nsrsbh));
+                            chkit++;
                             continue;
                         }
                     }
