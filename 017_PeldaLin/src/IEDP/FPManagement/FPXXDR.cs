@@ -146,6 +146,8 @@ namespace PeldaLin.IEDP.FPManagement
         /// <param name="e"></param>
         private void bgwork_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            gridControl2.DataSource = dsFPKJ.Tables[0];
+            gridControl1.DataSource = dsFPKB.Tables[0];
             SetEnableControl(new Control[] { btnUpLoad, btnTemplate, btCheckIn, btnExit }, true);
             xtraTabControlFPXXDR.Enabled = true;
             panelProgressBar.Visible = false;
@@ -300,7 +302,8 @@ namespace PeldaLin.IEDP.FPManagement
                     {
                         if (!nsrsbh.Equals(EnterpriseInfo.CurrentNSRSBH))
                         {
-                            sbErr.AppendLine(string.Format("{0}. 导入模板中<纳税人识别号>为:{1} 的发票信息不属于当前纳税人，此行不进行导入，请修改此行！", rowi, nsrsbh));
+                            sbErr.AppendLine(string.Format("{0}. 导入模板中<纳税人识别号>为:{1} 的发票信息不属于当前纳税人，此行不进行导入，请修改此行！", rowi++, nsrsbh));
+                            chkit++;
                             continue;
                         }
                     }
@@ -648,6 +651,7 @@ namespace PeldaLin.IEDP.FPManagement
                     if (!bgwork.IsBusy)
                     {
                         //调用异步执行
+                        gridControl2.DataSource = gridControl1.DataSource = null;
                         bgwork.RunWorkerAsync(ds.Tables[0]);
                     }
                 }
@@ -733,6 +737,7 @@ namespace PeldaLin.IEDP.FPManagement
                     if (!bgwork.IsBusy)
                     {
                         //调用异步执行
+                        gridControl2.DataSource = gridControl1.DataSource = null;
                         bgwork.RunWorkerAsync();
                     }
                 }
