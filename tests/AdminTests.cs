@@ -230,7 +230,7 @@ namespace PeldaLin.Tests
         {
             Ui.Run(() =>
             {
-                RegisterPoint();
+                db.Register();
                 bool open = false;
                 using (ModalHandler boxes = new ModalHandler())
                 using (UserManage manage = new UserManage())
