@@ -57,7 +57,7 @@ namespace PeldaLin.Tests
             NetParamSection saved = new NetParamSection();
             foreach (PropertyInfo p in typeof(NetParamSection).GetProperties().Where(p => p.CanWrite))
                 p.SetValue(saved, p.GetValue(net, null), null);
-            TaxServer.TaxServer server = StartTaxServer();
+            TaxServer.TaxServer server = IedpDatabase.StartTaxServer();
             net.DataServer = server.Url;
             try
             {
@@ -268,17 +268,6 @@ namespace PeldaLin.Tests
             return workbench.MainMenuStrip.Items.Cast<ToolStripMenuItem>()
                 .Select(i => i.Text + "/" + string.Join(",", i.DropDownItems.Cast<ToolStripItem>().Select(s => s.Text)))
                 .ToArray();
-        }
-
-        private static TaxServer.TaxServer StartTaxServer()
-        {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            TaxServer.TaxServer server = new TaxServer.TaxServer(port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "taxpayers.xml"));
-            server.Start();
-            return server;
         }
     }
 

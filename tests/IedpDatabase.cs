@@ -87,12 +87,7 @@ namespace PeldaLin.Tests
         {
             NetParamSection net = Singleton<ApplicationCfg>.Instance.GetCustomSection<NetParamSection>("NetParamSection");
             string dataServer = net.DataServer;
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            TaxServer.TaxServer server = new TaxServer.TaxServer(port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "taxpayers.xml"));
-            server.Start();
+            TaxServer.TaxServer server = StartTaxServer();
             net.DataServer = server.Url;
             try
             {
@@ -103,6 +98,18 @@ namespace PeldaLin.Tests
                 net.DataServer = dataServer;
                 server.Stop();
             }
+        }
+
+        /// <summary>Starts the TaxServer stand-in on a free loopback port.</summary>
+        public static TaxServer.TaxServer StartTaxServer()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            TaxServer.TaxServer server = new TaxServer.TaxServer(port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "taxpayers.xml"));
+            server.Start();
+            return server;
         }
 
         private static void Post(string serviceId)

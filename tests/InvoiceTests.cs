@@ -50,12 +50,7 @@ namespace PeldaLin.Tests
             foreach (string table in new[] { "IEDP_FP_KJXX", "IEDP_FP_KJXX_KZ", "IEDP_FP_KJXX_XM", "IEDP_FP_KJXX_MB", "IEDP_FP_BDXX", "IEDP_FP_HXKC", "IEDP_FP_KC" })
                 db.Exec("delete from " + table);
 
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            server = new TaxServer.TaxServer(port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "taxpayers.xml"));
-            server.Start();
+            server = IedpDatabase.StartTaxServer();
             net = Singleton<ApplicationCfg>.Instance.GetCustomSection<NetParamSection>("NetParamSection");
             dataServer = net.DataServer;
             net.DataServer = server.Url;

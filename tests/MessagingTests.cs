@@ -35,12 +35,7 @@ namespace PeldaLin.Tests
             foreach (string table in new[] { "IEDP_ZC", "IEDP_Users", "IEDP_UserRole", "IEDP_KJYWRJCXX", "IEDP_SYSTEM_CS" })
                 db.Exec("delete from " + table);
 
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            server = new TaxServer.TaxServer(port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "taxpayers.xml"));
-            server.Start();
+            server = IedpDatabase.StartTaxServer();
 
             net = Singleton<ApplicationCfg>.Instance.GetCustomSection<NetParamSection>("NetParamSection");
             dataServer = net.DataServer;
