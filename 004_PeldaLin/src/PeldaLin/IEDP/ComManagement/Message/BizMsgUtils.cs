@@ -149,7 +149,7 @@ namespace PeldaLin.IEDP.ComManagement.Message
 					mh.serviceId="kjywrxxcx";
 					bizMsgContent = mutl.BizMsgDjnsrxx(bmh);
 					// Each case writes the business body to a fixed file on drive C with a _yw
-					// suffix. The boxed envelope is written after boxMsg with a _js suffix.
+					// suffix. In DEBUG builds the boxed envelope is written after boxMsg with a _js suffix.
 					IOSrvice.WriteTextFile("c:\\\\kjywrxxcx.xml",bizMsgContent);
 					break;
 				case ServiceIDType.fpkg:
@@ -242,6 +242,7 @@ namespace PeldaLin.IEDP.ComManagement.Message
 			// boxMsg combines the header fields, router session and sub-packages into the envelope
 			// string that is returned.
 			string info=msgUtils.boxMsg(mh);
+#if DEBUG
 			switch (serviceId)
 			{
 				case ServiceIDType.kjywrxxcx:
@@ -265,6 +266,7 @@ namespace PeldaLin.IEDP.ComManagement.Message
 				case ServiceIDType.datasync:
 					break;
 			}
+#endif
 			return info;
 		}
 
@@ -307,16 +309,19 @@ namespace PeldaLin.IEDP.ComManagement.Message
 			switch (serviceId)
 			{
 				case ServiceIDType.fpkg:
+					mh.serviceId="fpkg";
 					requestName="fpkgxxReq";
 					bizMsgContent = mutl.BizMsgfpRequest(bmh);
 					IOSrvice.WriteTextFile("c:\\\\fpkgxxReq_yw.xml",bizMsgContent);
 					break;
 				case ServiceIDType.fpkc:
+					mh.serviceId="fpkc";
 					requestName="fpkccxReq";
 					bizMsgContent = mutl.BizMsgfpRequest(bmh);
 					IOSrvice.WriteTextFile("c:\\\\fpkccxReq_yw.xml",bizMsgContent);
 					break;
 				case ServiceIDType.fphy:
+					mh.serviceId="fphy";
 					requestName="fphyxxReq";
 					bizMsgContent = mutl.BizMsgfpRequest(bmh);
 					IOSrvice.WriteTextFile("c:\\\\fphyxxReq_yw.xml",bizMsgContent);
@@ -417,6 +422,7 @@ namespace PeldaLin.IEDP.ComManagement.Message
 			}
 			string info=msgUtils.boxMsg(mh);
 
+#if DEBUG
 			switch (serviceId)
 			{
 				case ServiceIDType.fpkg:                 
@@ -432,6 +438,7 @@ namespace PeldaLin.IEDP.ComManagement.Message
 					IOSrvice.WriteTextFile("c:\\\\fpyjxxReq_js.xml",info);
 					break;
 			}
+#endif
 			return info;
 		}
 
