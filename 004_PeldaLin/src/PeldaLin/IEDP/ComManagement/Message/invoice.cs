@@ -862,6 +862,11 @@ namespace PeldaLin.IEDP.ComManagement.Message
                 }
 
             }
+            catch (Exception ex)
+            {
+                errorCode = "-1";
+                errorMessage = ex.Message;
+            }
             finally
             {
                 UpdateProgress.End();
