@@ -361,6 +361,7 @@ namespace PeldaLin.IEDP.Generic.Security.Cryptography
             catch (Exception E)
             {
                 Console.WriteLine(E.Message);
+                throw;
             }
             return presult;
         }
@@ -440,7 +441,7 @@ namespace PeldaLin.IEDP.Generic.Security.Cryptography
         CryptoUtils rc2 = new CryptoUtils();
         string password = "RC2_PASSWORD_PLACEHOLDER";
         byte[] key = rc2.GetKey(password);
-        byte[] toEncrypt = Encoding.ASCII.GetBytes(decStr);
+        byte[] toEncrypt = Encoding.UTF8.GetBytes(decStr);
         byte[] aftEncrypt = rc2.EncryptRC2(toEncrypt, key);
         return Convert.ToBase64String(aftEncrypt);
     }
@@ -452,7 +453,7 @@ namespace PeldaLin.IEDP.Generic.Security.Cryptography
         byte[] key = rc2.GetKey(password);
         byte[] toDecrypt1 = Convert.FromBase64String(encStr);
         byte[] aftDecrypt = rc2.DecryptRC2(toDecrypt1, key);
-        return Encoding.ASCII.GetString(aftDecrypt);
+        return Encoding.UTF8.GetString(aftDecrypt);
 
     }
 
