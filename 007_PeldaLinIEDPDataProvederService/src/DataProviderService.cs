@@ -710,6 +710,7 @@ namespace PeldaLin.IEDP.DataProveder.Service
             // builder can generate insert, update and delete statements. It must run before
             // Update.
             dbcommand.CommandText = "select * from " + tablename + " where 1=0";
+            dbcommand.CommandType = CommandType.Text;
             transaction = connection.BeginTransaction();
             dbcommand.Transaction = transaction;
             DbCommandBuilder cb = null;
@@ -728,8 +729,8 @@ namespace PeldaLin.IEDP.DataProveder.Service
                     dbadapter.Update(ds);
                 }
                 dbcommand.CommandText = sql;
-                // The command type is set only here, so the schema fill above uses whatever type
-                // the shared command already had.
+                // The command type for the extra statement is set here; the schema fill above
+                // runs as text.
                 dbcommand.CommandType = cmdtype;
                 dbcommand.ExecuteNonQuery();
                 transaction.Commit();
@@ -833,6 +834,7 @@ namespace PeldaLin.IEDP.DataProveder.Service
                     if (ds.HasChanges())
                     {
                         dbcommand.CommandText = "select * from " + tablename + " where 1=0";
+                        dbcommand.CommandType = CommandType.Text;
                         dbadapter.SelectCommand = dbcommand;
                         dbadapter.Fill(dstemp);
                         cb = CreateCommandBuilder(customsec.DataBaseProvider, dbadapter);
@@ -908,6 +910,7 @@ namespace PeldaLin.IEDP.DataProveder.Service
                             if (((DataSet)oval).HasChanges())
                             {
                                 dbcommand.CommandText = "select * from " + tablename + " where 1=0";
+                                dbcommand.CommandType = CommandType.Text;
                                 dbadapter.SelectCommand = dbcommand;
                                 // dstemp is reused for each table, so schemas from earlier fills
                                 // build up in it. The builder binds to the adapter's current
@@ -973,6 +976,7 @@ namespace PeldaLin.IEDP.DataProveder.Service
                         {
                             //备用，保存处理后修改的数据
                             dbcommand.CommandText = "select * from " + tablename[i].ToString() + " where 1=0";
+                            dbcommand.CommandType = CommandType.Text;
                             dbadapter.SelectCommand = dbcommand;
                             dbadapter.Fill(dstemp);
                             cb = CreateCommandBuilder(customsec.DataBaseProvider, dbadapter);
@@ -1014,9 +1018,6 @@ namespace PeldaLin.IEDP.DataProveder.Service
             try
             {
                 rest = func();
-                // After filling, the same SQL runs a second time as a non-query, so a statement
-                // with side effects takes effect twice.
-                dbcommand.ExecuteNonQuery();
             }
             catch (Exception ex)
             {
