@@ -1391,6 +1391,7 @@ namespace PeldaLin.IEDP.FPManagement
                         if (gridCtr.OptionParams.Contains("printBorder") && gridCtr.OptionParams["printBorder"] != null && gridCtr.OptionParams["printBorder"].ToString().ToLower() == "true")
                         {
                             grid_cell_line = new List<float>();
+                            hasFrameLineFlag = true;
                         }
                         if (null != gridCtr && gridCtr.OptionParams.Contains("printflag") && gridCtr.OptionParams["printflag"] != null && gridCtr.OptionParams["printflag"].ToString().ToLower() == "true")
                         {
@@ -2097,9 +2098,9 @@ namespace PeldaLin.IEDP.FPManagement
                 date.Properties.EditFormat.FormatType = FormatType.DateTime;
                 if (style == "input-dt")
                 {
-                    date.Properties.DisplayFormat.FormatString = "yyyy-MM-dd hh:mm:ss";
-                    date.Properties.EditFormat.FormatString = "yyyy-MM-dd hh:mm:ss";
-                    date.Properties.EditMask = "yyyy-MM-dd hh:mm:ss";
+                    date.Properties.DisplayFormat.FormatString = "yyyy-MM-dd HH:mm:ss";
+                    date.Properties.EditFormat.FormatString = "yyyy-MM-dd HH:mm:ss";
+                    date.Properties.EditMask = "yyyy-MM-dd HH:mm:ss";
                 }
                 else
                 {
@@ -2528,7 +2529,7 @@ namespace PeldaLin.IEDP.FPManagement
                 {
                     continue;
                 }
-                if (item.StartsWith("sum(") || item.StartsWith("avg("))
+                if (item.Trim().StartsWith("sum(") || item.Trim().StartsWith("avg("))
                 {
                     int idxstart = item.IndexOf("(");
                     int idxend = item.IndexOf(")");
@@ -2541,7 +2542,7 @@ namespace PeldaLin.IEDP.FPManagement
                         return true;
                     }
                 }
-                else if (item == tag)
+                else if (item.Trim().Replace("(", string.Empty).Replace(")", string.Empty) == tag)
                 {
                     return true;
                 }
@@ -2604,7 +2605,7 @@ namespace PeldaLin.IEDP.FPManagement
                             value = "0";
                         }
                     }
-                    Regex regex = new Regex("(?<=[\\+\\-\\*/\\s]|^)" + de + "(?=[\\+\\-\\*/\\s]|$)");
+                    Regex regex = new Regex("(?<=[\\+\\-\\*/\\s\\(]|^)" + de + "(?=[\\+\\-\\*/\\s\\)]|$)");
                     string replaced = regex.Replace(sb.ToString(), value);
                     sb.Clear();
                     sb.Append(replaced);
@@ -2670,7 +2671,7 @@ namespace PeldaLin.IEDP.FPManagement
                             cellValue = "0";
                         }
                     }
-                    Regex regex = new Regex("(?<=[\\+\\-\\*/\\s]|^)" + de + "(?=[\\+\\-\\*/\\s]|$)");
+                    Regex regex = new Regex("(?<=[\\+\\-\\*/\\s\\(]|^)" + de + "(?=[\\+\\-\\*/\\s\\)]|$)");
                     string replaced = regex.Replace(sb.ToString(), cellValue);
                     sb.Clear();
                     sb.Append(replaced);
