@@ -204,11 +204,14 @@ namespace PeldaLin.IEDP.FPManagement
 				if (MessageBox.Show("数据已经修改，是否保存？", "提示信息", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 				{
 					// If validation fails the control stays open so the user can fix the row.
-					// Otherwise it closes after the save handler runs.
+					// Otherwise it closes once the save handler has written the changes.
 					if (this.CheckValid())
 					{
 						this.btnSave_Click(null, null);
-						EdpWorkbench.Close(this);
+						if (this.dsKPXM == null || !this.dsKPXM.HasChanges())
+						{
+							EdpWorkbench.Close(this);
+						}
 						return;
 					}
 				}
@@ -250,7 +253,7 @@ namespace PeldaLin.IEDP.FPManagement
 			{
 				ExportExcel export = new ExportExcel();
 				DataSet ds = export.ConvertExcelToDataSet(filename);
-				DataTable dt = ds.Tables[0];
+				DataTable dt = ds == null || ds.Tables.Count == 0 ? null : ds.Tables[0];
 				if (dt == null)
 				{
 					MessageBox.Show("请检查excel文件");
