@@ -243,6 +243,8 @@ namespace PeldaLin.IEDP.FPManagement
                     // When conversion fails, the workbook is closed here and the DataSet returned
                     // has no tables.
                     excelWorkbook.Close(false, missing, missing);
+                    Marshal.ReleaseComObject(excelWorkbook);
+                    excelWorkbook = null;
                 }
 
 
@@ -267,8 +269,10 @@ namespace PeldaLin.IEDP.FPManagement
                     Marshal.ReleaseComObject(excelWorkbooks);
                 }
 
-                Marshal.ReleaseComObject(sheet);
-                Marshal.ReleaseComObject(excelSheets);
+                if (sheet != null)
+                    Marshal.ReleaseComObject(sheet);
+                if (excelSheets != null)
+                    Marshal.ReleaseComObject(excelSheets);
 
                 sheet = null;
                 excelSheets = null;
