@@ -221,7 +221,9 @@ namespace PeldaLin.IEDP.FPManagement
                 }
                 
 
-                selectedIndex = list.IndexFromPoint(e.X, e.Y);
+                int index = list.IndexFromPoint(e.X, e.Y);
+                if (index == ListBox.NoMatches) return;
+                selectedIndex = index;
                 list.SelectedIndex = selectedIndex;
                 list.Invalidate(rc);
                 list.Invalidate(list.GetItemRectangle(selectedIndex));
