@@ -226,7 +226,7 @@ namespace PeldaLin.IEDP.FPManagement
                 }
 
                 //使用正则表达式查找在公式中的元素
-                System.Text.RegularExpressions.Regex reg = new System.Text.RegularExpressions.Regex(@"(?<=[\+\-\*/\s]|^)" + _item.Replace("(", @"\(").Replace(")", @"\)") + @"(?=[\+\-\*/\s]|$)");
+                System.Text.RegularExpressions.Regex reg = new System.Text.RegularExpressions.Regex(@"(?<=[\+\-\*/\s\(]|^)" + _item.Replace("(", @"\(").Replace(")", @"\)") + @"(?=[\+\-\*/\s\)]|$)");
                 //替换为随机数
                 string temp2 = reg.Replace(sb.ToString(), r.Next(1, 1000).ToString());
                 sb.Clear();
@@ -484,6 +484,11 @@ namespace PeldaLin.IEDP.FPManagement
             if (itemFormula == null)
             {
                 //外层节点，显示为空
+                if (selectedItem != null && !tbxFormula.Properties.ReadOnly)
+                {
+                    selectedItem.Formula = this.tbxFormula.Text.Trim();
+                }
+
                 tbxFormula.Properties.ReadOnly = true;
                 this.tbxFormula.Text = string.Empty;
             }
@@ -491,7 +496,7 @@ namespace PeldaLin.IEDP.FPManagement
             {
                 string formula = this.tbxFormula.Text.Trim();
                 //保存上一次切换前的公式
-                if (selectedItem != null)
+                if (selectedItem != null && !this.tbxFormula.Properties.ReadOnly)
                 {
                     selectedItem.Formula = formula;
                 }
@@ -550,7 +555,8 @@ namespace PeldaLin.IEDP.FPManagement
             }
             else
             {
-                selectedItem.Formula = tbxFormula.Text;
+                if (!this.tbxFormula.Properties.ReadOnly)
+                    selectedItem.Formula = tbxFormula.Text;
                 // btnOK carries DialogResult.Cancel, so the dialog returns OK only when this
                 // branch runs after a passing check.
                 this.DialogResult = DialogResult.OK;
