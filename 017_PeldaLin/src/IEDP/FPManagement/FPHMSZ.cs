@@ -46,7 +46,7 @@ namespace PeldaLin.IEDP.FPManagement
             cmbFP_DM.Properties.Items.BeginUpdate();
             try
             {
-                // The code passed in is added first, so the list is never empty when index 0 is
+                // The code passed in is added first, so the list is never empty when that code is
                 // selected below.
                 cmbFP_DM.Properties.Items.Add(fp_dm);
                 for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
@@ -60,7 +60,7 @@ namespace PeldaLin.IEDP.FPManagement
             {
                 cmbFP_DM.Properties.Items.EndUpdate();
             }
-            this.cmbFP_DM.SelectedIndex = 0;
+            this.cmbFP_DM.SelectedItem = fp_dm;
         }
         private void FPHMSZ_Load(object sender, EventArgs e)
         {
@@ -83,8 +83,10 @@ namespace PeldaLin.IEDP.FPManagement
                 System.Windows.Forms.MessageBox.Show("请输入发票起号！", "提示信息", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return false;
             }
-            // Non-numeric text throws here instead of returning false.
-            int _fphm = int.Parse(fphm);//当前开具号码
+            // Non-numeric text returns false.
+            int _fphm;//当前开具号码
+            if (!int.TryParse(fphm, out _fphm))
+                return false;
 
             DataSet FP_KC = FPManage.GetKCByZLAndDm(fpzl_dm, fp_dm);//获取库存数据
             // All stock rows for this code and taxpayer are deleted and the whole row set is
