@@ -733,10 +733,10 @@ namespace PeldaLin.IEDP.FPManagement
                     if (zf.Contains("JD_DM")) zf["JD_DM"] = fp_dm;
                     if (ds.Tables[0].Columns.Contains("HJJE_XX") && !String.IsNullOrEmpty(ds.Tables[0].Rows[0]["HJJE_XX"].ToString())) zf["HJJE_XX"] = "-" + ds.Tables[0].Rows[0]["HJJE_XX"].ToString();
                     if (ds.Tables[0].Columns.Contains("HJJE_DX") && !String.IsNullOrEmpty(ds.Tables[0].Rows[0]["HJJE_DX"].ToString())) zf["HJJE_DX"] = "负" + ds.Tables[0].Rows[0]["HJJE_DX"].ToString();
-                    if (ds.Tables[0].Columns.Contains("CJHJ_XX") && !String.IsNullOrEmpty(ds.Tables[0].Rows[0]["CJHJ_XX"].ToString())) zf["CJHJ_XX"] = "-" + ds.Tables[0].Rows[0]["HJJE_XX"].ToString();
-                    if (ds.Tables[0].Columns.Contains("CJHJ_DX") && !String.IsNullOrEmpty(ds.Tables[0].Rows[0]["CJHJ_DX"].ToString())) zf["CJHJ_DX"] = "负" + ds.Tables[0].Rows[0]["HJJE_DX"].ToString();
-                    if (ds.Tables[0].Columns.Contains("JSHJ_XX") && !String.IsNullOrEmpty(ds.Tables[0].Rows[0]["JSHJ_XX"].ToString())) zf["JSHJ_XX"] = "-" + ds.Tables[0].Rows[0]["HJJE_XX"].ToString();
-                    if (ds.Tables[0].Columns.Contains("JSHJ_DX") && !String.IsNullOrEmpty(ds.Tables[0].Rows[0]["JSHJ_DX"].ToString())) zf["JSHJ_DX"] = "负" + ds.Tables[0].Rows[0]["HJJE_DX"].ToString();
+                    if (ds.Tables[0].Columns.Contains("CJHJ_XX") && !String.IsNullOrEmpty(ds.Tables[0].Rows[0]["CJHJ_XX"].ToString())) zf["CJHJ_XX"] = "-" + ds.Tables[0].Rows[0]["CJHJ_XX"].ToString();
+                    if (ds.Tables[0].Columns.Contains("CJHJ_DX") && !String.IsNullOrEmpty(ds.Tables[0].Rows[0]["CJHJ_DX"].ToString())) zf["CJHJ_DX"] = "负" + ds.Tables[0].Rows[0]["CJHJ_DX"].ToString();
+                    if (ds.Tables[0].Columns.Contains("JSHJ_XX") && !String.IsNullOrEmpty(ds.Tables[0].Rows[0]["JSHJ_XX"].ToString())) zf["JSHJ_XX"] = "-" + ds.Tables[0].Rows[0]["JSHJ_XX"].ToString();
+                    if (ds.Tables[0].Columns.Contains("JSHJ_DX") && !String.IsNullOrEmpty(ds.Tables[0].Rows[0]["JSHJ_DX"].ToString())) zf["JSHJ_DX"] = "负" + ds.Tables[0].Rows[0]["JSHJ_DX"].ToString();
                     //备注
                     if (ds.Tables[0].Columns.Contains("BZ"))
                         zf["BZ"] = ds.Tables[0].Rows[0]["BZ"].ToString() + " 对应蓝字代码：" + fpdmCZ + "对应蓝字号码：" + fphmCZ;
@@ -2233,9 +2233,10 @@ namespace PeldaLin.IEDP.FPManagement
                                     if (XMMXs[i].Contains("MC") && XMMXs[i].Contains("BH") && XMMXs[i].Contains("LPH") && XMMXs[i].Contains("JZMJ"))
                                     {
                                         DataTable dataView = dsView.Tables[0];
-                                        int count = dataView.Select("FDC_XMBH='" + EscapeSql(XMMXs[i]["BH"].ToString().Trim()) + "' AND FDC_XMMC='"
+                                        decimal jzmj;
+                                        int count = !Decimal.TryParse(XMMXs[i]["JZMJ"].ToString().Trim(), out jzmj) ? 0 : dataView.Select("FDC_XMBH='" + EscapeSql(XMMXs[i]["BH"].ToString().Trim()) + "' AND FDC_XMMC='"
                                             + EscapeSql(XMMXs[i]["MC"].ToString().Trim()) + "' AND LPH='" + EscapeSql(XMMXs[i]["LPH"].ToString().Trim())
-                                            + "' AND MJ=" + XMMXs[i]["JZMJ"].ToString().Trim() + "").Length;
+                                            + "' AND MJ=" + jzmj.ToString(System.Globalization.CultureInfo.InvariantCulture) + "").Length;
                                         if (count == 0)
                                         {
                                             MessageBox.Show("不存在项目编号 " + XMMXs[i]["BH"].ToString().Trim() + ",项目名称 "
@@ -2518,9 +2519,10 @@ namespace PeldaLin.IEDP.FPManagement
                                     if (XMMXs[i].Contains("MC") && XMMXs[i].Contains("BH") && XMMXs[i].Contains("LPH") && XMMXs[i].Contains("JZMJ"))
                                     {
                                         DataTable dataView = dsView.Tables[0];
-                                        int count = dataView.Select("FDC_XMBH='" + EscapeSql(XMMXs[i]["BH"].ToString().Trim()) + "' AND FDC_XMMC='"
+                                        decimal jzmj;
+                                        int count = !Decimal.TryParse(XMMXs[i]["JZMJ"].ToString().Trim(), out jzmj) ? 0 : dataView.Select("FDC_XMBH='" + EscapeSql(XMMXs[i]["BH"].ToString().Trim()) + "' AND FDC_XMMC='"
                                             + EscapeSql(XMMXs[i]["MC"].ToString().Trim()) + "' AND LPH='" + EscapeSql(XMMXs[i]["LPH"].ToString().Trim())
-                                            + "' AND MJ=" + XMMXs[i]["JZMJ"].ToString().Trim() + "").Length;
+                                            + "' AND MJ=" + jzmj.ToString(System.Globalization.CultureInfo.InvariantCulture) + "").Length;
                                         if (count == 0)
                                         {
                                             MessageBox.Show("不存在项目编号 " + XMMXs[i]["BH"].ToString().Trim() + ",项目名称 "
