@@ -736,7 +736,7 @@ namespace PeldaLin.IEDP.FPManagement
             DataSet ds = Query(sql);
             if (ds.Tables[0].Rows.Count == 0)
             {
-                sql = "select distinct FPZL_DM from IEDP_FP_KC where NSRDZDAH='" + PeldaLin.IEDP.GlobalInfo.EnterpriseInfo.CurrentNSRDZDAH + "' and FP_DM LIKE '" + EscapeSqlValue(fp_dm.Substring(fp_dm.Length - 5, 5)) + "' and KPDID='" + PeldaLin.IEDP.GlobalInfo.EnterpriseInfo.CurrentKPDID + "'";
+                sql = "select distinct FPZL_DM from IEDP_FP_KC where NSRDZDAH='" + PeldaLin.IEDP.GlobalInfo.EnterpriseInfo.CurrentNSRDZDAH + "' and FP_DM LIKE '%" + EscapeSqlValue(fp_dm.Substring(Math.Max(0, fp_dm.Length - 5))) + "' and KPDID='" + PeldaLin.IEDP.GlobalInfo.EnterpriseInfo.CurrentKPDID + "'";
                 ds = Query(sql);
             }
             if (ds.Tables[0].Rows.Count == 0)
