@@ -882,9 +882,10 @@ namespace PeldaLin.IEDP.FPManagement
         public static string GetSXHYFL()
         {
 
-            // Returns the name from whichever single row comes first, or null when the table is
-            // empty.
+            // Returns the name from the first row for the current taxpayer's tax authority type,
+            // or null when there is none.
             string sql = "select HYFL_MC from IEDP_DM_HY as a left join IEDP_FP_HDXX as b on a.SWJGLX=b.SWJGLX "
+                + " where b.NSRDZDAH='" + EscapeSql(EnterpriseInfo.CurrentNSRDZDAH) + "'"
                 + " limit 1";
             DataSet ds= Query(sql);
 
@@ -903,6 +904,7 @@ namespace PeldaLin.IEDP.FPManagement
 
            DataSet ds= Query(sql);
 
+            if (ds.Tables[0].Rows.Count == 0) return "";
             return ds.Tables[0].Rows[0]["ESCSFLX"].ToString();
 
 
