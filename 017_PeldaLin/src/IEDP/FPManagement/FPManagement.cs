@@ -468,7 +468,7 @@ namespace PeldaLin.IEDP.FPManagement
             {
                 sSql = "select *,(case KJZT_DM when '10' then '已填开' when '20' then '已作废'  END) as KJ  from IEDP_FP_KJXX  a where a.HJJE>0 and not exists " +
                 "(select 1 from IEDP_FP_KJXX_KZ b where (a.FP_DM=b.DYLZ_FPDM and a.FPHM=b.DYLZ_FPHM and b.SFZFFP=0) or (a.KPID=b.KPID and (b.SFHZFP=1 or b.SFZFFP=1)) " +
-               " or (a.KPID=b.KPID and CAST(strftime('%m',b.KPRQ) AS INT)=" + GlobalInfo.EnterpriseInfo.Tbsj.Month + "))" +
+               " or (a.KPID=b.KPID and strftime('%Y-%m',b.KPRQ)='" + GlobalInfo.EnterpriseInfo.Tbsj.ToString("yyyy-MM") + "'))" +
                " and NSRDZDAH='" + GlobalInfo.EnterpriseInfo.CurrentNSRDZDAH + "' and KPDID='" + GlobalInfo.EnterpriseInfo.CurrentKPDID + "' " + condition + " and UserID='" +
                GlobalInfo.SysInfo.CurrentOperatorID + "'";
             }
@@ -476,7 +476,7 @@ namespace PeldaLin.IEDP.FPManagement
             {
                 sSql = "select *,(case KJZT_DM when '10' then '已填开' when '20' then '已作废'  END) as KJ  from IEDP_FP_KJXX  a where a.HJJE>0 and not exists " +
                 "(select 1 from IEDP_FP_KJXX_KZ b where (a.FP_DM=b.DYLZ_FPDM and a.FPHM=b.DYLZ_FPHM and b.SFZFFP=0) or (a.KPID=b.KPID and (b.SFHZFP=1 or b.SFZFFP=1)) " +
-                " or (a.KPID=b.KPID and CAST(strftime('%m',b.KPRQ) AS INT)=" + GlobalInfo.EnterpriseInfo.Tbsj.Month + "))" +
+                " or (a.KPID=b.KPID and strftime('%Y-%m',b.KPRQ)='" + GlobalInfo.EnterpriseInfo.Tbsj.ToString("yyyy-MM") + "'))" +
                " and NSRDZDAH='" + GlobalInfo.EnterpriseInfo.CurrentNSRDZDAH + "' and KPDID='" + GlobalInfo.EnterpriseInfo.CurrentKPDID + "' " + condition;
             }
             DataSet ds = Query(sSql);
