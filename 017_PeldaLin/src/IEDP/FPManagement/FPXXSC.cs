@@ -148,9 +148,9 @@ namespace PeldaLin.IEDP.FPManagement
                             if (resBytes != null)
                             {
                                 bool isTrue = OrgPackSrv.ProceByReturnTirPack(resBytes, out retCode, out retInfo);
-                                // Only a return code of "-3" counts as a rejection here. Any other
-                                // code goes on to write the local records.
-                                if (retCode != "-3")
+                                // A failed parse or a return code of "-3" counts as a rejection
+                                // here. Otherwise the local records are written.
+                                if (isTrue && retCode != "-3")
                                 {
                                     // The existing issuance ID must be read before the new one is
                                     // made. If this invoice already has a record, its main and
@@ -195,7 +195,7 @@ namespace PeldaLin.IEDP.FPManagement
                                     // On a "-3" rejection, the reason shown comes from CLZT_SM in
                                     // the first returned row when there is one. That replaces
                                     // retInfo.
-                                    DataRow[] sessionState = (DataRow[])OrgPackSrv.SessionState;
+                                    DataRow[] sessionState = retCode == "-3" ? OrgPackSrv.SessionState as DataRow[] : null;
                                     if (sessionState != null && sessionState.Length > 0)
                                         retInfo = sessionState[0]["CLZT_SM"].ToString();
                                     MessageBox.Show("上传失败：" + retInfo, "提示信息", MessageBoxButtons.OK, MessageBoxIcon.Information);
