@@ -147,7 +147,7 @@ namespace PeldaLin.IEDP.FPManagement
                 DataSet fpds = FPManage.GetFPXX(_fpid);//发票信息			
                 string _fp = string.Empty;
                 // Every column of each row becomes an element named after the column; values are
-                // concatenated raw, so a value containing markup characters would break the XML.
+                // XML-escaped before they are concatenated.
                 for (int i = 0; i < fpds.Tables[0].Rows.Count; i++)
                 {
                     DataRow row = fpds.Tables[0].Rows[i];
@@ -163,7 +163,7 @@ namespace PeldaLin.IEDP.FPManagement
                         }
                         else
                         {
-                            _fp += "<" + _name + ">" + row[_name].ToString() + "</" + _name + ">";
+                            _fp += "<" + _name + ">" + System.Security.SecurityElement.Escape(row[_name].ToString()) + "</" + _name + ">";
                         }
                     }
 
