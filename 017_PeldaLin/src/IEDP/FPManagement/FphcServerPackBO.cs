@@ -51,7 +51,7 @@ namespace PeldaLin.IEDP.FPManagement
                         }
                         else
                         {
-                            cjbw = cjbw + "<" + colovalue + ">" + dr[colovalue].ToString() + "</" + colovalue + ">";
+                            cjbw = cjbw + "<" + colovalue + ">" + System.Security.SecurityElement.Escape(dr[colovalue].ToString()) + "</" + colovalue + ">";
                         }
                     }
                     // Runs on the whole accumulated string, not just boolean columns, so any field
