@@ -112,9 +112,8 @@ namespace PeldaLin.IEDP.FPManagement
                     string _swjglx = xn1.ChildNodes[0].InnerText;//税务机构类型
                     string _sqlsql1 = "";
                     _sqlsql1 = "delete from IEDP_FP_HDXX where NSRDZDAH='" + SqlValue(EnterpriseInfo.CurrentNSRDZDAH) + "' and SWJGLX ='" + SqlValue(_swjglx) + "'";
-                    // The two deletes are queued only for the first item's SWJGLX, so rows for
-                    // other SWJGLX values are not cleared before their inserts.
-                    if (paramList.Count == 0)
+                    // The two deletes are queued once for each distinct SWJGLX, before its inserts.
+                    if (!paramList.Contains(_sqlsql1))
                     {
                         paramList.Add(_sqlsql1);
                         _sqlsql1 = "delete from IEDP_DM_HY where SWJGLX ='" + SqlValue(_swjglx) + "'";
