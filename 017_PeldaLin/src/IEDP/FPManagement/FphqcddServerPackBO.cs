@@ -16,12 +16,14 @@ namespace PeldaLin.IEDP.FPManagement
     public class FphqcddServerPackBO : DefaultSubPackBO
     {
         private DataProveder.Service.DataProviderService dps = new DataProveder.Service.DataProviderService();
+        // Static: OrgPackSrv runs BDBox and BizProc on two instances.
+        private static string yjlx = string.Empty;
 
         #region BDBox
         public override subPackageType[] BDBox(object Param)
         {
             //获取参数
-            string yjlx = Param.ToString();
+            yjlx = Param.ToString();
             MemoryStream ms = new MemoryStream();
             // 参数设置
             XmlWriterSettings settings = new XmlWriterSettings();
@@ -83,11 +85,17 @@ namespace PeldaLin.IEDP.FPManagement
                 return;
             }
             // A null set means the server listed no slips, so every local record in state 00 or 03
-            // is removed, across all slip types.
+            // of the requested slip type is removed, and its number is cleared from the invoice rows.
             DataSet ds = DefaultSubPackBO.GetResponseDS(responseStr, "YJXX");
             if (ds == null)
             {
-                dps.ExcuteCommandWithNonData("delete from IEDP_FP_YJHZXX where ZTDM='00' or ZTDM='03'");
+                IDbDataParameter[] lx = { dps.GetDbFactory().CreateParameter() };
+                lx[0].ParameterName = "@CDDLX";
+                lx[0].Value = yjlx;
+                string cond = "(ZTDM='00' or ZTDM='03') and CDDLX=@CDDLX";
+                dps.DoUpdateParameter("update IEDP_FP_KJXX set HZBH=null where HZBH in (select HZBH from IEDP_FP_YJHZXX where " + cond + ")", lx);
+                dps.DoUpdateParameter("update IEDP_FP_HXKC set HZBH=null where HZBH in (select HZBH from IEDP_FP_YJHZXX where " + cond + ")", lx);
+                dps.DoUpdateParameter("delete from IEDP_FP_YJHZXX where " + cond, lx);
                 
             }
             else
