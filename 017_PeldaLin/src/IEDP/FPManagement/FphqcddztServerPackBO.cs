@@ -104,6 +104,8 @@ namespace PeldaLin.IEDP.FPManagement {
                         DataRow drYjhz = dshzbh.Tables[0].Rows[i];
                         strFilter = "HZBH='" + drYjhz["HZBH"] + "'";
                         DataRow[] drHzbh = dsHzbh.Tables[0].Select(strFilter);
+                        if (drHzbh.Length == 0)
+                            continue;
                         // Maps CLZT "1", "2" and "3" to ZTDM "01", "02" and "03". Any other value
                         // leaves the row as it is. Rows ending at "01" stay in the set queried
                         // next time.
