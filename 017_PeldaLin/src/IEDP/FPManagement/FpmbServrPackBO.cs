@@ -99,7 +99,7 @@ namespace PeldaLin.IEDP.FPManagement
             // The server's sync time is read before any table is touched, but it is only saved at
             // the end, after both the template and mapping writes succeed. Either failure returns
             // early, so the old time is kept and the next run downloads the same data again.
-            string SCTBSJ = dsFPMB.Tables[0].Rows[0]["TBSJ"].ToString();
+            string SCTBSJ = (dsFPMB != null && dsFPMB.Tables.Count > 0 && dsFPMB.Tables[0].Rows.Count > 0 && dsFPMB.Tables[0].Columns.Contains("TBSJ")) ? dsFPMB.Tables[0].Rows[0]["TBSJ"].ToString() : string.Empty;
             if (dsMB.Tables[0].Columns.Contains("BBH"))
             {
                 DataSet ds = null;
@@ -215,7 +215,7 @@ namespace PeldaLin.IEDP.FPManagement
                     // MB_DM+FPZL_DM+HYFL_DM key is not in the list is deleted below.
                     for (int k = 0; k < dsDZ.Tables[0].Rows.Count; k++)
                     {
-                        string keytemp = dsDZ.Tables[0].Rows[k]["MB_DM"].ToString() + dsDZ.Tables[0].Rows[k]["FPZL_DM"].ToString() + dsDZ.Tables[0].Rows[k]["HYFL_DM"].ToString();
+                        string keytemp = dsDZ.Tables[0].Rows[k]["MB_DM"].ToString() + dsDZ.Tables[0].Rows[k]["FPZL_DM"].ToString() + (dsDZ.Tables[0].Columns.Contains("HYFL_DM") ? dsDZ.Tables[0].Rows[k]["HYFL_DM"].ToString() : string.Empty);
                         if (!httemp.Contains(keytemp))
                         {
                             httemp.Add(keytemp, keytemp);
@@ -244,7 +244,7 @@ namespace PeldaLin.IEDP.FPManagement
                     for (int j = 0; j < dsDZ.Tables[0].Rows.Count; j++)
                     {
                         DataRow rr = dsDZ.Tables[0].Rows[j];
-                        string keym = rr["MB_DM"].ToString() + rr["FPZL_DM"].ToString() + rr["HYFL_DM"].ToString();
+                        string keym = rr["MB_DM"].ToString() + rr["FPZL_DM"].ToString() + (dsDZ.Tables[0].Columns.Contains("HYFL_DM") ? rr["HYFL_DM"].ToString() : string.Empty);
                         if (hdic.ContainsKey(keym))
                         {
                             continue;
