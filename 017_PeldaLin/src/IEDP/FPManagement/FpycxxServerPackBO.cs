@@ -16,9 +16,12 @@ namespace PeldaLin.IEDP.FPManagement
     public class FpycxxServerPackBO : OrgPackService.DefaultSubPackBO
     {
         private DataProviderService dps = new DataProviderService();
+        // Static: OrgPackSrv runs BDBox and BizProc on two instances.
+        private static DataTable sentRows;
         public override subPackageType[] BDBox(object Param)
         {
             DataSet dt = dps.QueryData("select * from IEDP_FP_YCXX");
+            sentRows = dt.Tables[0];
             MemoryStream ms = new MemoryStream();
             XmlWriterSettings setting = new XmlWriterSettings();
             setting.CloseOutput = true;
@@ -66,12 +69,19 @@ namespace PeldaLin.IEDP.FPManagement
             string str = Encoding.GetEncoding("gb2312").GetString((byte[])bizdata);
             IOService.WriteXmlLog(string.Format("{0}   发票异常信息返回业务报文:\r\n{1}", DateTime.Now, str));
             DataSet ds = GetResponseDS(str, "taxXML");
-            // Only return code "00" clears the table; any other code keeps the rows so they are
+            // Only return code "00" clears the sent rows; any other code keeps the rows so they are
             // sent again next time.
             if (ds.Tables[0].Rows[0]["RtnCode"].ToString().Equals("00"))
             {
-                // Deletes every row, including any added after this request was built.
-                dps.ExcuteCommandWithNonData("delete from IEDP_FP_YCXX ");
+                // Deletes only the rows that were packed into this request.
+                if (sentRows != null)
+                    foreach (DataRow dr in sentRows.Rows)
+                    {
+                        IDbDataParameter id = dps.GetDbFactory().CreateParameter();
+                        id.ParameterName = "@ID";
+                        id.Value = dr["ID"];
+                        dps.DoUpdateParameter("delete from IEDP_FP_YCXX where ID=@ID", new IDbDataParameter[] { id });
+                    }
             }
         }
     }
