@@ -80,8 +80,8 @@ namespace PeldaLin.IEDP.FPManagement
 
             IOService.WriteXmlLog(string.Format("{0}   公共信息返回业务报文:\r\n{1}", DateTime.Now, xmlstr));
 
-            // Holds the server's sync time in TBSJ; it is read after the null checks, so a reply
-            // with parameters but no XTGGXX throws.
+            // Holds the server's sync time in TBSJ; without XTGGXX the stored sync time stays
+            // unchanged.
             DataSet taxDs = DefaultSubPackBO.GetResponseDS(xmlstr, "XTGGXX");
             //如果返回数据是null或是空，则直接返回
             DataSet dsCsxxs = DefaultSubPackBO.GetResponseDS(xmlstr, "CSXXS");
@@ -94,7 +94,7 @@ namespace PeldaLin.IEDP.FPManagement
             if (theDs == null)
                 return;
 
-            string noTime = taxDs.Tables[0].Rows[0]["TBSJ"].ToString();
+            string noTime = (taxDs == null || taxDs.Tables.Count == 0 || taxDs.Tables[0].Rows.Count == 0) ? string.Empty : taxDs.Tables[0].Rows[0]["TBSJ"].ToString();
 
             Hashtable htKey = new Hashtable();
             Hashtable htValue = new Hashtable();
