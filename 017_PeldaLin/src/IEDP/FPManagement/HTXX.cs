@@ -495,6 +495,7 @@ namespace PeldaLin.IEDP.FPManagement
                             {
                                 lt4.Add("Y");
                             }
+                            lt1.Add(lt4);
                         }
                         
                     }
