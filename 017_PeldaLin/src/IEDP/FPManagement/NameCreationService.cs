@@ -37,15 +37,10 @@ namespace PeldaLin.IEDP.FPManagement
 
                 if (comp.GetType() == type)
                 {
-                    // For a TextBox the name of the first existing TextBox is returned, not a new
-                    // name.
-                    if (comp is TextBox)
-                    {
-                        return ((Control)comp).Name;
-                    }
+                    // For a TextBox the name is read from the control itself.
                     instanceCount++;
 
-                    string name = comp.Site.Name;
+                    string name = (comp is TextBox) ? ((Control)comp).Name : comp.Site.Name;
                     if (name.StartsWith(type.Name))
                     {
                         try
