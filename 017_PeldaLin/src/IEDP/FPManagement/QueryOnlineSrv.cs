@@ -127,6 +127,7 @@ namespace PeldaLin.IEDP.FPManagement
             currentpage = 0;
             tolReccount = 0;
             currentreadrownumber = 0;
+            queryDownData.Clear();
 
             bool scucc = true;
             object dscount = PostRequest("WP46", out scucc);
@@ -190,9 +191,8 @@ namespace PeldaLin.IEDP.FPManagement
                             currentreadrownumber += currentdown.Rows.Count;
 
                             //当前页数
-                            currentpage += 1;
+                            currentpage = queryDownData.Count + 1;
 
-                            // Throws if currentpage is already cached.
                             queryDownData.Add(currentpage, currentdown);
                             currentDispData = currentdown;
                         }
