@@ -112,6 +112,7 @@ namespace PeldaLin.IEDP.FPManagement
                 workThread2 = new System.Threading.Thread(workStart2);
                 // A background thread, so the wait window never keeps the process alive.
                 workThread2.IsBackground = true;
+                workthreadId = 0;
                 workThread2.Start();
                 isruning = true;
             }
@@ -150,6 +151,8 @@ namespace PeldaLin.IEDP.FPManagement
             if (!isruning) return;
             // WM_QUIT (0x12) posted to the wait window's thread makes GetMessage return false, so
             // ShowP leaves its loop and sets progressForm to null.
+            while (workthreadId == 0)
+                Application.DoEvents();
             PostThreadMessage(workthreadId, 0x12, 0, 0);
             // Keeps the calling thread's messages flowing until ShowP has left its loop, and only
             // then re-enables the main window.
