@@ -155,8 +155,8 @@ namespace PeldaLin.IEDP.FPManagement
             sql = "select * from IEDP_GGInfos where 1=2";
             DataSet dsNewData = dps.QueryDataWithoutTranscation(sql);
 
-            // All surviving rows are copied into fresh rows so the whole table can be rewritten;
-            // JSSJ is reset to now for every row.
+            // All surviving rows are copied into fresh rows so the taxpayer's notices can be
+            // rewritten; JSSJ is reset to now for every row.
             for (int g = 0; g < dswait.Tables[0].Rows.Count; ++g)
             {
                 DataRow drLocal = dswait.Tables[0].Rows[g];
@@ -176,9 +176,9 @@ namespace PeldaLin.IEDP.FPManagement
             }
 
             List<Object> updatecmdTemp = new List<Object>();
-            // The delete clears every taxpayer's notices, not just the current one; the rebuilt
-            // set then replaces them.
-            updatecmdTemp.Add("delete from IEDP_GGInfos");
+            // The delete clears the current taxpayer's notices; the rebuilt set then replaces
+            // them.
+            updatecmdTemp.Add("delete from IEDP_GGInfos where NSRDZDAH='" + EscapeSql(EnterpriseInfo.CurrentNSRDZDAH) + "'");
             updatecmdTemp.Add(dsNewData);
 
             //更新本地公告信息数据
