@@ -74,7 +74,8 @@ namespace InternalServiceManager.Service.BAL
                 }
                 // Combine is inside the try so a bad registry value leaves pipelinePath empty
                 // instead of failing the whole listing.
-                pipelinePath = Path.Combine(tmp, "Pipeline\\addins");
+                if (!string.IsNullOrEmpty(tmp))
+                    pipelinePath = Path.Combine(tmp, "Pipeline\\addins");
             }
             catch { }
             #endregion
@@ -91,7 +92,8 @@ namespace InternalServiceManager.Service.BAL
                 // absolute install paths bypass the pipeline folder.
                 var path = Path.Combine(pipelinePath, app.InstallPath);
                 // An app counts as installed only if its folder exists and holds a manifest.config
-                // at any depth; anything else is dropped from the database below.
+                // at any depth; anything else is dropped from the database below when the pipeline
+                // folder is known.
                 if (!string.IsNullOrEmpty(path) && Directory.Exists(path) && Directory.GetFiles(path, "manifest.config", SearchOption.AllDirectories).Length > 0)
                 {
                     // IconPath is set on the returned object only; it is not written back to the
@@ -103,9 +105,12 @@ namespace InternalServiceManager.Service.BAL
                     removedAppID.Add(app.AppID);
             }
             //发现目录已经丢失，删除数据库中应用
-            foreach (string id in removedAppID)
+            if (!string.IsNullOrEmpty(pipelinePath))
             {
-                Singleton<SqliteDataProvider>.Instance.DeleteApp(id);
+                foreach (string id in removedAppID)
+                {
+                    Singleton<SqliteDataProvider>.Instance.DeleteApp(id);
+                }
             }
             return results;
         }
