@@ -129,7 +129,7 @@ namespace InternalServiceManager.Service.BAL
                         //服务器地址
                         try
                         {
-                            string proxyServer = netParams.ProxyServer.Trim();
+                            string proxyServer = netParams.ProxyServer == null ? null : netParams.ProxyServer.Trim();
                             //验证有效性
                             if (!string.IsNullOrEmpty(proxyServer))
                             {
