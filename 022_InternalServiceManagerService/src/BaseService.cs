@@ -72,7 +72,7 @@ namespace InternalServiceManager.Service
             {
                 List<User> users = new List<User>();
                 User u;
-                foreach (DictionaryEntry entry in loginedUsers)
+                foreach (DictionaryEntry entry in (Hashtable)loginedUsers.Clone())
                 {
                     u = (User)((User)entry.Value).Clone();
                     u.Password = string.Empty;
@@ -244,7 +244,7 @@ namespace InternalServiceManager.Service
             Thread t = new Thread(() =>
             {
                 User u;
-                foreach (DictionaryEntry entry in loginedUsers)
+                foreach (DictionaryEntry entry in (Hashtable)loginedUsers.Clone())
                 {
                     u = (User)entry.Value;
                     try
