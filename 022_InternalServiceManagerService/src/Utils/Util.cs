@@ -16,8 +16,8 @@ namespace InternalServiceManager.Service.Utils
             { "'", "&apos;"},
             { "\"", "&quot;"} };
        /// <summary>
-       /// Copies in 1024-byte chunks until Read returns 0, and exceptions are swallowed, so a
-       /// failed copy can leave the destination partly written.
+       /// Copies in 1024-byte chunks until Read returns 0, and exceptions are passed on to the
+       /// caller, so a failed copy is not mistaken for a complete one.
        /// </summary>
        public static void Copyto(Stream sour, Stream destion)
         {
@@ -31,7 +31,7 @@ namespace InternalServiceManager.Service.Utils
                     temp = sour.Read(buff, 0, 1024);
                 }
             }
-            catch { }
+            catch { throw; }
         }
 
        public static string XmlEncoding(string xml)
