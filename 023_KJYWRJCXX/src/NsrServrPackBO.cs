@@ -242,9 +242,15 @@ namespace KJYWRJCXX
                     // ...,'Y'. This adds the closing parenthesis.
                     if (!sql.EndsWith(")")) sql += ")";
                     bool rtn = dps.ExcuteCommandWithNonData(sql);//保存纳税人信息
-                    // On a failed insert the method returns without an error message.
+                    // On a failed insert the method reports an error and returns.
                     // CurrentNSRSBH and the stored sync time stay as they were.
-                    if (!rtn) return;
+                    if (!rtn)
+                    {
+                        error = "保存纳税人信息失败！";
+                        errcode = "-3";
+                        rtnstate = false;
+                        return;
+                    }
 
                     // The in-memory taxpayer number is updated only after the record has been
                     // saved.
