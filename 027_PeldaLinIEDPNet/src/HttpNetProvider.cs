@@ -992,9 +992,11 @@ namespace PeldaLin.IEDP.Net
                     allDone.Reset();
                     IAsyncResult asyncResult = request.BeginGetResponse(new AsyncCallback(ResponseCallback), myRequestState);
                     // Blocks the calling thread until ReadCallBack sets allDone after the last
-                    // read. There is no timeout on this wait, so request.Timeout does not bound
-                    // it.
+                    // read, or ResponseCallback sets it on failure. There is no timeout on this
+                    // wait, so request.Timeout does not bound it.
                     allDone.WaitOne();
+                    if (myRequestState.Error != null)
+                        throw myRequestState.Error;
 
 	                // The field is named RequestData, but it holds the decoded response text built
 	                // up by ReadCallBack.
@@ -1036,6 +1038,8 @@ namespace PeldaLin.IEDP.Net
         private void ResponseCallback(IAsyncResult ar)
         {                
             RequestState myRequestState = (RequestState)ar.AsyncState;
+            try
+            {
             HttpWebRequest myHttpWebRequest = myRequestState.Request;
             HttpWebResponse myHttpWebResponse = (HttpWebResponse)myHttpWebRequest.EndGetResponse(ar);
             
@@ -1043,10 +1047,16 @@ namespace PeldaLin.IEDP.Net
             myRequestState.ResponseStream = responseStream;
            
 
-            // The callback thread here stops at BeginRead; the read chain finishes in
-            // ReadCallBack, which is the only place that sets allDone. If EndGetResponse or
-            // GetResponseStream throws here, allDone is never set.
+            // The callback thread here stops at BeginRead; on success the read chain finishes
+            // in ReadCallBack, which sets allDone. If anything here throws, the exception is
+            // stored and allDone is set below.
             IAsyncResult iar = responseStream.BeginRead(myRequestState.BufferRead, 0, BUFFER_SIZE, new AsyncCallback(ReadCallBack), myRequestState);
+            }
+            catch (Exception ex)
+            {
+                myRequestState.Error = ex;
+                allDone.Set();
+            }
 
         }
 
@@ -1059,7 +1069,7 @@ namespace PeldaLin.IEDP.Net
             int read = responseStream.EndRead(asyncResult);
 
             // EndRead returns 0 only at end of stream, so the else branch runs once per response
-            // and is the single completion point.
+            // and is the completion point on success (ResponseCallback sets allDone on failure).
             if (read > 0)
             {
                 Char[] charBuffer = new Char[BUFFER_SIZE];
@@ -1226,6 +1236,7 @@ namespace PeldaLin.IEDP.Net
             public byte[] BufferRead;
             public HttpWebRequest Request;
             public Stream ResponseStream;
+            public Exception Error;
             public Decoder StreamDecode = Encoding.GetEncoding("gb2312").GetDecoder();
 
             public RequestState()
