@@ -76,6 +76,7 @@ namespace OrgPackService
                     tiripPackage.contentControl[nctcc++] = ct;
                 }
             }
+            tiripPackage.contentControl = tiripPackage.contentControl.Take(nctcc).ToArray();
         }
         //通过程序集的名称，搜索，如果没有找到，则加载
         private static Assembly LoadAsem(string asemfile)
@@ -242,7 +243,7 @@ namespace OrgPackService
             settings.DtdProcessing = DtdProcessing.Prohibit;
             settings.XmlResolver = null;
             tiripPackageType tiripPackage =
-                (tiripPackageType)xmlizer.Deserialize(XmlReader.Create(stream, settings));
+                (tiripPackageType)xmlizer.Deserialize(XmlReader.Create(reader, settings));
             errorcode = tiripPackage.returnState.returnCode;
             errormessage = tiripPackage.returnState.returnMessage;
 
@@ -266,7 +267,8 @@ namespace OrgPackService
 
                     if (thiscontentControl != null)
                     {
-                        Type controlType = Type.GetType(thiscontentControl.implclass.Split( 
+                        Type controlType = LoadAsem(thiscontentControl.implclass.Split(
+                            (":").ToCharArray())[0]).GetType(thiscontentControl.implclass.Split( 
                             (":").ToCharArray())[1]);
                         IParsEncode parschain =
                             (IParsEncode)Activator.CreateInstance(controlType);
