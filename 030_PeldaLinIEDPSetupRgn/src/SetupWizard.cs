@@ -284,8 +284,8 @@ namespace PeldaLin.IEDP.SetupRgn
                 {
 
                     // The key flag here comes from GetCfgBz()[1], not from CurrentUkeyBZ as in
-                    // WP01. When this flag is not "Y", or the key test fails, the code still
-                    // reaches the success assignment below with no user data loaded.
+                    // WP01. When this flag is not "Y", or the key test fails, the sync fails
+                    // like the other WP18 paths.
                     if (Singleton<GetBz>.Instance.GetCfgBz()[1].Equals("Y"))
                     {
                         if (this.UKeyConnTest())
@@ -307,6 +307,14 @@ namespace PeldaLin.IEDP.SetupRgn
                                 return;
                             }
                         }
+                        else
+                        {
+                            return;
+                        }
+                    }
+                    else
+                    {
+                        return;
                     }
 
                     this.syncSuccess = true;
@@ -316,9 +324,7 @@ namespace PeldaLin.IEDP.SetupRgn
                 {
                     bool bRetRead21 = OrgPackService.OrgPackSrv.ProceByReturnTirPack(
                         bufferH26Re, out reReqinfo, out errorMessage);
-                    // A failed parse counts as fatal only when an error message came back with it.
-                    // A false result with an empty message continues on to success.
-                    if (!bRetRead21 && !string.IsNullOrEmpty(errorMessage))
+                    if (!bRetRead21)
                     {
                         return;
                     }
@@ -455,14 +461,15 @@ namespace PeldaLin.IEDP.SetupRgn
         /// <summary>
         /// Network settings are written before the registration row. A failure in SaveNetParam
         /// skips the row entirely. A failed insert in SaveYzxx returns false without throwing, and
-        /// that result is ignored here, so true is returned anyway.
+        /// false is then returned here as well.
         /// </summary>
         private bool SaveData()
         {
             try
             {
                 this.SaveNetParam();
-                this.SaveYzxx();
+                if (!this.SaveYzxx())
+                    return false;
 
                 return true;
             }
