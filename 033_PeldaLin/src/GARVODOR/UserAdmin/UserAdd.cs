@@ -557,9 +557,9 @@ namespace PeldaLin.IEDP.UserAdmin
 
                         //处理返回结果
                         bool Tip = OrgPackSrv.ProceByReturnTirPack(Retmsg, out message, out strsendResult);
-                        if (!Tip && !string.IsNullOrEmpty(strsendResult))
+                        if (!Tip)
                         {
-                            MessageBox.Show(strsendResult, "错误！", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                            MessageBox.Show(string.IsNullOrEmpty(strsendResult) ? "用户信息修改失败！" : strsendResult, "错误！", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                             return;
                         }
 
@@ -699,9 +699,9 @@ namespace PeldaLin.IEDP.UserAdmin
 
                         //处理返回结果
                         bool Tip = OrgPackSrv.ProceByReturnTirPack(Retmsg, out message, out strsendResult);
-                        if (!Tip && !string.IsNullOrEmpty(strsendResult))
+                        if (!Tip)
                         {
-                            MessageBox.Show(strsendResult, "错误！", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                            MessageBox.Show(string.IsNullOrEmpty(strsendResult) ? "用户信息添加失败！" : strsendResult, "错误！", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                             return;
                         }
 
@@ -761,7 +761,7 @@ namespace PeldaLin.IEDP.UserAdmin
                 System.Data.DataSet designatterRoles = Roles.getAssignRoles(this._ID);
                 if (designatterRoles.Tables[0].Rows.Count > 0)
                 {
-                    this.cmbModule.SelectedItem = designatterRoles.Tables[0].Rows[0]["description"].ToString();
+                    this.cmbModule.SelectedItem = designatterRoles.Tables[0].Rows[0]["description"].ToString().Trim();
                 }
             }
         }
@@ -785,7 +785,7 @@ namespace PeldaLin.IEDP.UserAdmin
                 System.Data.DataSet designatterRoles = Roles.getAssignRoles(this._ID);
                 if (designatterRoles.Tables[0].Rows.Count > 0)
                 {
-                    this.cmbModule.SelectedItem = designatterRoles.Tables[0].Rows[0]["description"].ToString();
+                    this.cmbModule.SelectedItem = designatterRoles.Tables[0].Rows[0]["description"].ToString().Trim();
                 }
             }
         }
@@ -812,7 +812,7 @@ namespace PeldaLin.IEDP.UserAdmin
                 System.Data.DataSet designatterRoles = KPD.getAssignKPD(this._ID);
                 if (designatterRoles.Tables[0].Rows.Count > 0)
                 {
-                    this.cmbSSKPD.SelectedItem = designatterRoles.Tables[0].Rows[0]["KPDMC"].ToString();
+                    this.cmbSSKPD.SelectedItem = designatterRoles.Tables[0].Rows[0]["KPDMC"].ToString().Trim();
                 }
             }
         }
