@@ -146,6 +146,11 @@ namespace TELLAFEN
                     loginInfo = bs.Login(corpCode, this.txtUserName.Text, this.txtPwd.Password);
                 }
             }
+            catch
+            {
+                islogonfineished = true;
+                throw;
+            }
             finally
             {
                 sr.CloseBaseService();
