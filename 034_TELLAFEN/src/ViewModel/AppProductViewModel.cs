@@ -60,6 +60,9 @@ namespace TELLAFEN.ViewModel
         {
             InstalledApps = new ObservableCollection<InstalledApp>();
             AppsInAppStore = new ObservableCollection<AppBase>();
+            NewApps = new ObservableCollection<AppProduct>();
+            MostDownloadApps = new ObservableCollection<AppProduct>();
+            MostBuyNewApps = new ObservableCollection<AppProduct>();
             this.RecommendedApps = new ObservableCollection<RecommendedApp>();
 
             // If the registry key or value is missing, installDir stays empty and fileBase becomes
@@ -273,20 +276,32 @@ namespace TELLAFEN.ViewModel
         private void GetNewApps(int currentPage)
         {
             int totalPage;
-            // Takes page currentPage at 50 items per page and replaces the collection instance.
-            NewApps = new ObservableCollection<AppProduct>(AppProduct.GetList(currentPage, 50, out totalPage));
+            // Takes page currentPage at 50 items per page and refills the existing collection.
+            NewApps.Clear();
+            foreach (var item in AppProduct.GetList(currentPage, 50, out totalPage))
+            {
+                NewApps.Add(item);
+            }
         }
 
         private void GetMostDownloadApps(int currentPage)
         {
             int totalPage;
-            MostDownloadApps = new ObservableCollection<AppProduct>(AppProduct.GetList(currentPage, 50, out totalPage));
+            MostDownloadApps.Clear();
+            foreach (var item in AppProduct.GetList(currentPage, 50, out totalPage))
+            {
+                MostDownloadApps.Add(item);
+            }
         }
 
         private void GetMostBuyApps(int currentPage)
         {
             int totalPage;
-            MostBuyNewApps = new ObservableCollection<AppProduct>(AppProduct.GetList(currentPage, 50, out totalPage));
+            MostBuyNewApps.Clear();
+            foreach (var item in AppProduct.GetList(currentPage, 50, out totalPage))
+            {
+                MostBuyNewApps.Add(item);
+            }
         }
 
         private void GetInstalledApps(int currentPage)
