@@ -153,7 +153,7 @@ namespace TELLAFEN.ViewModel
                     {
                         // This is only a format check. The Uri is discarded and the raw string is
                         // what gets stored.
-                        Uri serverIP = new Uri(this.proxyServer);
+                        Uri serverIP = new Uri(this.proxyServer ?? string.Empty);
                     }
                     catch (UriFormatException)
                     {
@@ -256,7 +256,7 @@ namespace TELLAFEN.ViewModel
                 {
                     try
                     {
-                        Uri serverIP = new Uri(this.proxyServer);
+                        Uri serverIP = new Uri(this.proxyServer ?? string.Empty);
                     }
                     catch (UriFormatException)
                     {
