@@ -284,25 +284,32 @@ namespace VelmeNex.ViewModel {
                         bool logined = false;
                         // The first client that starts comes up at once; each later one waits
                         // until LoginedUsers is non-empty.
-                        foreach (System.Collections.DictionaryEntry item in regapps) {
-                            if (runed == false) {
-                                try {
-                                    System.Diagnostics.Process.Start((item.Value as InternalServiceManager.Interface.RegApp).ApplicationPath);
-                                    runed = true;
-                                } catch {
-                                }
-                            } else {
-                                while (logined == false) {
-                                    if (InternalServiceManager.Service.BaseService.LoginedUsers.Count > 0) {
-                                        logined = true;
+                        Thread relaunch = new Thread(() => {
+                            try {
+                                foreach (System.Collections.DictionaryEntry item in regapps) {
+                                    if (runed == false) {
+                                        try {
+                                            System.Diagnostics.Process.Start((item.Value as InternalServiceManager.Interface.RegApp).ApplicationPath);
+                                            runed = true;
+                                        } catch {
+                                        }
+                                    } else {
+                                        while (logined == false) {
+                                            if (InternalServiceManager.Service.BaseService.LoginedUsers.Count > 0) {
+                                                logined = true;
+                                            }
+                                            Thread.Sleep(10000);
+                                        }
+                                        if (logined == true) {
+                                            System.Diagnostics.Process.Start((item.Value as InternalServiceManager.Interface.RegApp).ApplicationPath);
+                                        }
                                     }
-                                    Thread.Sleep(10000);
                                 }
-                                if (logined == true) {
-                                    System.Diagnostics.Process.Start((item.Value as InternalServiceManager.Interface.RegApp).ApplicationPath);
-                                }
+                            } catch {
                             }
-                        }
+                        });
+                        relaunch.IsBackground = true;
+                        relaunch.Start();
                     } else {
                         MessageBox.Show(applicationName + "暂时不能退出！", "提示信息", MessageBoxButton.OK, MessageBoxImage.Error);
                     }
