@@ -179,10 +179,10 @@ namespace VelmeNex.ViewModel
                 netparams.ProxyEnable = true;
                 netparams.ProxyType = proxyType;
                 netparams.IsSaveUpdateHistory = issaveUpdatehistory;
-                // When the proxy is enabled, proxyType and proxyPort are dereferenced here, so
-                // they must be non-null. An empty type or the browser-proxy option means the
-                // server, port and credentials are stored empty.
-                if (string.IsNullOrEmpty(proxyType.Trim()) || proxyType.ToLower() == "使用浏览器代理")
+                // When the proxy is enabled, proxyType and proxyPort may still be null. An empty
+                // type or the browser-proxy option means the server, port and credentials are
+                // stored empty.
+                if (string.IsNullOrEmpty((proxyType ?? string.Empty).Trim()) || proxyType.ToLower() == "使用浏览器代理")
                 {
                     netparams.ProxyServer = string.Empty;
                     netparams.ProxyPort = string.Empty;
@@ -196,7 +196,7 @@ namespace VelmeNex.ViewModel
                     {
                         // The Uri is built only to validate the address. A string that does not
                         // parse as a URI shows an error and returns before anything is saved.
-                        Uri uri = new Uri(proxyServer);
+                        Uri uri = new Uri(proxyServer ?? string.Empty);
                     }
                     catch (UriFormatException)
                     {
@@ -206,7 +206,7 @@ namespace VelmeNex.ViewModel
                     int port;
                     // An empty port is accepted. A non-empty port must parse as an int, or saving
                     // stops here.
-                    if (!string.IsNullOrEmpty(proxyPort.Trim()) && !int.TryParse(proxyPort, out port))
+                    if (!string.IsNullOrEmpty((proxyPort ?? string.Empty).Trim()) && !int.TryParse(proxyPort, out port))
                     {
                         MessageBox.Show("代理服务器端口错误！", "错误信息", MessageBoxButton.OK, MessageBoxImage.Error);
                         return;
@@ -265,7 +265,7 @@ namespace VelmeNex.ViewModel
                 netparams = new NetParams();
                 netparams.ProxyEnable = true;
                 netparams.ProxyType = proxyType;
-                if (string.IsNullOrEmpty(proxyType.Trim()) || proxyType.ToLower() == "使用浏览器代理")
+                if (string.IsNullOrEmpty((proxyType ?? string.Empty).Trim()) || proxyType.ToLower() == "使用浏览器代理")
                 {
                     netparams.ProxyServer = string.Empty;
                     netparams.ProxyPort = string.Empty;
@@ -277,7 +277,7 @@ namespace VelmeNex.ViewModel
                 {
                     try
                     {
-                        Uri uri = new Uri(proxyServer);
+                        Uri uri = new Uri(proxyServer ?? string.Empty);
                     }
                     catch (UriFormatException)
                     {
@@ -285,7 +285,7 @@ namespace VelmeNex.ViewModel
                         return;
                     }
                     int port;
-                    if (!string.IsNullOrEmpty(proxyPort.Trim()) && !int.TryParse(proxyPort, out port))
+                    if (!string.IsNullOrEmpty((proxyPort ?? string.Empty).Trim()) && !int.TryParse(proxyPort, out port))
                     {
                         MessageBox.Show("代理服务器端口错误！", "错误信息", MessageBoxButton.OK, MessageBoxImage.Error);
                         return;
