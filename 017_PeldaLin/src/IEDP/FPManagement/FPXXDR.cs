@@ -794,7 +794,7 @@ namespace PeldaLin.IEDP.FPManagement
                             if (respData != null)
                             {
                                 bool resp = OrgPackService.OrgPackSrv.ProceByReturnTirPack(respData, out msg_cwm, out msg_scsm);
-                                if (msg_cwm != "-3")
+                                if (resp && msg_cwm != "-3")
                                 {
                                     string fpid = FPManage.CheckKjxx(drs[0]["FPZL_DM"].ToString(), drs[0]["FP_DM"].ToString(), drs[0]["FPHM"].ToString());
 
@@ -840,7 +840,7 @@ namespace PeldaLin.IEDP.FPManagement
                                 }
                                 else
                                 {
-                                    DataRow[] errRows = (DataRow[])OrgPackService.OrgPackSrv.SessionState;
+                                    DataRow[] errRows = msg_cwm == "-3" ? OrgPackService.OrgPackSrv.SessionState as DataRow[] : null;
                                     if (errRows != null && errRows.Length > 0)
                                     {
                                         dsFPKJ.Tables[0].Rows[i]["TTXX"] = errRows[0]["CLZT_SM"].ToString();
