@@ -492,7 +492,7 @@ namespace PeldaLin.IEDP.FPManagement
                                 else
                                 {
                                     // In this variant a failed "WP16" build, a failed send, or a
-                                    // reply that fails with a description each stop the upload
+                                    // failed reply each stop the upload
                                     // before the report file is deleted.
                                     byte[] pchRetPrint = OrgPackSrv.BuiTirPack("WP16", out retDesc, (object)tirXsl);
                                     if (pchRetPrint == null)
@@ -511,9 +511,7 @@ namespace PeldaLin.IEDP.FPManagement
                                     else
                                     {
                                         bool isPchOk = OrgPackSrv.ProceByReturnTirPack(retBufPCH, out retCode, out retDesc);
-                                        // A failed reply with an empty description does not count
-                                        // as an error, so the file is still deleted.
-                                        if (!isPchOk && !string.IsNullOrEmpty(retDesc))
+                                        if (!isPchOk)
                                         {
                                             MessageBox.Show(retDesc, "错误！", MessageBoxButtons.OK, MessageBoxIcon.Error);
                                             return false;
