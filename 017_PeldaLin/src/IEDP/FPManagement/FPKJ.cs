@@ -3013,7 +3013,7 @@ namespace PeldaLin.IEDP.FPManagement
                                     MessageBox.Show("服务已经联通，系统将切换到正常在线模式", "提示信息", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                     EnterpriseInfo.CurrentYJMS = "N";
                                 }
-                                if (!OrgPackService.OrgPackSrv.ProceByReturnTirPack(endjson_tmp, out ErrorCode, out ErrorMsg) && !String.IsNullOrEmpty(ErrorMsg))
+                                if (!OrgPackService.OrgPackSrv.ProceByReturnTirPack(endjson_tmp, out ErrorCode, out ErrorMsg))
                                 {
                                     MessageBox.Show(ErrorMsg, "错误！", MessageBoxButtons.OK, MessageBoxIcon.Error);
                                     btnPrint.Enabled = true;
