@@ -440,18 +440,18 @@ namespace PeldaLin.IEDP.FPManagement
             DataSet dsReceive_yyj = DefaultSubPackBO.GetResponseDS(_bizbm, "HTXX"); //如果没有返回节点，则返回空
             DataSet dsReceive = DefaultSubPackBO.GetResponseDS(_bizbm, "taxXML");   //业务返回内容
 
-            // A successful reply with no contracts clears the local table immediately.
+            // A successful reply with no contracts clears the taxpayer's contracts immediately.
             if (dsReceive.Tables[0].Rows[0]["RtnCode"].ToString().Equals("00") && dsReceive_yyj == null)
             {
-                dps.ExcuteCommandWithNonData("delete from IEDP_FP_HTWH");
+                dps.ExcuteCommandWithNonData("delete from IEDP_FP_HTWH where NSRDZDAH='" + SqlValue(EnterpriseInfo.CurrentNSRDZDAH) + "'");
             }
             // With no HTXX section, failures are not reported here and the table is left as is.
             if (dsReceive_yyj == null) return;
 
             List<string> list = new List<string>();
-            // The delete goes first in the same batch as the inserts, so the table is replaced as
-            // a whole by the reply.
-            string delsql = "delete from IEDP_FP_HTWH";
+            // The delete goes first in the same batch as the inserts, so the taxpayer's contracts
+            // are replaced as a whole by the reply.
+            string delsql = "delete from IEDP_FP_HTWH where NSRDZDAH='" + SqlValue(EnterpriseInfo.CurrentNSRDZDAH) + "'";
             list.Add(delsql);
 
             //将xml表中对应节点重新覆盖

@@ -57,9 +57,9 @@ namespace PeldaLin.IEDP.FPManagement
 
             List<string> sqlarr = new List<string>();
 
-            // The delete runs first in the same batch as the inserts, so the table ends up holding
-            // exactly the server's list; an empty list clears it.
-            string sql = "delete from IEDP_KPAddress";
+            // The delete runs first in the same batch as the inserts, so the taxpayer's rows end up
+            // holding exactly the server's list; an empty list clears them.
+            string sql = "delete from IEDP_KPAddress where NSRDZDAH='" + SqlText(GlobalInfo.EnterpriseInfo.CurrentNSRDZDAH) + "'";
             sqlarr.Add(sql);
             for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
             {
