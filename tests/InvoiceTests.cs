@@ -203,6 +203,8 @@ namespace PeldaLin.Tests
             Assert.Equal(1, Table("select * from IEDP_FP_KJXX where DYZT=1").Rows.Count);
             string printed = File.ReadAllText(Directory.GetFiles(spool).Single());
             Assert.Contains("贰佰伍拾元伍角", printed);
+            // the template's item grid has printBorder: its lines are printed
+            Assert.Contains(">lines:", printed);
         }
 
         [Fact]
@@ -245,6 +247,16 @@ namespace PeldaLin.Tests
             Assert.True(record.Red);
             Assert.Same(record, server.FindInvoice(Fpdm, "00000001").RedBy);
             Assert.Contains("开票有误", record.KJHZYY);
+
+            // a reason with an ampersand reaches the server as typed
+            IssueFromList(form => Fill(form, "北京示范科技有限公司", new[] { "代理服务费", "次", "1", "100" }));
+            string blue3 = Table("select KPID from IEDP_FP_KJXX where FPHM='00000003'").Rows[0][0].ToString();
+            RunForm(new FPKJ(Fpdm, "00000003", "10101", "5191", blue3, FPBillType.ChongZhang, "MB10101"), form =>
+            {
+                Field<DevExpress.XtraEditors.ComboBoxEdit>(form, "cmbCZYY").Text = "开票有误&退货";
+                Field<Button>(form, "btnKJ").PerformClick();
+            });
+            Assert.Contains("开票有误&退货", server.FindInvoice(Fpdm, "00000004").KJHZYY);
         }
 
         [Fact]

@@ -96,20 +96,26 @@ namespace PeldaLin.Tests
         public void AFieldAndAFormulaAddedInTheDesignerAreSavedAndUsedByFPKJ()
         {
             List<string> messages = new List<string>();
-            string allCode = null, pmZdy = null, formulaShown = null;
+            string allCode = null, pmZdy = null, formulaShown = null, spacedShown = null;
+            int formulas = 0;
             Ui.Run(() =>
             {
                 using (Ui.Answer(messages, dialog =>
                 {
                     FPFormula formula = dialog as FPFormula;
-                    if (formula != null)
+                    if (formula != null && formulas++ == 0)
                         SetFormula(formula, "自定义项1", "HJJE_XX*2");
+                    else if (formula != null)
+                        SetFormula(formula, "自定义项2", "(HJJE_XX) * 3");
                 }))
                 {
                     FPMBWH page = OpenDesigner();
                     FPKJControl designer = Ui.Find<FPKJControl>(page, "fpKJControl");
                     PickTool(designer, "标签");
                     PickTool(designer, "自定义项1");
+                    Ui.Find<Button>(page, "btnFormula").PerformClick();
+                    // a formula with spaces and parentheses around the element
+                    PickTool(designer, "自定义项2");
                     Ui.Find<Button>(page, "btnFormula").PerformClick();
                     Ui.Find<Button>(page, "btnSave").PerformClick();
                     page.FindForm().Close();
@@ -126,6 +132,7 @@ namespace PeldaLin.Tests
                         sl.Text = "2";
                         dj.Text = "50";
                         formulaShown = face.GetControls("ZDYXM_1").Single().Text;
+                        spacedShown = face.GetControls("ZDYXM_2").Single().Text;
                     }
                 }
             });
@@ -135,6 +142,7 @@ namespace PeldaLin.Tests
             Assert.Contains("<DataElement>ZDYXM_1</DataElement><formula>HJJE_XX*2</formula>", allCode);
             Assert.Contains("name=\"ZDYXM_1\"", pmZdy);
             Assert.Equal("200", formulaShown);
+            Assert.Equal("300", spacedShown);
         }
 
         [Fact]

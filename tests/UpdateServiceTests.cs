@@ -8,6 +8,7 @@ using System.Text;
 using Entity;
 using ICSharpCode.SharpZipLib.Zip;
 using InternalServiceManager.Service;
+using InternalServiceManager.Service.BAL;
 using TellafenUpdateSrv;
 using Xunit;
 
@@ -85,9 +86,13 @@ namespace PeldaLin.Tests
         [Fact]
         public void AppFromThePortalStoreIsDownloadedAndUnpacked()
         {
+            // an app VelmeNex registered; the platform folder is not in the registry here
+            AppManager.AddInstallApp(new InstalledApp { AppID = "{KEPT-APP}", Name = "KeptApp", InstallPath = "KeptApp", InstallTime = DateTime.Now, UpdateTime = DateTime.Now });
             AppBase app = new BaseService().GetAppFromAppStore(1001).Single();
             Assert.Equal("DOWNLOADOK", Install(app.AppID, app.Address, app.MD5, app.Size.ToString()));
             Assert.True(File.Exists(Path.Combine(dir, "Platform", "Pipeline", "addins", "IEDP", "manifest.config")));
+            // the store's listing of installed apps keeps a record it can't check
+            Assert.True(AppManager.ExistsInstallApp("{KEPT-APP}"));
         }
 
         [Fact]
