@@ -147,7 +147,7 @@ namespace PeldaLin.IEDP.FPManagement
                 DataSet fpds = FPManage.GetFPXX(_fpid);//发票信息			
                 string _fp = string.Empty;
                 // Every column of each row becomes an element named after the column; values are
-                // concatenated raw, so a value containing markup characters would break the XML.
+                // XML-escaped before they are concatenated.
                 for (int i = 0; i < fpds.Tables[0].Rows.Count; i++)
                 {
                     DataRow row = fpds.Tables[0].Rows[i];
@@ -163,7 +163,7 @@ namespace PeldaLin.IEDP.FPManagement
                         }
                         else
                         {
-                            _fp += "<" + _name + ">" + row[_name].ToString() + "</" + _name + ">";
+                            _fp += "<" + _name + ">" + System.Security.SecurityElement.Escape(row[_name].ToString()) + "</" + _name + ">";
                         }
                     }
 
@@ -440,18 +440,18 @@ namespace PeldaLin.IEDP.FPManagement
             DataSet dsReceive_yyj = DefaultSubPackBO.GetResponseDS(_bizbm, "HTXX"); //如果没有返回节点，则返回空
             DataSet dsReceive = DefaultSubPackBO.GetResponseDS(_bizbm, "taxXML");   //业务返回内容
 
-            // A successful reply with no contracts clears the local table immediately.
+            // A successful reply with no contracts clears the taxpayer's contracts immediately.
             if (dsReceive.Tables[0].Rows[0]["RtnCode"].ToString().Equals("00") && dsReceive_yyj == null)
             {
-                dps.ExcuteCommandWithNonData("delete from IEDP_FP_HTWH");
+                dps.ExcuteCommandWithNonData("delete from IEDP_FP_HTWH where NSRDZDAH='" + SqlValue(EnterpriseInfo.CurrentNSRDZDAH) + "'");
             }
             // With no HTXX section, failures are not reported here and the table is left as is.
             if (dsReceive_yyj == null) return;
 
             List<string> list = new List<string>();
-            // The delete goes first in the same batch as the inserts, so the table is replaced as
-            // a whole by the reply.
-            string delsql = "delete from IEDP_FP_HTWH";
+            // The delete goes first in the same batch as the inserts, so the taxpayer's contracts
+            // are replaced as a whole by the reply.
+            string delsql = "delete from IEDP_FP_HTWH where NSRDZDAH='" + SqlValue(EnterpriseInfo.CurrentNSRDZDAH) + "'";
             list.Add(delsql);
 
             //将xml表中对应节点重新覆盖
