@@ -6,7 +6,7 @@ namespace HiddenZoneLib
     
     /// <summary>
     /// Coclass for IOperateHiddenZone. The members the client calls are partial and hand on to the
-    /// stand-in key (OperateHiddenZoneClass.2.cs); the other externs have no implementation.
+    /// stand-in key (OperateHiddenZoneClass.UKey.cs); the other externs have no implementation.
     /// </summary>
     [Guid("3311A066-2A65-42AA-A031-04F8AE05BED4"), 
      TypeLibType(2), ClassInterface((short)0), ComSourceInterfaces("HiddenZoneLib._IOperateHiddenZoneEvents\0\0")]
