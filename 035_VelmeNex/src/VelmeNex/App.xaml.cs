@@ -514,7 +514,7 @@ namespace VelmeNex
                     
                     if (proc == null)
                     {
-                        // This changes BaseService.RegApps while it is being enumerated.
+                        // RegApps handed out a copy, so removing the stale registration does not disturb this loop.
                         BaseService.RemoveApp(pid);
                     }
                     else
