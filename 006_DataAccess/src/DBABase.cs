@@ -12,10 +12,10 @@ namespace DataAccess
         public DBABase() {
             string connString = ConfigurationManager.ConnectionStrings["TELLAFEN"].ConnectionString;
             // The stored connection string is encrypted, so it must be decrypted before use.
-            string str1 = Cryptograph.DesDecrypt(connString);
+            string decrypted = Cryptograph.DesDecrypt(connString);
             // GenericDatabase with SQLiteFactory lets derived classes query SQLite without a
             // provider-specific Database subclass.
-            database = new GenericDatabase(str1, SQLiteFactory.Instance);
+            database = new GenericDatabase(decrypted, SQLiteFactory.Instance);
         }
     }
 }

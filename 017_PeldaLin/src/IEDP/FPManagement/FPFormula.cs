@@ -228,9 +228,9 @@ namespace PeldaLin.IEDP.FPManagement
                 //使用正则表达式查找在公式中的元素
                 System.Text.RegularExpressions.Regex reg = new System.Text.RegularExpressions.Regex(@"(?<=[\+\-\*/\s\(]|^)" + _item.Replace("(", @"\(").Replace(")", @"\)") + @"(?=[\+\-\*/\s\)]|$)");
                 //替换为随机数
-                string temp2 = reg.Replace(sb.ToString(), r.Next(1, 1000).ToString());
+                string replaced = reg.Replace(sb.ToString(), r.Next(1, 1000).ToString());
                 sb.Clear();
-                sb.Append(temp2);
+                sb.Append(replaced);
 
                 replaceItem.Add(_item);
             }

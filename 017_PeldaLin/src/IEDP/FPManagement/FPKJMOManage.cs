@@ -36,8 +36,8 @@ namespace PeldaLin.IEDP.FPManagement
                     // A null reply ends the whole run, and this file and all later ones stay on
                     // disk.
                     if (null == retbytes) return;
-                    bool falge = OrgPackService.OrgPackSrv.ProceByReturnTirPack(retbytes, out code, out msg);
-                    if (falge)
+                    bool isOk = OrgPackService.OrgPackSrv.ProceByReturnTirPack(retbytes, out code, out msg);
+                    if (isOk)
                     {
                         // Paths containing "kbycxx" go to the resend branch. All others carry the
                         // invoice code and number in their file name.

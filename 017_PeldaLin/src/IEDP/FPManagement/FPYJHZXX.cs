@@ -162,8 +162,8 @@ namespace PeldaLin.IEDP.FPManagement
                         }
                         GlobalInfo.EnterpriseInfo.CurrentYJMS = "N";
                     }
-                    bool aaa = OrgPackService.OrgPackSrv.ProceByReturnTirPack(agentResult, out blyj, out head);
-                    if (!aaa)
+                    bool isOk = OrgPackService.OrgPackSrv.ProceByReturnTirPack(agentResult, out blyj, out head);
+                    if (!isOk)
                     {
                         MessageBox.Show("发票验旧汇总发票代码获取失败！", "提示信息"
                             , System.Windows.Forms.MessageBoxButtons.OK
@@ -281,8 +281,8 @@ namespace PeldaLin.IEDP.FPManagement
                     }
                     GlobalInfo.EnterpriseInfo.CurrentYJMS = "N";
                 }
-                bool aaa = OrgPackService.OrgPackSrv.ProceByReturnTirPack(agentResult, out blyj, out head);
-                if (!aaa)
+                bool isOk = OrgPackService.OrgPackSrv.ProceByReturnTirPack(agentResult, out blyj, out head);
+                if (!isOk)
                 {
                     MessageBox.Show("发票验旧汇总生成失败！", "提示信息",
                    System.Windows.Forms.MessageBoxButtons.OK,
@@ -433,8 +433,8 @@ namespace PeldaLin.IEDP.FPManagement
                     }
                     GlobalInfo.EnterpriseInfo.CurrentYJMS = "N";
                 }
-                bool aaa = OrgPackService.OrgPackSrv.ProceByReturnTirPack(agentResult, out blyj, out head);
-                if (!aaa)
+                bool isOk = OrgPackService.OrgPackSrv.ProceByReturnTirPack(agentResult, out blyj, out head);
+                if (!isOk)
                 {
                     MessageBox.Show("发票验旧汇总提交失败！", "提示信息",
                    System.Windows.Forms.MessageBoxButtons.OK,
@@ -608,8 +608,8 @@ namespace PeldaLin.IEDP.FPManagement
                         }
                         GlobalInfo.EnterpriseInfo.CurrentYJMS = "N";
                     }
-                    bool aaa = OrgPackService.OrgPackSrv.ProceByReturnTirPack(agentResult, out blyj, out head);
-                    if (!aaa)
+                    bool isOk = OrgPackService.OrgPackSrv.ProceByReturnTirPack(agentResult, out blyj, out head);
+                    if (!isOk)
                     {
                         MessageBox.Show("发票验旧汇总发票号码获取失败！", "提示信息"
                             , System.Windows.Forms.MessageBoxButtons.OK

@@ -225,8 +225,8 @@ namespace PeldaLin.IEDP.FPManagement
 
                         if (!string.IsNullOrEmpty(strRcd))
                         {
-                            string[] aa = strRcd.Split(';');
-                            foreach (string t in aa)
+                            string[] records = strRcd.Split(';');
+                            foreach (string t in records)
                             {
                                 if (!string.IsNullOrEmpty(t))
                                 {
@@ -305,8 +305,8 @@ namespace PeldaLin.IEDP.FPManagement
 
                 if (!string.IsNullOrEmpty(strRcd))
                 {
-                    string[] aa = strRcd.Split(';');
-                    foreach (string t in aa)
+                    string[] records = strRcd.Split(';');
+                    foreach (string t in records)
                     {
                         if (!string.IsNullOrEmpty(t))
                         {
