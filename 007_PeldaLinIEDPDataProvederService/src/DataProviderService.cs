@@ -1180,12 +1180,12 @@ namespace PeldaLin.IEDP.DataProveder.Service
     {
         public override object Invoke(object[] args)
         {
-            object o = (object)null;
+            object o = null;
             try
             {
                 // The first argument is parsed as a date and formatted with the second argument as
                 // a .NET format string. Text that cannot be parsed gives SQL NULL.
-                o = (object)DateTime.Parse(args[0].ToString()).ToString(args[1].ToString());
+                o = DateTime.Parse(args[0].ToString()).ToString(args[1].ToString());
             }
             catch { }
             return o;

@@ -61,7 +61,7 @@ namespace PeldaLin.IEDP.SetupRgn
             WizardPage page = initWizard.Pages[e.NewIndex];
             if (page == this.pageNsrxx)
             {
-                if (this.txtNSRSBHZC.Text.ToString() == "" || this.txtNSRMCZC.Text.ToString() == "")
+                if (this.txtNSRSBHZC.Text == "" || this.txtNSRMCZC.Text == "")
                 {
                     this.initWizard.NextEnabled = false;
                 }
@@ -139,7 +139,7 @@ namespace PeldaLin.IEDP.SetupRgn
                 #region 开票点注册信息通讯
 
                 GlobalInfo.EnterpriseInfo.CurrentZCM = this.txtZCM.Text;
-                GlobalInfo.EnterpriseInfo.CurrentNSRSBH = this.txtNSRSBHZC.Text.ToString();
+                GlobalInfo.EnterpriseInfo.CurrentNSRSBH = this.txtNSRSBHZC.Text;
                 string sRet = "0000";
 
 
@@ -762,7 +762,7 @@ namespace PeldaLin.IEDP.SetupRgn
 
         private void txtNsrsbh_TextChanged(object sender, EventArgs e)
         {
-            if (this.txtNSRSBHZC.Text.ToString() == "" || this.txtNSRMCZC.Text.ToString() == "")
+            if (this.txtNSRSBHZC.Text == "" || this.txtNSRMCZC.Text == "")
             {
                 this.initWizard.NextEnabled = false;
             }
@@ -774,7 +774,7 @@ namespace PeldaLin.IEDP.SetupRgn
 
         private void txtNsrmc_TextChanged(object sender, EventArgs e)
         {
-            if (this.txtNSRSBHZC.Text.ToString() == "" || this.txtNSRMCZC.Text.ToString() == "")
+            if (this.txtNSRSBHZC.Text == "" || this.txtNSRMCZC.Text == "")
             {
                 this.initWizard.NextEnabled = false;
             }
@@ -796,7 +796,7 @@ namespace PeldaLin.IEDP.SetupRgn
 
         private void txtSBMM_TextChanged(object sender, EventArgs e)
         {
-            if (this.txtNSRSBHZC.Text.ToString() == "")
+            if (this.txtNSRSBHZC.Text == "")
             {
                 this.initWizard.NextEnabled = false;
             }

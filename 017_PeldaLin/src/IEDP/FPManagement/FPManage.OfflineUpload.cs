@@ -334,7 +334,7 @@ namespace PeldaLin.IEDP.FPManagement
                                         // checked here, and the file is deleted either way.
                                         pchCode = "WP16";
                                         tirXsl = "";
-                                        byte[] pchRetPrint = OrgPackSrv.BuiTirPack(pchCode, out retDesc, (object)tirXsl);
+                                        byte[] pchRetPrint = OrgPackSrv.BuiTirPack(pchCode, out retDesc, tirXsl);
                                         if (pchRetPrint != null)
                                         {
                                             // 发送数据打印明细
@@ -494,7 +494,7 @@ namespace PeldaLin.IEDP.FPManagement
                                     // In this variant a failed "WP16" build, a failed send, or a
                                     // failed reply each stop the upload
                                     // before the report file is deleted.
-                                    byte[] pchRetPrint = OrgPackSrv.BuiTirPack("WP16", out retDesc, (object)tirXsl);
+                                    byte[] pchRetPrint = OrgPackSrv.BuiTirPack("WP16", out retDesc, tirXsl);
                                     if (pchRetPrint == null)
                                     {
                                         MessageBox.Show(retDesc, "错误！", MessageBoxButtons.OK, MessageBoxIcon.Error);
