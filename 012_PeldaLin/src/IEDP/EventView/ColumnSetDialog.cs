@@ -94,9 +94,9 @@ namespace PeldaLin.IEDP.EventView
                     ormSet.IsCheck = false;
                 list.Add(ormSet);
             }
-            // SendMessage blocks until the host's window procedure has handled message 1040. The
+            // SendMessage blocks until the host's window procedure has handled WM_COLUMNSET. The
             // host view must handle that message to redraw its columns from the shared list.
-            SendMessage(this.container.Handle, 1040, 0, 0);
+            SendMessage(this.container.Handle, LogView.WM_COLUMNSET, 0, 0);
         }
 
         private void btnOk_ItemClick(object sender, ItemClickEventArgs e)

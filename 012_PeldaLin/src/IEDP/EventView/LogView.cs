@@ -13,7 +13,7 @@ namespace PeldaLin.IEDP.EventView
     public class LogView : UserControl
     {
         /// <summary>ColumnSetDialog 应用列设置时发来的消息</summary>
-        private const int WM_COLUMNSET = 1040;
+        internal const int WM_COLUMNSET = 1040;
 
         private ToolStrip toolBar;
         private ToolStripButton btnRefresh;
