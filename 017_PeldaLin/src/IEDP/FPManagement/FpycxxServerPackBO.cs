@@ -17,11 +17,12 @@ namespace PeldaLin.IEDP.FPManagement
     {
         private DataProviderService dps = new DataProviderService();
         // Static: OrgPackSrv runs BDBox and BizProc on two instances.
-        private static DataTable sentRows;
+        // The highest ID packed; rows stored later get higher IDs.
+        private static object lastSentID;
         public override subPackageType[] BDBox(object Param)
         {
             DataSet dt = dps.QueryData("select * from IEDP_FP_YCXX");
-            sentRows = dt.Tables[0];
+            lastSentID = dt.Tables[0].Rows.Count == 0 ? null : dt.Tables[0].Compute("max(ID)", "");
             MemoryStream ms = new MemoryStream();
             XmlWriterSettings setting = new XmlWriterSettings();
             setting.CloseOutput = true;
@@ -74,14 +75,13 @@ namespace PeldaLin.IEDP.FPManagement
             if (ds.Tables[0].Rows[0]["RtnCode"].ToString().Equals("00"))
             {
                 // Deletes only the rows that were packed into this request.
-                if (sentRows != null)
-                    foreach (DataRow dr in sentRows.Rows)
-                    {
-                        IDbDataParameter id = dps.GetDbFactory().CreateParameter();
-                        id.ParameterName = "@ID";
-                        id.Value = dr["ID"];
-                        dps.DoUpdateParameter("delete from IEDP_FP_YCXX where ID=@ID", new IDbDataParameter[] { id });
-                    }
+                if (lastSentID != null)
+                {
+                    IDbDataParameter id = dps.GetDbFactory().CreateParameter();
+                    id.ParameterName = "@ID";
+                    id.Value = lastSentID;
+                    dps.DoUpdateParameter("delete from IEDP_FP_YCXX where ID<=@ID", new IDbDataParameter[] { id });
+                }
             }
         }
     }
