@@ -12,27 +12,24 @@ namespace InitFl
     {
         public static void ChkServiceSt()
         {
-            string text = string.Empty;
+            string updateServerDir = string.Empty;
             RegistryKey registryKey = null;
             RegistryKey registryKey2 = null;
             try
             {
                 RegistryKey localMachine = Registry.LocalMachine;
                 registryKey = localMachine.OpenSubKey("SOFTWARE\\ZQTINSTALLCOMPS");
-                bool flag = registryKey != null;
-                if (flag)
+                if (registryKey != null)
                 {
                     registryKey2 = registryKey.OpenSubKey("{0754D9C4-894C-4C23-ABB8-0D07A4554B04}");
-                    bool flag2 = registryKey2 != null;
-                    if (flag2)
+                    if (registryKey2 != null)
                     {
-                        string text2 = registryKey2.GetValue("UpdateDestDir") as string;
-                        bool flag3 = !string.IsNullOrEmpty(text2);
-                        if (flag3)
+                        string updateDestDir = registryKey2.GetValue("UpdateDestDir") as string;
+                        if (!string.IsNullOrEmpty(updateDestDir))
                         {
                             // Points at a sibling of the update folder without normalising it,
                             // e.g. "C:\Suite\Update" gives "C:\Suite\Update\..\UpdateServer".
-                            text = Path.Combine(text2, "..", "UpdateServer");
+                            updateServerDir = Path.Combine(updateDestDir, "..", "UpdateServer");
                         }
                     }
                 }
@@ -42,43 +39,37 @@ namespace InitFl
             }
             finally
             {
-                bool flag4 = registryKey2 != null;
-                if (flag4)
+                if (registryKey2 != null)
                 {
                     registryKey2.Close();
                 }
-                bool flag5 = registryKey != null;
-                if (flag5)
+                if (registryKey != null)
                 {
                     registryKey.Close();
                 }
             }
             // An empty path means the registry key or value was missing or reading it threw, and
             // then nothing is checked, installed or started.
-            bool flag6 = string.IsNullOrEmpty(text);
-            if (!flag6)
+            if (!string.IsNullOrEmpty(updateServerDir))
             {
-                string text3 = Path.Combine(text, "TellafenUpdateSrv.exe");
-                string text4 = Path.Combine(text, "UpdateAssistantSrv.exe");
+                string srvPath = Path.Combine(updateServerDir, "TellafenUpdateSrv.exe");
+                string assistantPath = Path.Combine(updateServerDir, "UpdateAssistantSrv.exe");
                 ManagementObjectSearcher managementObjectSearcher = new ManagementObjectSearcher("select * from Win32_Service where Name='tellafenSRV'");
                 int count = managementObjectSearcher.Get().Count;
-                bool flag7 = count == 0;
-                if (flag7)
+                if (count == 0)
                 {
                     // Existing files are kept as they are; the built-in copies are written only
                     // where a file is absent.
-                    bool flag8 = !File.Exists(text3);
-                    if (flag8)
+                    if (!File.Exists(srvPath))
                     {
-                        using (FileStream fileStream = new FileStream(text3, FileMode.Create))
+                        using (FileStream fileStream = new FileStream(srvPath, FileMode.Create))
                         {
                             fileStream.Write(Resource1.TellafenUpdateSrv, 0, Resource1.TellafenUpdateSrv.Length);
                         }
                     }
-                    bool flag9 = !File.Exists(text4);
-                    if (flag9)
+                    if (!File.Exists(assistantPath))
                     {
-                        using (FileStream fileStream = new FileStream(text4, FileMode.Create))
+                        using (FileStream fileStream = new FileStream(assistantPath, FileMode.Create))
                         {
                             fileStream.Write(Resource1.UpdateAssistantSrv, 0, Resource1.UpdateAssistantSrv.Length);
                         }
@@ -91,7 +82,7 @@ namespace InitFl
                     Hashtable savedState = new Hashtable();
                     try
                     {
-                        assemblyInstaller = new AssemblyInstaller(text3, commandLine);
+                        assemblyInstaller = new AssemblyInstaller(srvPath, commandLine);
                         assemblyInstaller.UseNewContext = true;
                         // Install and Commit share one state table, which Rollback needs in order
                         // to undo a partial install; any failure is swallowed after the rollback.
@@ -100,8 +91,7 @@ namespace InitFl
                     }
                     catch
                     {
-                        bool flag19 = assemblyInstaller != null;
-                        if (flag19)
+                        if (assemblyInstaller != null)
                         {
                             assemblyInstaller.Rollback(savedState);
                         }
@@ -109,10 +99,9 @@ namespace InitFl
                 }
                 else
                 {
-                    string text5 = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TellafenUpdateSrv.exe");
-                    string text6 = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "UpdateAssistantSrv.exe");
-                    bool flag10 = File.Exists(text5);
-                    if (flag10)
+                    string shippedSrvPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TellafenUpdateSrv.exe");
+                    string shippedAssistantPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "UpdateAssistantSrv.exe");
+                    if (File.Exists(shippedSrvPath))
                     {
                         // Only the first matching service finds the shipped copy still present;
                         // for any later match the copy throws and is ignored.
@@ -125,10 +114,10 @@ namespace InitFl
                                 // executable, so the overwrite below does not fail on a locked
                                 // file.
                                 Thread.Sleep(4000);
-                                File.Copy(text5, text3, true);
+                                File.Copy(shippedSrvPath, srvPath, true);
                                 // The shipped copy is deleted after a successful copy, so a later
                                 // run does not replace the service again from the same file.
-                                File.Delete(text5);
+                                File.Delete(shippedSrvPath);
                             }
                             catch
                             {
@@ -137,13 +126,12 @@ namespace InitFl
                     }
                     // The helper is replaced without stopping anything, and a failed copy, such as
                     // one onto a locked file, is silently skipped.
-                    bool flag11 = File.Exists(text6);
-                    if (flag11)
+                    if (File.Exists(shippedAssistantPath))
                     {
                         try
                         {
-                            File.Copy(text6, text4, true);
-                            File.Delete(text6);
+                            File.Copy(shippedAssistantPath, assistantPath, true);
+                            File.Delete(shippedAssistantPath);
                         }
                         catch
                         {
@@ -153,8 +141,7 @@ namespace InitFl
                 // Queried again rather than reusing the earlier count, so a service installed just
                 // above is found and started in the same run.
                 ManagementObjectCollection managementObjectCollection = managementObjectSearcher.Get();
-                bool flag12 = managementObjectCollection.Count == 0;
-                if (!flag12)
+                if (managementObjectCollection.Count != 0)
                 {
                     using (ManagementObjectCollection.ManagementObjectEnumerator enumerator = managementObjectCollection.GetEnumerator())
                     {
@@ -167,8 +154,7 @@ namespace InitFl
                             {
                                 // WMI reports the start mode as "Auto", but ChangeStartMode
                                 // expects "Automatic", so the two strings differ on purpose.
-                                bool flag14 = !managementObject["StartMode"].Equals("Auto");
-                                if (flag14)
+                                if (!managementObject["StartMode"].Equals("Auto"))
                                 {
                                     managementObject.InvokeMethod("ChangeStartMode", new object[]
                                     {
@@ -177,8 +163,7 @@ namespace InitFl
                                 }
                                 // Started is a boxed bool, so it is compared through Equals
                                 // instead of a cast.
-                                bool flag15 = managementObject["Started"].Equals(false);
-                                if (flag15)
+                                if (managementObject["Started"].Equals(false))
                                 {
                                     managementObject.InvokeMethod("StartService", null);
                                 }
