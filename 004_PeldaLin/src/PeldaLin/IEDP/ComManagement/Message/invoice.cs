@@ -967,10 +967,10 @@ namespace PeldaLin.IEDP.ComManagement.Message
                 errorMessage = msh.returnMessage;
                 if (msh.returnCode == "1")
                 {
-                    string str1 = "";
+                    string responseXml = "";
 
-                    str1 = msh.contentsHT[ts.responseServiceName].ToString();
-                    dsRet = GetResponseDS(str1, ts.responseNodeName);
+                    responseXml = msh.contentsHT[ts.responseServiceName].ToString();
+                    dsRet = GetResponseDS(responseXml, ts.responseNodeName);
                 }
                 if (msh.returnCode == "-2")
                     rtn = false;
@@ -1034,10 +1034,10 @@ namespace PeldaLin.IEDP.ComManagement.Message
                 errorMessage = msh.returnMessage;
                 if (msh.returnCode == "1")
                 {
-                    string str1 = "";
+                    string responseXml = "";
 
-                    str1 = msh.contentsHT[ts.responseServiceName].ToString();
-                    dsRet = GetResponseDS(str1, ts.responseNodeName);
+                    responseXml = msh.contentsHT[ts.responseServiceName].ToString();
+                    dsRet = GetResponseDS(responseXml, ts.responseNodeName);
                 }
                 if (msh.returnCode == "-2")
                     rtn = false;
@@ -1102,10 +1102,10 @@ namespace PeldaLin.IEDP.ComManagement.Message
                 errorMessage = msh.returnMessage;
                 if (msh.returnCode == "1")
                 {
-                    string str1 = "";
+                    string responseXml = "";
 
-                    str1 = msh.contentsHT[ts.responseServiceName].ToString();
-                    dsRet = GetResponseDS(str1, ts.responseNodeName);
+                    responseXml = msh.contentsHT[ts.responseServiceName].ToString();
+                    dsRet = GetResponseDS(responseXml, ts.responseNodeName);
                 }
                 if (msh.returnCode == "-2")
                     rtn = false;
@@ -1174,10 +1174,10 @@ namespace PeldaLin.IEDP.ComManagement.Message
                 LogService.WriteLog(LogType.SBSCSend, "[发票开票上传]批次：" + sbid + ",信息:" + errorMessage);
                 if (msh.returnCode == "1")
                 {
-                    string str1 = "";
+                    string responseXml = "";
 
-                    str1 = msh.contentsHT[ts.responseServiceName].ToString();
-                    dsRet = GetResponseDS(str1, ts.responseNodeName);
+                    responseXml = msh.contentsHT[ts.responseServiceName].ToString();
+                    dsRet = GetResponseDS(responseXml, ts.responseNodeName);
                 }
                 if (msh.returnCode == "-2")
                     rtn = false;
@@ -1246,10 +1246,10 @@ namespace PeldaLin.IEDP.ComManagement.Message
                 LogService.WriteLog(LogType.SBSCSend, "[发票核销上传]批次：" + sbid + ",信息:" + errorMessage);
                 if (msh.returnCode == "1")
                 {
-                    string str1 = "";
+                    string responseXml = "";
 
-                    str1 = msh.contentsHT[ts.responseServiceName].ToString();
-                    dsRet = GetResponseDS(str1, ts.responseNodeName);
+                    responseXml = msh.contentsHT[ts.responseServiceName].ToString();
+                    dsRet = GetResponseDS(responseXml, ts.responseNodeName);
                 }
                 if (msh.returnCode == "-2")
                     rtn = false;
