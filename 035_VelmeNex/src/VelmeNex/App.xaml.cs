@@ -347,8 +347,7 @@ namespace VelmeNex
                     {
                         if (myKey1 != null)
                         {
-                            string str1 = myKey1.GetValue("UpdateDestDir", string.Empty).ToString();
-                            updateDestDir = str1;
+                            updateDestDir = myKey1.GetValue("UpdateDestDir", string.Empty).ToString();
                         }
                     }
                 }
