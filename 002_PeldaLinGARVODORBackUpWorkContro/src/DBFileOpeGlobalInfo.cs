@@ -67,11 +67,11 @@ namespace PeldaLin.GARVODOR.BackUpWorkControl
         {
             get
             {
-                DateTime text1 = DateTime.Now;
+                DateTime now = DateTime.Now;
                 string strTime;
                 // Produces a 14-digit timestamp, year then month, day, hour, minute, second. For
                 // example hour 9 and minute 5 give "0905".
-                strTime = DTime(text1.Year) + DTime(text1.Month) + DTime(text1.Day) + DTime(text1.Hour) + DTime(text1.Minute) + DTime(text1.Second);
+                strTime = DTime(now.Year) + DTime(now.Month) + DTime(now.Day) + DTime(now.Hour) + DTime(now.Minute) + DTime(now.Second);
                 return strTime;
             }
         }
