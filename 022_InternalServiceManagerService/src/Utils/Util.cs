@@ -22,16 +22,12 @@ namespace InternalServiceManager.Service.Utils
        public static void Copyto(Stream sour, Stream destion)
         {
             byte[] buff = new byte[1024];
-            try
+            int temp = sour.Read(buff, 0, 1024);
+            while (temp > 0)
             {
-                int temp = sour.Read(buff, 0, 1024);
-                while (temp > 0)
-                {
-                    destion.Write(buff, 0, temp);
-                    temp = sour.Read(buff, 0, 1024);
-                }
+                destion.Write(buff, 0, temp);
+                temp = sour.Read(buff, 0, 1024);
             }
-            catch { throw; }
         }
 
        public static string XmlEncoding(string xml)
