@@ -1040,17 +1040,17 @@ namespace PeldaLin.IEDP.Net
             RequestState myRequestState = (RequestState)ar.AsyncState;
             try
             {
-            HttpWebRequest myHttpWebRequest = myRequestState.Request;
-            HttpWebResponse myHttpWebResponse = (HttpWebResponse)myHttpWebRequest.EndGetResponse(ar);
+                HttpWebRequest myHttpWebRequest = myRequestState.Request;
+                HttpWebResponse myHttpWebResponse = (HttpWebResponse)myHttpWebRequest.EndGetResponse(ar);
             
-            Stream responseStream = myHttpWebResponse.GetResponseStream();
-            myRequestState.ResponseStream = responseStream;
+                Stream responseStream = myHttpWebResponse.GetResponseStream();
+                myRequestState.ResponseStream = responseStream;
            
 
-            // The callback thread here stops at BeginRead; on success the read chain finishes
-            // in ReadCallBack, which sets allDone. If anything here throws, the exception is
-            // stored and allDone is set below.
-            IAsyncResult iar = responseStream.BeginRead(myRequestState.BufferRead, 0, BUFFER_SIZE, new AsyncCallback(ReadCallBack), myRequestState);
+                // The callback thread here stops at BeginRead; on success the read chain finishes
+                // in ReadCallBack, which sets allDone. If anything here throws, the exception is
+                // stored and allDone is set below.
+                IAsyncResult iar = responseStream.BeginRead(myRequestState.BufferRead, 0, BUFFER_SIZE, new AsyncCallback(ReadCallBack), myRequestState);
             }
             catch (Exception ex)
             {
