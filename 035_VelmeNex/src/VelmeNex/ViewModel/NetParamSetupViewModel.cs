@@ -182,7 +182,7 @@ namespace VelmeNex.ViewModel
                 // When the proxy is enabled, proxyType and proxyPort may still be null. An empty
                 // type or the browser-proxy option means the server, port and credentials are
                 // stored empty.
-                if (string.IsNullOrEmpty((proxyType ?? string.Empty).Trim()) || proxyType.ToLower() == "使用浏览器代理")
+                if (string.IsNullOrWhiteSpace(proxyType) || proxyType.ToLower() == "使用浏览器代理")
                 {
                     netparams.ProxyServer = string.Empty;
                     netparams.ProxyPort = string.Empty;
@@ -206,7 +206,7 @@ namespace VelmeNex.ViewModel
                     int port;
                     // An empty port is accepted. A non-empty port must parse as an int, or saving
                     // stops here.
-                    if (!string.IsNullOrEmpty((proxyPort ?? string.Empty).Trim()) && !int.TryParse(proxyPort, out port))
+                    if (!string.IsNullOrWhiteSpace(proxyPort) && !int.TryParse(proxyPort, out port))
                     {
                         MessageBox.Show("代理服务器端口错误！", "错误信息", MessageBoxButton.OK, MessageBoxImage.Error);
                         return;
@@ -265,7 +265,7 @@ namespace VelmeNex.ViewModel
                 netparams = new NetParams();
                 netparams.ProxyEnable = true;
                 netparams.ProxyType = proxyType;
-                if (string.IsNullOrEmpty((proxyType ?? string.Empty).Trim()) || proxyType.ToLower() == "使用浏览器代理")
+                if (string.IsNullOrWhiteSpace(proxyType) || proxyType.ToLower() == "使用浏览器代理")
                 {
                     netparams.ProxyServer = string.Empty;
                     netparams.ProxyPort = string.Empty;
@@ -285,7 +285,7 @@ namespace VelmeNex.ViewModel
                         return;
                     }
                     int port;
-                    if (!string.IsNullOrEmpty((proxyPort ?? string.Empty).Trim()) && !int.TryParse(proxyPort, out port))
+                    if (!string.IsNullOrWhiteSpace(proxyPort) && !int.TryParse(proxyPort, out port))
                     {
                         MessageBox.Show("代理服务器端口错误！", "错误信息", MessageBoxButton.OK, MessageBoxImage.Error);
                         return;
