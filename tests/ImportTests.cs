@@ -73,9 +73,10 @@ namespace PeldaLin.Tests
         public void ImportedInvoicesAreUploadedSavedAndOnTheServersRecord()
         {
             string kprq = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
+            string[] redRow = Invoice("00000092", kprq, "-100.00", "Y", Fpdm, "00000091", "退货");
+            redRow[9] = "北京'示范科技有限公司";
             string file = Sheet("发票开具信息.xls", InvoiceColumns,
-                Invoice("00000091", kprq, "300.00", "N", "", "", ""),
-                Invoice("00000092", kprq, "-100.00", "Y", Fpdm, "00000091", "退货"));
+                Invoice("00000091", kprq, "300.00", "N", "", "", ""), redRow);
             List<string> messages = new List<string>();
             int rowsAfterImport = -1, rowsAfterUpload = -1;
             bool offThread = false;
@@ -92,6 +93,8 @@ namespace PeldaLin.Tests
                     Ui.Find<Button>(screen, "btCheckIn").PerformClick();
                     Ui.Pump(() => messages.Count > 0, 30000);
                     rowsAfterImport = grid.RowCount;
+                    // The buyer's name edited in the grid before the upload.
+                    grid.GetDataRow(0)["SPF_MC"] = "东城'百货商店";
                     Ui.Find<Button>(screen, "btnUpLoad").PerformClick();
                     Ui.Pump(() => messages.Count > 2, 30000);
                     rowsAfterUpload = grid.RowCount;
@@ -103,8 +106,9 @@ namespace PeldaLin.Tests
             Assert.Equal(0, rowsAfterUpload);
 
             DataTable saved = Singleton<DataProviderService>.Instance.GetTable(
-                "select k.FPHM, k.HJJE, k.KPRQ, k.KPDID, z.SFHZFP, z.DYLZ_FPHM from IEDP_FP_KJXX k join IEDP_FP_KJXX_KZ z on z.KPID = k.KPID order by k.FPHM");
+                "select k.FPHM, k.HJJE, k.KPRQ, k.KPDID, k.SPF_MC, z.SFHZFP, z.DYLZ_FPHM from IEDP_FP_KJXX k join IEDP_FP_KJXX_KZ z on z.KPID = k.KPID order by k.FPHM");
             Assert.Equal(new[] { "00000091", "00000092" }, saved.Rows.Cast<DataRow>().Select(r => r["FPHM"].ToString()));
+            Assert.Equal(new[] { "东城'百货商店", "北京'示范科技有限公司" }, saved.Rows.Cast<DataRow>().Select(r => r["SPF_MC"].ToString()));
             Assert.Equal(new[] { 300m, -100m }, saved.Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r["HJJE"])));
             Assert.All(saved.Rows.Cast<DataRow>(), r => Assert.Equal(kprq, Convert.ToDateTime(r["KPRQ"]).ToString("yyyy-MM-dd")));
             Assert.All(saved.Rows.Cast<DataRow>(), r => Assert.Equal(Kpd, r["KPDID"].ToString()));

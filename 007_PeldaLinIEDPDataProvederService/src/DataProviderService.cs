@@ -887,9 +887,10 @@ namespace PeldaLin.IEDP.DataProveder.Service
             try
             {
                 
-                // Items run in list order. A string runs as SQL, and each DataSet takes the next
-                // table name from prarams in turn. Other item types are skipped without consuming
-                // a name.
+                // Items run in list order. A string runs as SQL, an object[] runs its first entry as
+                // SQL with the other entries bound in order as @p0, @p1, ..., and each DataSet takes
+                // the next table name from prarams in turn. Other item types are skipped without
+                // consuming a name.
                 for (int i_command = 0; i_command < updatecoments.Count; i_command ++ )
                 {
                     object oval = updatecoments[i_command];
@@ -899,6 +900,22 @@ namespace PeldaLin.IEDP.DataProveder.Service
                         dbcommand.CommandType = System.Data.CommandType.Text;
                         dbcommand.ExecuteNonQuery();
 
+                    }
+                    else if (oval is object[])
+                    {
+                        object[] sqlAndValues = (object[])oval;
+                        dbcommand.CommandText = sqlAndValues[0].ToString();
+                        dbcommand.CommandType = CommandType.Text;
+                        dbcommand.Parameters.Clear();
+                        for (int i_value = 1; i_value < sqlAndValues.Length; i_value++)
+                        {
+                            IDbDataParameter pa = dbcommand.CreateParameter();
+                            pa.ParameterName = "@p" + (i_value - 1);
+                            pa.Value = sqlAndValues[i_value];
+                            dbcommand.Parameters.Add(pa);
+                        }
+                        dbcommand.ExecuteNonQuery();
+                        dbcommand.Parameters.Clear();
                     }
                     else if (oval is DataSet)
                     {

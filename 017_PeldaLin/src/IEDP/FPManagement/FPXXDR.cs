@@ -329,14 +329,14 @@ namespace PeldaLin.IEDP.FPManagement
                         kprq = isNSRSBH ? (row["开票日期"] == DBNull.Value ? string.Empty : Utility.SQLEncoding(row["开票日期"].ToString().Trim())) : (row["KPRQ"] == DBNull.Value ? string.Empty : Utility.SQLEncoding(row["KPRQ"].ToString().Trim()));
                         hjje = isNSRSBH ? (row["合计金额"] == DBNull.Value ? string.Empty : Utility.SQLEncoding(row["合计金额"].ToString().Trim())) : (row["HJJE"] == DBNull.Value ? string.Empty : Utility.SQLEncoding(row["HJJE"].ToString().Trim()));
                         kjzt_dm = isNSRSBH ? (row["开具状态代码"] == DBNull.Value ? string.Empty : Utility.SQLEncoding(row["开具状态代码"].ToString().Trim())) : (row["KJZT_DM"] == DBNull.Value ? string.Empty : Utility.SQLEncoding(row["KJZT_DM"].ToString().Trim()));
-                        kpr = isNSRSBH ? (row["开票人"] == DBNull.Value ? string.Empty : Utility.SQLEncoding(row["开票人"].ToString().Trim())) : (row["KPR"] == DBNull.Value ? string.Empty : Utility.SQLEncoding(row["KPR"].ToString().Trim()));
-                        spf_sbh = isNSRSBH ? (row["受票方识别号"] == DBNull.Value ? string.Empty : Utility.SQLEncoding(row["受票方识别号"].ToString().Trim())) : (row["SPF_SBH"] == DBNull.Value ? string.Empty : Utility.SQLEncoding(row["SPF_SBH"].ToString().Trim()));
-                        spf_mc = isNSRSBH ? (row["受票方名称"] == DBNull.Value ? string.Empty : Utility.SQLEncoding(row["受票方名称"].ToString().Trim())) : (row["SPF_MC"] == DBNull.Value ? string.Empty : Utility.SQLEncoding(row["SPF_MC"].ToString().Trim()));
+                        kpr = isNSRSBH ? (row["开票人"] == DBNull.Value ? string.Empty : row["开票人"].ToString().Trim()) : (row["KPR"] == DBNull.Value ? string.Empty : row["KPR"].ToString().Trim());
+                        spf_sbh = isNSRSBH ? (row["受票方识别号"] == DBNull.Value ? string.Empty : row["受票方识别号"].ToString().Trim()) : (row["SPF_SBH"] == DBNull.Value ? string.Empty : row["SPF_SBH"].ToString().Trim());
+                        spf_mc = isNSRSBH ? (row["受票方名称"] == DBNull.Value ? string.Empty : row["受票方名称"].ToString().Trim()) : (row["SPF_MC"] == DBNull.Value ? string.Empty : row["SPF_MC"].ToString().Trim());
                         sfmsfp = isNSRSBH ? (row["是否免税发票"] == DBNull.Value ? string.Empty : Utility.SQLEncoding(row["是否免税发票"].ToString().Trim().ToUpper())) : (row["SFMSFP"] == DBNull.Value ? string.Empty : Utility.SQLEncoding(row["SFMSFP"].ToString().Trim().ToUpper()));
                         sfhzfp = isNSRSBH ? (row["是否红字发票"] == DBNull.Value ? string.Empty : Utility.SQLEncoding(row["是否红字发票"].ToString().Trim().ToUpper())) : (row["SFHZFP"] == DBNull.Value ? string.Empty : Utility.SQLEncoding(row["SFHZFP"].ToString().Trim().ToUpper()));
                         dylz_fpdm = isNSRSBH ? (row["对应蓝字发票代码"] == DBNull.Value ? string.Empty : Utility.SQLEncoding(row["对应蓝字发票代码"].ToString().Trim())) : (row["DYLZ_FPDM"] == DBNull.Value ? string.Empty : Utility.SQLEncoding(row["DYLZ_FPDM"].ToString().Trim()));
                         dylz_fphm = isNSRSBH ? (row["对应蓝字发票号码"] == DBNull.Value ? string.Empty : Utility.SQLEncoding(row["对应蓝字发票号码"].ToString().Trim())) : (row["DYLZ_FPHM"] == DBNull.Value ? string.Empty : Utility.SQLEncoding(row["DYLZ_FPHM"].ToString().Trim()));
-                        kjhzyy = isNSRSBH ? (row["开具红字原因"] == DBNull.Value ? string.Empty : Utility.SQLEncoding(row["开具红字原因"].ToString().Trim())) : (row["KJHZYY"] == DBNull.Value ? string.Empty : Utility.SQLEncoding(row["KJHZYY"].ToString().Trim()));
+                        kjhzyy = isNSRSBH ? (row["开具红字原因"] == DBNull.Value ? string.Empty : row["开具红字原因"].ToString().Trim()) : (row["KJHZYY"] == DBNull.Value ? string.Empty : row["KJHZYY"].ToString().Trim());
 
                         if (string.IsNullOrEmpty(fphm) || fphm.Length != 8 || !IsOnlyNumber(fphm)) { chkResult = false; chkMsg += "【发票号码】不能为空并且由8位数字组成、"; }
                         if (string.IsNullOrEmpty(kprq) || !IsDateTime(kprq, out kprq)) { chkResult = false; chkMsg += "【开票日期】不能为空并且要为有效的日期时间、"; }
@@ -808,22 +808,22 @@ namespace PeldaLin.IEDP.FPManagement
                                     }
                                     string sql = string.Empty;
 
+                                    // The grid's values are bound as parameters (@p0...), so a quote in a cell is stored as typed.
                                     sql = "insert into IEDP_FP_KJXX (KPID,NSRDZDAH,UserID,KPDID,FPZL_DM,FP_DM,FPHM,SPF_SBH,SPF_MC,KPF_MC,HJJE,KPRQ,KJZT_DM,LRRQ,XGRQ,DYZT,SCZT,SFSCJZQD,KPR,SWJGLX) values"
-                                    +"('"+kjid+"','"+ EnterpriseInfo.CurrentNSRDZDAH+"','"+ SysInfo.CurrentOperatorID+"','"+ EnterpriseInfo.CurrentKPDID+"'"
-                                    + ",'" + drs[0]["FPZL_DM"].ToString() + "','" + drs[0]["FP_DM"].ToString() + "','" + drs[0]["FPHM"].ToString() + "','" + drs[0]["SPF_SBH"].ToString() + "','" + drs[0]["SPF_MC"].ToString()
-                                    + "','" + EnterpriseInfo.CurrentKJYWRMC + "','" + drs[0]["HJJE"].ToString() + "','" + drs[0]["KPRQ"].ToString() + "','" + drs[0]["KJZT_DM"].ToString() + "','" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")
-                                    + "','" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "', 0, 1, 0,'" + drs[0]["KPR"].ToString()
-                                    + "','0')";
-                                    sqlArr.Add(sql);
+                                    + "(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12,@p13,@p14, 0, 1, 0,@p15,'0')";
+                                    sqlArr.Add(new object[] { sql, kjid, EnterpriseInfo.CurrentNSRDZDAH, SysInfo.CurrentOperatorID.ToString(), EnterpriseInfo.CurrentKPDID
+                                    , drs[0]["FPZL_DM"].ToString(), drs[0]["FP_DM"].ToString(), drs[0]["FPHM"].ToString(), drs[0]["SPF_SBH"].ToString(), drs[0]["SPF_MC"].ToString()
+                                    , EnterpriseInfo.CurrentKJYWRMC, drs[0]["HJJE"].ToString(), drs[0]["KPRQ"].ToString(), drs[0]["KJZT_DM"].ToString(), System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")
+                                    , System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), drs[0]["KPR"].ToString() });
 
                                     sql = string.Empty;
                                     int fpzf = drs[0]["KJZT_DM"].ToString() == "20" ? 1 : 0;
                                     int mssl = drs[0]["SFMSFP"].ToString() == "Y" ? 1 : 0;
                                     int hzfp = drs[0]["SFHZFP"].ToString() == "Y" ? 1 : 0;
                                     sql = "insert into IEDP_FP_KJXX_KZ (KPID,LRRQ,XGRQ,KPR,KPRQ,SE,DYLZ_FPDM,DYLZ_FPHM,KJHZYY,SFZFFP,SFMSFP,SFHZFP,BZ) VALUES " +
-                                            "('" + kjid + "','" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "','" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "','" + drs[0]["KPR"].ToString() + "','" + drs[0]["KPRQ"].ToString()
-                                    + "','0','" + drs[0]["DYLZ_FPDM"].ToString() + "','" + drs[0]["DYLZ_FPHM"].ToString() + "','" + drs[0]["KJHZYY"].ToString() + "', " + fpzf + ", " + mssl + ", " + hzfp + ",'')";
-                                    sqlArr.Add(sql);
+                                            "(@p0,@p1,@p2,@p3,@p4,'0',@p5,@p6,@p7, " + fpzf + ", " + mssl + ", " + hzfp + ",'')";
+                                    sqlArr.Add(new object[] { sql, kjid, System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), drs[0]["KPR"].ToString(), drs[0]["KPRQ"].ToString()
+                                    , drs[0]["DYLZ_FPDM"].ToString(), drs[0]["DYLZ_FPHM"].ToString(), drs[0]["KJHZYY"].ToString() });
                                     sqlArr.Add(xxbg_kc);
                                     bool updFlg = FPManage.UpdateDataComplix(sqlArr, new string[] { "IEDP_FP_KC" });
                                     if (updFlg)
