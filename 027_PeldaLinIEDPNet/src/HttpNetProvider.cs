@@ -929,20 +929,23 @@ namespace PeldaLin.IEDP.Net
                 {
                     //需授权的情况
                     NetworkCredential myCredential = new NetworkCredential(this.HTTP_USER_NAME, this.HTTP_USER_PASSWORD);
+                    // The user and password are the proxy's (AuthEnable is read only with
+                    // ProxyEnable), so they go to the proxy alone and never to the server.
                     // PreAuthenticate and the CredentialCache only take effect after a first
-                    // challenge. The explicit Authorization header below makes the very first
+                    // challenge. The explicit Proxy-Authorization header below makes the very first
                     // request carry Basic credentials.
                     request.PreAuthenticate = true;
                     CredentialCache myCredentialCache = new CredentialCache();
-                    myCredentialCache.Add(new Uri(serverURI), "Basic", myCredential);
-                    request.Credentials = myCredentialCache;
+                    myCredentialCache.Add(new Uri("http://" + this.PROXY_SERVER + ":" + this.PROXY_PORT), "Basic", myCredential);
+                    request.Proxy = new WebProxy(this.PROXY_SERVER, this.PROXY_PORT);
+                    request.Proxy.Credentials = myCredentialCache;
                     Encoding ascii = System.Text.Encoding.ASCII;
                     // The array allocated here is replaced on the next line, so only the GetBytes
                     // result is used. The header sends "user:password" in ASCII as Base64. For
                     // example, user "a" and password "b" give "YTpi".
                     Byte[] credentialBuffer = new Byte[ascii.GetByteCount(this.HTTP_USER_NAME + ":" + this.HTTP_USER_PASSWORD)];
                     credentialBuffer = ascii.GetBytes(this.HTTP_USER_NAME + ":" + this.HTTP_USER_PASSWORD);
-                    request.Headers.Add(HttpRequestHeader.Authorization, "Basic " + Convert.ToBase64String(credentialBuffer));
+                    request.Headers.Add(HttpRequestHeader.ProxyAuthorization, "Basic " + Convert.ToBase64String(credentialBuffer));
                 }
                 
 
