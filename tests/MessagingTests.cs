@@ -158,6 +158,22 @@ namespace PeldaLin.Tests
         }
 
         [Fact]
+        public void ACancelledRangesDownloadWithNothingNewKeepsTheRangesHeld()
+        {
+            string message;
+            Assert.True(Register("110101000000001", "ZC0001-8A3F", out message), message);
+            db.Exec("delete from IEDP_FP_HXKC");
+            db.Exec("insert into IEDP_FP_HXKC (ID,NSRDZDAH,FPZL_DM,FP_DM,FS,FPQH,FPZH,RKRQ,HXYY_DM,SWJGLX,SCZT) values (7,@p0,'10101','111001771001',5,'00000001','00000005',datetime(),'10','0',1)",
+                EnterpriseInfo.CurrentNSRDZDAH);
+            // The time an earlier download stored: the server now sends only what changed since.
+            db.Exec("insert into IEDP_SYSTEM_CS (JXTBSJ) values ('2026-01-01 00:00:00')");
+
+            Assert.True(Post("WP16", "", out message), message);
+
+            Assert.Equal(1, Table("select * from IEDP_FP_HXKC").Rows.Count);
+        }
+
+        [Fact]
         public void SymmetricEncoderDerivesTheWindowsKeyFromTheStoredPassword()
         {
             db.Exec("delete from IEDP_KJYWR_ZC");

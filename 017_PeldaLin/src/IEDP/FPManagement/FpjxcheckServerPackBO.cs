@@ -70,13 +70,15 @@ namespace PeldaLin.IEDP.FPManagement
             DataProviderService service = new DataProviderService();
            
             DataSet ds = GetResponseDS(result, "YCXXS");
-            // A response without YCXXS empties the local table and returns before the sync time is
-            // updated.
+            // A response without YCXXS returns before the sync time is updated. It empties the
+            // local table only for a full download (no sync time stored yet); after a sync it
+            // just means nothing changed since then.
             if (ds == null)
             {
                 
 
-                service.ExcuteCommandWithNonData("delete from IEDP_FP_HXKC");
+                if (service.QueryData("select JXTBSJ  from IEDP_SYSTEM_CS where JXTBSJ <> ''").Tables[0].Rows.Count == 0)
+                    service.ExcuteCommandWithNonData("delete from IEDP_FP_HXKC");
                 return;
             }
 
