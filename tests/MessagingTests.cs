@@ -174,6 +174,13 @@ namespace PeldaLin.Tests
         }
 
         [Fact]
+        public void AServiceIdNoTypeDeclaresIsNotReportedAsProcessed()
+        {
+            string code, message;
+            Assert.False(OrgPackSrv.DoBizServiceWithoutTrip("WP99", new byte[0], out code, out message));
+        }
+
+        [Fact]
         public void SymmetricEncoderDerivesTheWindowsKeyFromTheStoredPassword()
         {
             db.Exec("delete from IEDP_KJYWR_ZC");

@@ -378,7 +378,8 @@ namespace OrgPackService
                     }
                 }
             }
-            return true;
+            // No type declares the id, so nothing was processed.
+            return false;
         }
 
         /// <summary>
