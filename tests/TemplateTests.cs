@@ -79,6 +79,21 @@ namespace PeldaLin.Tests
         }
 
         [Fact]
+        public void AParameterTheServerSendsChangedIsUpdatedInItsRow()
+        {
+            string code, message;
+            // Held from an earlier download, before the server changed it; no sync time yet asks for all.
+            db.Exec("update IEDP_GGXX set CSNR='10101' where CSXH='90003'");
+            db.Exec("update IEDP_SYSTEM_CS set GGXXTBSJ=null");
+
+            Assert.True(OrgPackService.OrgPackSrv.ProceByReturnTirPack(
+                PeldaLin.IEDP.CommunicatServic.HttpNetProvider.SyncNetPost(OrgPackService.OrgPackSrv.BuiTirPack("WP14", out message, "")), out code, out message), message);
+
+            Assert.Equal("", FPManage.GetCSNRByCSXH("90003"));
+            Assert.Equal(1, Table("select * from IEDP_GGXX where CSXH='90003'").Rows.Count);
+        }
+
+        [Fact]
         public void ASecondTemplateDownloadSendsTheStoredTimeAndAddsNothing()
         {
             string code, message;

@@ -101,47 +101,40 @@ namespace PeldaLin.IEDP.FPManagement
 
             for (int i = 0; i < theDs.Tables[0].Rows.Count; i++)
             {
-                // Identity of a parameter is CSXH+CSMC+CSNR trimmed and joined with no separator,
-                // so "1"+"AB" and "1A"+"B" count as the same key.
-                string hashKey = theDs.Tables[0].Rows[i]["CSXH"].ToString().Trim()
-                    + theDs.Tables[0].Rows[i]["CSMC"].ToString().Trim()
-                    + theDs.Tables[0].Rows[i]["CSNR"].ToString().Trim();
+                // Identity of a parameter is its trimmed CSXH, the table's key.
+                string hashKey = theDs.Tables[0].Rows[i]["CSXH"].ToString().Trim();
 
                 if (!htKey.Contains(hashKey))
                 {
-                    htKey.Add(hashKey, hashKey);
+                    htKey.Add(hashKey, theDs.Tables[0].Rows[i]);
                 }
             }
 
             for (int i = 0; i < dsCsxxs.Tables[0].Rows.Count; i++)
             {
-                string hashKey = dsCsxxs.Tables[0].Rows[i]["CSXH"].ToString().Trim()
-                    + dsCsxxs.Tables[0].Rows[i]["CSMC"].ToString().Trim()
-                    + dsCsxxs.Tables[0].Rows[i]["CSNR"].ToString().Trim();
+                string hashKey = dsCsxxs.Tables[0].Rows[i]["CSXH"].ToString().Trim();
 
-                // Only rows with new keys are inserted; existing local rows are never updated or
-                // deleted, so a changed CSNR adds a second row.
-                if (!htKey.ContainsKey(hashKey))
+                // A parameter held locally gets the server's content in its row; a new one is
+                // inserted.
+                DataRow theTaxDsRow = dsCsxxs.Tables[0].Rows[i];
+                DataRow theDsRow = htKey.ContainsKey(hashKey) ? (DataRow)htKey[hashKey] : theDs.Tables[0].NewRow();
+                theDsRow["CSXH"] = theTaxDsRow["CSXH"];
+                theDsRow["JG_DM"] = theTaxDsRow["JG_DM"];
+                theDsRow["CSMC"] = theTaxDsRow["CSMC"];
+                theDsRow["CSNR"] = theTaxDsRow["CSNR"];
+                theDsRow["SYSM"] = theTaxDsRow["SYSM"];
+                // The server's Y/N flag is stored as the strings "true"/"false"; anything but
+                // Y (any case) becomes false.
+                if (theTaxDsRow["YXBZ"].ToString().ToUpper().Equals("Y"))
                 {
-                    DataRow theTaxDsRow = dsCsxxs.Tables[0].Rows[i];
-                    DataRow theDsRow = theDs.Tables[0].NewRow();
-                    theDsRow["CSXH"] = theTaxDsRow["CSXH"];
-                    theDsRow["JG_DM"] = theTaxDsRow["JG_DM"];
-                    theDsRow["CSMC"] = theTaxDsRow["CSMC"];
-                    theDsRow["CSNR"] = theTaxDsRow["CSNR"];
-                    theDsRow["SYSM"] = theTaxDsRow["SYSM"];
-                    // The server's Y/N flag is stored as the strings "true"/"false"; anything but
-                    // Y (any case) becomes false.
-                    if (theTaxDsRow["YXBZ"].ToString().ToUpper().Equals("Y"))
-                    {
-                        theDsRow["YXBZ"] = "true";
-                    }
-                    else
-                    {
-                        theDsRow["YXBZ"] = "false";
-                    }
-                    theDs.Tables[0].Rows.Add(theDsRow);
+                    theDsRow["YXBZ"] = "true";
                 }
+                else
+                {
+                    theDsRow["YXBZ"] = "false";
+                }
+                if (theDsRow.RowState == DataRowState.Detached)
+                    theDs.Tables[0].Rows.Add(theDsRow);
             }
 
             if (!dps.Update(theDs, "IEDP_GGXX"))
