@@ -118,6 +118,17 @@ namespace PeldaLin.Tests
         }
 
         [Fact]
+        public void ACompanyWithoutANameIsRefusedAndItsNumberNotWritten()
+        {
+            // qyh.txt in the ZQTCONF folder beside the base directory, as SaveQyxx writes it.
+            string file = Path.Combine(Path.Combine(Directory.GetParent(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\')).FullName, "ZQTCONF"), "qyh.txt");
+            File.WriteAllText(file, PortalFixture.Qyh);
+
+            Assert.False(service.SaveQyxx(new QYXX { QYH = "91330100TEST00002", QYMC = " " }));
+            Assert.Equal(PortalFixture.Qyh, File.ReadAllText(file));
+        }
+
+        [Fact]
         public void OnlineLoginValidatesWithTheServerAndDownloadsTheUsers()
         {
             LoginInfo info = Login("admin", "admin123");

@@ -29,9 +29,6 @@ namespace InternalServiceManager.Service.BAL
             // Writes ZQTCONF\qyh.txt in the parent of the service folder; the trailing backslash
             // is trimmed so GetParent goes up one real level.
             var path = Path.Combine(Path.Combine(Directory.GetParent(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(new char[] { '\\' })).FullName, "ZQTCONF"), "qyh.txt");
-            // The file is written before validation, so it is updated even when the method then
-            // returns false.
-            File.WriteAllText(path, qyxx.QYH);
             // A blank AQM is stored as empty rather than null or whitespace.
             if (string.IsNullOrWhiteSpace(qyxx.AQM))
             {
@@ -50,6 +47,8 @@ namespace InternalServiceManager.Service.BAL
             {
                 qyxx.QYH = qyxx.QYH.Trim();
                 qyxx.QYMC = qyxx.QYMC.Trim();
+                // The file is written only for a company that passes the checks, with the trimmed number.
+                File.WriteAllText(path, qyxx.QYH);
                 SqliteDataProvider dataProvider = Singleton<SqliteDataProvider>.Instance;
                 return dataProvider.SaveQyxx(qyxx);
             }
