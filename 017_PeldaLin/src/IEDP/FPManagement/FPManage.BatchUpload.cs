@@ -479,9 +479,9 @@ namespace PeldaLin.IEDP.FPManagement
                                 {
                                     //数据同步成功时
                                     List<string> urSql = new List<string>();
-                                    // Only ZFSCBZ is set here. SCZT was already 1, which is how
-                                    // these rows were selected.
-                                    urSql.Add("update IEDP_FP_KJXX_KZ set ZFSCBZ=1 where ID>='" + minMid + "' and ID<='" + maxMid + "'");
+                                    // Only ZFSCBZ is set here, on the rows of the ID range that the
+                                    // batch's select took: voided, of an invoice whose SCZT was already 1.
+                                    urSql.Add("update IEDP_FP_KJXX_KZ set ZFSCBZ=1 where ID>='" + minMid + "' and ID<='" + maxMid + "' and SFZFFP=1 and KPID in (select KPID FROM IEDP_FP_KJXX where SCZT=1)");
                                     dps.ExcuteCommandWithNonData(urSql.ToArray());
                                 }
                                 else
