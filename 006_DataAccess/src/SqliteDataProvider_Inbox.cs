@@ -378,10 +378,11 @@ namespace DataAccess
         /// <returns></returns>
         public List<News> GetNewsList(long userID, int currentPage, int pageSize, out long itemCount)
         {
-            // Like the inbox count, this counts every row in ZX_DY_DATA, not just news linked to
-            // this user.
-            var sql = "SELECT COUNT([XH]) FROM [ZX_DY_DATA]";
+            // Like the inbox count, this counts only what the page query below can return: news
+            // linked to this user whose DYFL_DM has a DM_DYFL row.
+            var sql = "SELECT COUNT([DATA].[XH]) FROM [ZX_DY_DATA] [DATA] INNER JOIN [DM_DYFL] [DM] ON [DATA].[DYFL_DM] = [DM].[DYFL_DM] INNER JOIN [ZX_DY_DATA_USER] [DU] ON [DATA].[XH] = [DU].[DATA_XH] WHERE [USERID] = @UserID";
             var cmd = database.GetSqlStringCommand(sql);
+            database.AddInParameter(cmd, "@UserID", DbType.Int64, userID);
             itemCount = (long)(database.ExecuteScalar(cmd));
 
             if (currentPage < 1)
