@@ -147,6 +147,11 @@ namespace PeldaLin.Tests
             TimerSrv.SetInitServerTime(server);
             DateTime now = TimerSrv.GetServerTime();
             Assert.True(now >= server && now < server.AddDays(1));
+
+            // A later sync takes a new base: the time runs on from that call, not from the first.
+            System.Threading.Thread.Sleep(400);
+            TimerSrv.SetInitServerTime(server);
+            Assert.True(TimerSrv.GetServerTime() < server.AddMilliseconds(300));
         }
     }
 }

@@ -26,16 +26,16 @@ namespace PeldaLin.IEDP.GlobalInfo
         }
         static TimerSrv()
         {            
-            // Runs once, on first access to TimerSrv, before any caller can set the server time.
+            // Runs once, on first access to TimerSrv; each SetInitServerTime takes a new base count.
             _initretrvel = GetTickCount();
         }
         /// <summary>
-        /// Sets the server's time as the base. Later reads add the ticks counted since the type was
-        /// loaded.
+        /// Sets the server's time as the base. Later reads add the ticks counted since this call.
         /// </summary>
         public static void SetInitServerTime(DateTime val)
         {            
             _initserverTime = val;
+            _initretrvel = GetTickCount();
         }
         /// <summary>
         /// Returns DateTime.MinValue until a server time has been set, so callers can tell that no
