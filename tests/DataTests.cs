@@ -23,6 +23,20 @@ namespace PeldaLin.Tests
         }
 
         [Fact]
+        public void AParameterizedUpdateThatFailsGivesZeroAndIsLogged()
+        {
+            DataProviderService dps = Singleton<DataProviderService>.Instance;
+            IDbDataParameter csxh = dps.GetDbFactory().CreateParameter();
+            csxh.ParameterName = "@p0";
+            csxh.Value = "50007";
+            db.Exec("delete from DbError");
+
+            // 50007 is already a parameter's key.
+            Assert.Equal(0, dps.DoUpdateParameter("insert into IEDP_GGXX (CSXH) values (@p0)", new[] { csxh }));
+            Assert.Contains("insert into IEDP_GGXX", dps.GetScalar("select ErrMessage from DbError").ToString());
+        }
+
+        [Fact]
         public void SqliteFunctionsOfTheClientAreRegistered()
         {
             DataTable t = Singleton<DataProviderService>.Instance.GetTable(

@@ -545,12 +545,12 @@ namespace PeldaLin.IEDP.DataProveder.Service
             dbcommand.CommandTimeout = cmdtimeout;
             try
             {
-                // A failure is swallowed without logging, so 0 means either no rows matched or an
-                // error occurred.
+                // A failure is logged and gives 0, like no rows matched.
                 runcount = dbcommand.ExecuteNonQuery();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                WriteUpdateError("更新数据出错,更新语句:" + sql + "异常信息:" + ex.Message);
             }
             finally
             {
