@@ -155,9 +155,11 @@ namespace PeldaLin.IEDP.FPManagement
                 DataSet ds = FPManage.GetNullYJHZ();
                 //生成验旧汇总编号
                 Random ro = new Random();
-                // The summary number is a random value from 1 to 9999 and is not checked against
-                // existing numbers.
+                // The summary number is a random value from 1 to 9999 that no summary of this
+                // taxpayer holds yet.
                 int ran = ro.Next(1, 10000);
+                while (FPManage.GetYJJXCDDByHzbh(ran.ToString()).Tables[0].Rows.Count > 0)
+                    ran = ro.Next(1, 10000);
                 this.hzbh = ran.ToString();
                 DataRow dr = ds.Tables[0].NewRow();
                 dr["NSRDZDAH"] = EnterpriseInfo.CurrentNSRDZDAH;
