@@ -930,15 +930,12 @@ namespace PeldaLin.IEDP.Net
                     //需授权的情况
                     NetworkCredential myCredential = new NetworkCredential(this.HTTP_USER_NAME, this.HTTP_USER_PASSWORD);
                     // The user and password are the proxy's (AuthEnable is read only with
-                    // ProxyEnable), so they go to the proxy alone and never to the server.
-                    // PreAuthenticate and the CredentialCache only take effect after a first
-                    // challenge. The explicit Proxy-Authorization header below makes the very first
-                    // request carry Basic credentials.
-                    request.PreAuthenticate = true;
-                    CredentialCache myCredentialCache = new CredentialCache();
-                    myCredentialCache.Add(new Uri("http://" + this.PROXY_SERVER + ":" + this.PROXY_PORT), "Basic", myCredential);
+                    // ProxyEnable), so they go to the proxy alone and never to the server. The
+                    // proxy's credentials only take effect after a first challenge. The explicit
+                    // Proxy-Authorization header below makes the very first request carry Basic
+                    // credentials.
                     request.Proxy = new WebProxy(this.PROXY_SERVER, this.PROXY_PORT);
-                    request.Proxy.Credentials = myCredentialCache;
+                    request.Proxy.Credentials = myCredential;
                     Encoding ascii = System.Text.Encoding.ASCII;
                     // The array allocated here is replaced on the next line, so only the GetBytes
                     // result is used. The header sends "user:password" in ASCII as Base64. For
