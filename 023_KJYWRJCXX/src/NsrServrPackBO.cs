@@ -152,7 +152,6 @@ namespace KJYWRJCXX
                     #region 处理
                     // The table is expected to hold one record. It is cleared in the same
                     // transaction as the new one is inserted, so a failed insert keeps the old one.
-                    bool RJCXXisExist = int.Parse(dps.GetScalar("select count(*) from IEDP_KJYWRJCXX").ToString()) > 0;//如果数据库存在本数据记录
                     // The column list and the values list are built separately. Every condition
                     // that adds a column must be repeated for its value, or the insert gets a
                     // column/value mismatch.
@@ -237,7 +236,7 @@ namespace KJYWRJCXX
                     // Without the DS part the statement ends at the last quoted value, e.g.
                     // ...,'Y'. This adds the closing parenthesis.
                     if (!sql.EndsWith(")")) sql += ")";
-                    bool rtn = dps.ExcuteCommandWithNonData(RJCXXisExist ? new string[] { "delete from IEDP_KJYWRJCXX", sql } : new string[] { sql });//保存纳税人信息
+                    bool rtn = dps.ExcuteCommandWithNonData(new string[] { "delete from IEDP_KJYWRJCXX", sql });//保存纳税人信息
                     // On a failed insert the method reports an error and returns.
                     // CurrentNSRSBH and the stored sync time stay as they were.
                     if (!rtn)
